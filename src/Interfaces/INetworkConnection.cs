@@ -1,0 +1,10 @@
+namespace Cytanix.Interfaces
+{
+    public interface INetworkConnection
+    {
+        /// <summary>
+        /// Synchronous check that returns true when a connection is present.
+        /// </summary>
+        bool HaveNetworkConnection();
+    }
+}
