@@ -14,6 +14,8 @@ using Microsoft.AppCenter;
 using Microsoft.AppCenter.Analytics;
 using Microsoft.AppCenter.Distribute;
 
+[assembly: XamlCompilation(XamlCompilationOptions.Compile)]
+[assembly: Dependency(typeof(Cytanix.Services.ServiceBase))]
 namespace Cytanix
 {
     public partial class App : PrismApplication

@@ -55,6 +55,11 @@ namespace Cytanix.Helepers
             [Description("Secret Key")]
             Secret_Key = 3
         }
+        public enum CertificateType
+        {
+            SelfVerified = 1,
+            IssuedCertificate = 2
+        }
         public enum ServiceType
         {
             Service = 1,

@@ -14,7 +14,7 @@ namespace Cytanix.Services
 {
     public class ServiceBase:IServiceBase
     {
-        private const string BaseUrl = "http://portal-dev.example/api/";
+        private static string BaseUrl => Environment.GetEnvironmentVariable("API_BASE_URL") ?? "http://portal-dev.example/api/";
         public HttpClient _client { get; set; }
         public ServiceBase()
         {

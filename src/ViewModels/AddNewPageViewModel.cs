@@ -153,7 +153,7 @@ namespace Cytanix.ViewModels
             if (!IsLoading)
             {
                 IsLoading = true;
-                var navParams = new NavigationParameters { { "AuthenticationType", (int)Helepers.Enums.AuthenticationType.CytanixCerified } };
+                var navParams = new NavigationParameters { { "AuthenticationType", (int)Helepers.Enums.AuthenticationType.CytanixCertified } };
                 await _navigationService.NavigateAsync("SelfVerifiedPage", navParams);
                 IsLoading = false;
             }
@@ -164,7 +164,7 @@ namespace Cytanix.ViewModels
             if (!IsLoading)
             {
                 IsLoading = true;
-                var navParams = new NavigationParameters { { "AuthenticationType", (int)Helepers.Enums.AuthenticationType.OrganizationIssue } };
+                var navParams = new NavigationParameters { { "AuthenticationType", (int)Helepers.Enums.AuthenticationType.OrganizationIssued } };
                 await _navigationService.NavigateAsync("SelfVerifiedPage", navParams);
                 IsLoading = false;
             }

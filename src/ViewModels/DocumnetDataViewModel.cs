@@ -1,5 +1,3 @@
-using Cytanix.ExtendedControls;
-using Cytanix.FileHashCalculator;
 using Cytanix.Helepers;
 using Cytanix.Models;
 using Plugin.FilePicker;

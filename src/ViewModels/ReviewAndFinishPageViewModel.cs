@@ -1,6 +1,5 @@
 using Cytanix.Helepers;
 using Cytanix.Models;
-using Cytanix.ViewPages;
 using PayPal.Forms;
 using PayPal.Forms.Abstractions;
 using Plugin.FilePicker;
@@ -810,7 +809,7 @@ namespace Cytanix.ViewModels
                 }
 
             }
-            if (serviceType == (int)Helepers.Enums.ServiceType.FileSize)
+            if (serviceType == (int)Helepers.Enums.ServiceType.Space)
             {
                 if (isfilesizeExceed)
                 {
@@ -825,7 +824,7 @@ namespace Cytanix.ViewModels
                 }
             }
             string message = "";
-            if (serviceType == (int)Helepers.Enums.ServiceType.FileSize)
+            if (serviceType == (int)Helepers.Enums.ServiceType.Space)
             {
                 message = "Service is expired, Please select valid option";
             }

@@ -9,7 +9,6 @@ using System.Collections.ObjectModel;
 using Cytanix.Models;
 using Cytanix.Helepers;
 using Newtonsoft.Json;
-using Cytanix.Helpers;
 
 namespace Cytanix.ViewModels
 {

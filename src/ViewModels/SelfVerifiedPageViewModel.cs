@@ -25,6 +25,7 @@ namespace Cytanix.ViewModels
     /// </summary>
     public class SelfVerifiedPageViewModel : BaseViewModel, INavigationAware
     {
+        private static string UploadBaseUrl => Environment.GetEnvironmentVariable("UPLOAD_BASE_URL") ?? "https://dev-api.example/api/";
 
         public string _SelectedAuthenticationName;
 
@@ -195,7 +196,7 @@ namespace Cytanix.ViewModels
                                     MultipartFormDataContent requestContent = new MultipartFormDataContent();
 
                                     requestContent.Add(imageContent);
-                                    httpClient.BaseAddress = new System.Uri("https://dev-api.example/api/");
+                                    httpClient.BaseAddress = new System.Uri(UploadBaseUrl);
                                     // The token and user id go in the query string without URL
                                     // encoding; type is always 2.
                                     string uploadServiceBaseAddress = $"upload/mobileupload?token={App.AccessToken}" + "&" + $"userid={App.UserId}" + "&" + $"type={2}";
@@ -283,7 +284,7 @@ namespace Cytanix.ViewModels
                 MultipartFormDataContent requestContent = new MultipartFormDataContent();
 
                 requestContent.Add(imageContent);
-                httpClient.BaseAddress = new System.Uri("https://dev-api.example/api/");
+                httpClient.BaseAddress = new System.Uri(UploadBaseUrl);
 
                 string uploadServiceBaseAddress = $"upload/mobileupload?token={App.AccessToken}" + "&" + $"userid={App.UserId}" + "&" + $"type={2}";
                 var httpResponseMessage = await httpClient.PostAsync(uploadServiceBaseAddress, requestContent);

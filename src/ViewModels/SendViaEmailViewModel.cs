@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Windows.Input;
 using Cytanix.Helepers;
-using Cytanix.Helepers.Enums;
+using static Cytanix.Helepers.Enums;
 using Cytanix.Models;
 using Prism.Navigation;
 using Xamarin.Forms;

@@ -336,11 +336,4 @@ namespace Cytanix.ViewModels
         }
 
     }
-    /// <summary>
-    /// Wrapper whose only property carries the serialized Data JSON for UpdateSecurityQuestion.
-    /// </summary>
-    public class sample
-    {
-        public string data { get; set; }
-    }
 }

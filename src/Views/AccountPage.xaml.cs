@@ -1,7 +1,6 @@
 using System;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using Cytanix.Helpers;
 using Cytanix.Models;
 using Cytanix.ViewModels;
 using Prism.Navigation;

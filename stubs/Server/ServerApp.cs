@@ -1,0 +1,746 @@
+// Replaces the app's REST backend (for local runs and tests): every route the app calls, under /api/.
+// Paths, verbs, query names and JSON shapes follow the client (src/Services/ServiceBase.cs and the upload
+// in SelfVerifiedPageViewModel); state lives in Store.
+using System.Globalization;
+using System.Security.Cryptography;
+using System.Text.Encodings.Web;
+using System.Text.Json;
+using System.Text.Json.Nodes;
+using System.Text.RegularExpressions;
+
+namespace Cytanix.Server;
+
+public static class ServerApp
+{
+    static readonly JsonSerializerOptions Opts = new()
+        { PropertyNamingPolicy = null, DictionaryKeyPolicy = null, Encoder = JavaScriptEncoder.UnsafeRelaxedJsonEscaping };
+    static readonly JsonNodeOptions NodeOpts = new() { PropertyNameCaseInsensitive = true };
+    static readonly CultureInfo Inv = CultureInfo.InvariantCulture;
+    // The client's own rules for e-mails and passwords.
+    static readonly Regex EmailRule = new(@"^([\w\.\-]+)@([\w\-]+)((\.(\w){2,3})+)$");
+    static readonly Regex PasswordRule = new(@"((?=.*[A-Z])(?=.*[a-z])(?=.*\W).{8,12}$)");
+    const string PasswordHint = "Password should contain atleast one uppercase letter,one lowercase letter,one special character,should be between 8 to 12 characters";
+    // Folder paths the server hands out: "<userid>\MyFiles[\Sub...]".
+    static readonly Regex FullPath = new(@"^(\d+)\\(MyFiles(?:\\.+)?)$", RegexOptions.IgnoreCase);
+    const string Root = "MyFiles";
+    static readonly char[] BadName = { '\\', '/', ':', '?', '<', '>', '"', '*', '|' };
+    static readonly string[] Allowed = { ".pdf", ".jpg", ".jpeg", ".png" };
+    // 24x32 PNG page icon used as the thumbnail of PDF files.
+    static readonly byte[] PdfThumb = Convert.FromBase64String(
+        "iVBORw0KGgoAAAANSUhEUgAAABgAAAAgCAIAAACHPC9vAAAANklEQVR42mNooBJgAOL/FINBbtABOTky0KhBA2vQME6Q1DSI1Bw/GkajYTQaRqNhNFgNogoAAH1gHwKBtXRFAAAAAElFTkSuQmCC");
+
+    /// <summary>Builds the server bound to <paramref name="url"/> with all routes and a fresh state.</summary>
+    public static WebApplication Create(string url)
+    {
+        var builder = WebApplication.CreateBuilder(new WebApplicationOptions
+        {
+            ApplicationName = typeof(ServerApp).Assembly.GetName().Name,
+            ContentRootPath = AppContext.BaseDirectory,
+        });
+        builder.WebHost.UseUrls(url);
+        builder.Logging.SetMinimumLevel(LogLevel.Warning);
+        var dir = Path.Combine(Path.GetTempPath(), "cytanix-server-" + Guid.NewGuid().ToString("N"));
+        Directory.CreateDirectory(dir);
+        var store = new Store(dir, Catalogue.Load(Path.Combine(AppContext.BaseDirectory, "catalogue.json")));
+        builder.Services.AddSingleton(store);
+        var app = builder.Build();
+        app.Lifetime.ApplicationStopped.Register(() => { try { Directory.Delete(dir, true); } catch { } });
+        Map(app, store);
+        return app;
+    }
+
+    // ---- request and response helpers ----
+    static IResult J(object o, int status = 200) => Results.Json(o, Opts, statusCode: status);
+    static string Q(HttpContext c, string k) => c.Request.Query[k].ToString();
+    static int QI(HttpContext c, string k) => int.TryParse(Q(c, k), out var n) ? n : 0;
+    static async Task<JsonObject> Body(HttpContext c)
+    {
+        try { return JsonNode.Parse(await new StreamReader(c.Request.Body).ReadToEndAsync(), NodeOpts) as JsonObject; }
+        catch { return null; }
+    }
+    static string S(JsonNode o, string k)
+    {
+        var v = (o as JsonObject)?[k];
+        return v == null ? null : v.GetValueKind() == JsonValueKind.String ? v.GetValue<string>() : v.ToJsonString();
+    }
+    static int I(JsonNode o, string k) => int.TryParse(S(o, k), NumberStyles.Integer, Inv, out var n) ? n : 0;
+    static double D(JsonNode o, string k) => double.TryParse(S(o, k), NumberStyles.Float, Inv, out var n) ? n : 0;
+    static DateTimeOffset? T(JsonNode o, string k) =>
+        DateTimeOffset.TryParse(S(o, k), Inv, DateTimeStyles.AssumeLocal, out var t) ? t : null;
+    static JsonNode First(JsonNode a) => a is JsonArray arr && arr.Count > 0 ? arr[0] : null;
+    static bool Same(string a, string b) => string.Equals(a, b, StringComparison.OrdinalIgnoreCase);
+    static string Day(DateTimeOffset d) => d.ToString("dd/MM/yyyy", Inv);
+    static string Api(HttpContext c) => $"{c.Request.Scheme}://{c.Request.Host}/api/";
+    static string FileUrl(HttpContext c, UploadedFile f) => f == null ? null : Api(c) + "files/" + f.uploadname;
+    static string ThumbUrl(HttpContext c, UploadedFile f) => f == null ? null : f.extension == ".pdf" ? Api(c) + "thumbnails/pdf.png" : FileUrl(c, f);
+    static string Mime(string ext) => ext == ".pdf" ? "application/pdf" : ext == ".png" ? "image/png" : "image/jpeg";
+
+    static User NewUser(Store s, string email, string name, int provider) => new()
+    {
+        userid = s.NextId("user"), email = email, username = name, providertype = provider, createdon = DateTimeOffset.Now,
+        passwordattemptcount = s.Catalogue.passwordattemptcount, useraccountlocktime = s.Catalogue.useraccountlocktime,
+    };
+
+    // ---- documents ----
+    static Document Doc(Store s, int uid, int id) => s.Documents.FirstOrDefault(d => d.certificateid == id && d.userid == uid);
+    static UploadedFile FileOf(Store s, Document d) => s.Files.FirstOrDefault(f => f.uploadname == d.uploadname);
+    static bool Taken(Store s, int uid, int type, int id, string name, string folder) => s.Documents.Any(d =>
+        d.userid == uid && d.type == type && d.certificateid != id && Same(d.certificatename, name) && Same(Clean(d.folderpath), folder));
+    static void DeleteDoc(Store s, Document d)
+    {
+        s.Documents.Remove(d);
+        var f = FileOf(s, d);
+        if (f != null) { s.Files.Remove(f); try { File.Delete(Path.Combine(s.FilesDir, f.uploadname)); } catch { } }
+        foreach (var sh in s.Shares.Where(x => x.certificateid == d.certificateid)) sh.revoked = true;
+    }
+
+    /// <summary>An AssetsDto as the client reads it (JSON names of its [JsonProperty] attributes).</summary>
+    static object Asset(HttpContext c, Document d, UploadedFile f, int type = 2, bool exceed = false) => new
+    {
+        assetid = d?.certificateid ?? 0, certificatename = d?.certificatename, originalname = f?.originalname, uploadname = f?.uploadname,
+        thumbnailname = f == null ? null : f.extension == ".pdf" ? "pdf.png" : f.uploadname, size = f?.size.ToString(Inv),
+        extension = f?.extension ?? "", thumbnailpath = ThumbUrl(c, f), uploadpath = FileUrl(c, f), type = d?.type ?? type,
+        issueddate = d?.issueddate, certificateid = d?.certificateid ?? 0, userid = f?.userid ?? d?.userid ?? 0, issuer = d?.issuer,
+        filepath = f?.filerelativepath, authenticationtype = d?.authenticationtype ?? 0, filerelativepath = f?.filerelativepath,
+        filehash = f?.filehash, certificatePath = FileUrl(c, f), folderpath = d?.folderpath, isfilesizeexceed = exceed, paymentid = d?.paymentid,
+    };
+
+    // ---- folders: documents use "MyFiles\Sub\", the folder routes use "<userid>\MyFiles\Sub" ----
+    static string Clean(string p) => Regex.Replace((p ?? "").Replace('/', '\\'), @"\\+", "\\").Trim().Trim('\\');
+    static bool Under(string path, string dir) => Same(path, dir) || path.StartsWith(dir + "\\", StringComparison.OrdinalIgnoreCase);
+    static string Parent(string rel) => rel.Contains('\\') ? rel[..rel.LastIndexOf('\\')] : "";
+    static string Name(string rel) => rel[(rel.LastIndexOf('\\') + 1)..];
+    static string Full(int uid, string rel) => uid + "\\" + rel;
+    static bool ParseFull(string full, out int uid, out string rel)
+    {
+        var m = FullPath.Match(Clean(full));
+        uid = m.Success ? int.Parse(m.Groups[1].Value) : 0;
+        rel = m.Success ? Root + m.Groups[2].Value[Root.Length..] : null;
+        return m.Success;
+    }
+    /// <summary>The stored path of an existing folder ("MyFiles" for the root), or null.</summary>
+    static string FolderOf(Store s, int uid, string rel) =>
+        Same(rel, Root) ? Root : s.Folders.FirstOrDefault(f => f.userid == uid && Same(f.path, rel))?.path;
+    /// <summary>The folder of a full path when the user and folder exist, or null.</summary>
+    static string Dir(Store s, string full, out int uid) =>
+        ParseFull(full, out uid, out var rel) && s.User(uid) != null ? FolderOf(s, uid, rel) : null;
+    /// <summary>A document folderpath: "MyFiles\" when none is given; null when the folder does not exist.</summary>
+    static string DocFolder(Store s, int uid, string fp)
+    {
+        var f = FolderOf(s, uid, Clean(fp) is var c && c == "" ? Root : c);
+        return f == null ? null : f + "\\";
+    }
+    static object Listing(Store s, int uid, string rel, bool exists = false, string reason = null) => new
+    {
+        listofFolders = s.Folders.Where(f => f.userid == uid && Same(Parent(f.path), rel)).OrderBy(f => f.path, StringComparer.OrdinalIgnoreCase)
+            .Select((f, i) => new
+            {
+                dir = Full(uid, rel), index = i, name = Name(f.path), path = Full(uid, f.path), type = "folder",
+                size = s.Documents.Where(d => d.userid == uid && Under(Clean(d.folderpath), f.path)).Sum(d => FileOf(s, d)?.size ?? 0),
+            }).ToList(),
+        dirpath = Full(uid, rel), folderbackpath = Same(rel, Root) ? "" : Full(uid, Parent(rel)), isFolderExists = exists, reason,
+    };
+    static object NoFolder(string path) =>
+        new { listofFolders = Array.Empty<object>(), dirpath = path, folderbackpath = "", isFolderExists = false, reason = "Folder not found" };
+
+    // ---- payments and credits ----
+    static bool Covers(Payment p, string service) => (p.servicenames ?? "").Split(',').Any(n => Same(n.Trim(), service));
+    /// <summary>Uses one credit of the user's payment for the service of authType; null when it cannot.</summary>
+    static Payment UseCredit(Store s, int uid, int paymentid, int authType)
+    {
+        var name = s.Catalogue.services.FirstOrDefault(x => x.serviceid == authType)?.servicename;
+        var p = s.Payments.FirstOrDefault(x => x.paymentid == paymentid && x.userid == uid);
+        if (p == null || name == null || !Covers(p, name) || p.usedcredits >= p.totalcredits) return null;
+        p.usedcredits++;
+        return p;
+    }
+    static object Sub(Payment p) => new
+    {
+        packageId = p.packageid, packagename = p.packagename, price = p.price, credits = p.totalcredits, size = p.size,
+        servicenames = p.servicenames, servicetype = p.servicetype, paymenttype = p.paymenttype, paymentdate = Day(p.paymentdate),
+        totalcredits = p.totalcredits, usedcredits = p.usedcredits,
+    };
+
+    static void Map(WebApplication app, Store s)
+    {
+        // ---------------- auth (no token needed) ----------------
+        var auth = app.MapGroup("/api/auth");
+
+        auth.MapGet("/getuserbyusername", (HttpContext c) =>
+        {
+            lock (s) { var u = s.UserByEmail(Q(c, "username")); return J(u == null ? Array.Empty<User>() : new[] { u }); }
+        });
+
+        auth.MapPost("/updatepasswordcount", async (HttpContext c) =>
+        {
+            var b = await Body(c);
+            lock (s)
+            {
+                var u = s.User(I(b, "userid"));
+                if (u == null) return J(false, 400);
+                u.unsuccessfulattemptcount = I(b, "unsuccessfulattemptcount");
+                u.aclockedat = T(b, "aclockedat");
+                u.aclockreason = S(b, "aclockreason");
+                u.status = I(b, "status") == 1 && u.verified ? 1 : 0;   // unlocking never verifies an account
+                return J(true);
+            }
+        });
+
+        auth.MapPost("/registration", async (HttpContext c) =>
+        {
+            var b = await Body(c);
+            lock (s)
+            {
+                IResult Fail(string m) => J(new { success = false, message = m, token = "", userId = 0, username = "" }, 400);
+                int provider = I(b, "providertype");
+                string email = S(b, "email")?.Trim(), name = S(b, "username")?.Trim(), password = S(b, "password");
+                if (string.IsNullOrEmpty(email) || !EmailRule.IsMatch(email)) return Fail("Enter valid email address");
+                var u = s.UserByEmail(email);
+                if (provider == 2 || provider == 3)
+                {
+                    if (u != null && u.providertype == 1) return Fail("This email is registered with a password, sign in with your email and password");
+                    if (u == null)
+                    {
+                        u = NewUser(s, email, string.IsNullOrEmpty(name) ? email : name, provider);
+                        u.firstname = S(b, "firstname"); u.lastname = S(b, "lastname"); u.status = 1; u.verified = true;
+                        s.Users.Add(u);
+                    }
+                    u.lastlogin = DateTimeOffset.Now;
+                    return J(new { success = true, message = "Signed in", token = s.NewToken(u.userid), userId = u.userid, username = u.username });
+                }
+                if (provider != 1) return Fail("Unknown sign-up type");
+                if (u != null) return Fail("Email already exists");
+                if (string.IsNullOrEmpty(name)) return Fail("Enter your name");
+                if (password == null || !PasswordRule.IsMatch(password)) return Fail(PasswordHint);
+                var code = S(b, "verificationnumber")?.Trim();
+                if (string.IsNullOrEmpty(code)) code = RandomNumberGenerator.GetInt32(1000000).ToString("D6");
+                u = NewUser(s, email, name, 1);
+                u.passwordsalt = Store.Random(16);
+                u.password = Store.Hash(password, u.passwordsalt);
+                u.data = string.IsNullOrWhiteSpace(S(b, "data")) ? "null" : S(b, "data");
+                u.verificationnumber = code;
+                s.Users.Add(u);
+                s.Mail(email, $"your verification code is {code}");
+                return J(new { success = true, message = "Verification code sent to " + email, token = "", userId = u.userid, username = u.username });
+            }
+        });
+
+        auth.MapGet("/getSecurityQuestions", () => J(s.Catalogue.securityquestions.OrderBy(q => q.Seqno).ToList()));
+
+        auth.MapGet("/sha256Encrypt", (HttpContext c) =>
+        {
+            var salt = Q(c, "passwordsalt");
+            if (salt == "") salt = Store.Random(16);
+            return J(new Dictionary<string, string> { ["salt"] = salt, ["passwordHash"] = Store.Hash(Q(c, "password"), salt) });
+        });
+
+        auth.MapGet("/getJWToken", () => { lock (s) return J(new { token = s.NewToken(0) }); });
+
+        auth.MapGet("/checknativeappcode", (HttpContext c) =>
+        {
+            lock (s)
+            {
+                var u = s.UserByEmail(Q(c, "UserEmail"));
+                var code = Q(c, "UserCode").Trim();
+                if (u == null || u.providertype != 1 || code == "" || code != u.verificationnumber)
+                    return J(new { success = false, message = u == null ? "User not found" : "Invalid verification code", token = "", userid = 0, username = "" });
+                u.verified = true;
+                if (u.aclockedat == null) u.status = 1;
+                u.lastlogin = DateTimeOffset.Now;
+                return J(new { success = true, message = "Account verified", token = s.NewToken(u.userid), userid = u.userid, username = u.username });
+            }
+        });
+
+        // The page the mailed reset link opens.
+        auth.MapGet("/resetpassword", (HttpContext c) =>
+        {
+            var t = Q(c, "token");
+            lock (s)
+                if (!s.ResetTokens.ContainsKey(t)) return Results.Content("This reset link is not valid.", "text/plain", null, 404);
+            return Results.Content($"<html><body><form method=\"post\"><input type=\"hidden\" name=\"token\" value=\"{t}\">" +
+                "New password: <input type=\"password\" name=\"password\"> <button>Set password</button></form></body></html>", "text/html");
+        });
+        auth.MapPost("/resetpassword", async (HttpContext c) =>
+        {
+            var form = c.Request.HasFormContentType ? await c.Request.ReadFormAsync() : null;
+            string t = form?["token"].ToString() ?? "", password = form?["password"].ToString() ?? "";
+            lock (s)
+            {
+                if (!s.ResetTokens.TryGetValue(t, out var uid) || s.User(uid) is not User u)
+                    return Results.Content("This reset link is not valid.", "text/plain", null, 404);
+                if (!PasswordRule.IsMatch(password)) return Results.Content(PasswordHint, "text/plain", null, 400);
+                s.ResetTokens.Remove(t);
+                u.passwordsalt = Store.Random(16);
+                u.password = Store.Hash(password, u.passwordsalt);
+                u.unsuccessfulattemptcount = 0; u.aclockedat = null; u.aclockreason = null; u.status = u.verified ? 1 : 0;
+                return Results.Content("Your password has been changed.", "text/plain");
+            }
+        });
+
+        app.MapGet("/api/sendMail/resetpasswordnotification", (HttpContext c) =>
+        {
+            lock (s)
+            {
+                var u = s.User(QI(c, "UserId"));
+                if (u == null || u.providertype != 1 || !Same(u.email, Q(c, "UserMailId").Trim())) return J(new { success = false });
+                var t = Store.Random(16);
+                s.ResetTokens[t] = u.userid;
+                s.Mail(u.email, $"reset your password at {Api(c)}auth/resetpassword?token={t}");
+                return J(new { success = true });
+            }
+        });
+
+        // ---------------- upload and the files it serves ----------------
+        app.MapPost("/api/upload/mobileupload", async (HttpContext c) =>
+        {
+            IFormFile file = null;
+            byte[] bytes = null;
+            try { if (c.Request.HasFormContentType) file = (await c.Request.ReadFormAsync()).Files.GetFile("image"); } catch { }
+            if (file != null) { using var ms = new MemoryStream(); await file.CopyToAsync(ms); bytes = ms.ToArray(); }
+            lock (s)
+            {
+                IResult Fail(string m, int code) => J(new { objAssets = (object)null, Success = "false", message = m }, code);
+                int uid = QI(c, "userid");
+                if (!s.Tokens.TryGetValue(Q(c, "token"), out var owner) || (owner != 0 && owner != uid) || s.User(uid) == null)
+                    return Fail("Not authorised", 401);
+                if (bytes == null || bytes.Length == 0) return Fail("No file in part \"image\"", 400);
+                var ext = Path.GetExtension(file.FileName).ToLowerInvariant();
+                if (!Allowed.Contains(ext)) return Fail("Only pdf, jpg and png files are accepted", 400);
+                var f = new UploadedFile
+                {
+                    uploadname = Guid.NewGuid().ToString("N") + ext, originalname = Path.GetFileName(file.FileName), extension = ext,
+                    size = bytes.Length, filehash = Convert.ToHexString(SHA256.HashData(bytes)).ToLowerInvariant(), userid = uid,
+                    uploadedon = DateTimeOffset.Now,
+                };
+                f.filerelativepath = uid + "/" + f.uploadname;
+                bool exceed = s.UsedBytes(uid) + bytes.Length > s.TotalMB(uid) * 1048576;
+                File.WriteAllBytes(Path.Combine(s.FilesDir, f.uploadname), bytes);
+                s.Files.Add(f);
+                return J(new { objAssets = Asset(c, null, f, QI(c, "type"), exceed), Success = "true" });
+            }
+        });
+
+        app.MapGet("/api/files/{name}", (string name) =>
+        {
+            UploadedFile f;
+            lock (s) f = s.Files.FirstOrDefault(x => x.uploadname == name);
+            return f == null ? Results.NotFound() : Results.File(Path.Combine(s.FilesDir, f.uploadname), Mime(f.extension));
+        });
+        app.MapGet("/api/thumbnails/pdf.png", () => Results.Bytes(PdfThumb, "image/png"));
+
+        // The link mailed by savesharedoument.
+        app.MapGet("/api/share/{link}", (HttpContext c, string link) =>
+        {
+            lock (s)
+            {
+                var sh = s.Shares.FirstOrDefault(x => x.link == link);
+                var d = sh == null ? null : s.Documents.FirstOrDefault(x => x.certificateid == sh.certificateid);
+                var f = d == null ? null : FileOf(s, d);
+                if (sh == null) return Results.NotFound();
+                if (f == null || sh.docstatus == 0) return Results.Content("This link has expired or was revoked.", "text/plain", null, 410);
+                if (sh.permissionstype == 3 && Q(c, "secretkey") != sh.secretkey) return Results.Content("A valid secretkey is required.", "text/plain", null, 403);
+                if (sh.permissionstype == 1) sh.used = true;
+                return Results.File(Path.Combine(s.FilesDir, f.uploadname), Mime(f.extension));
+            }
+        });
+
+        // ---------------- dashboard (x-access-token required) ----------------
+        var dash = app.MapGroup("/api/dashboard").AddEndpointFilter(async (ctx, next) =>
+        {
+            var t = ctx.HttpContext.Request.Headers["x-access-token"].ToString();
+            bool ok;
+            lock (s) ok = t != "" && s.Tokens.ContainsKey(t);
+            return ok ? await next(ctx) : Results.StatusCode(401);
+        });
+
+        dash.MapGet("/changepassword", (HttpContext c) =>
+        {
+            lock (s)
+            {
+                var u = s.User(QI(c, "userid"));
+                var np = Q(c, "newpassword");
+                if (u == null || u.password == null) return J(new { success = false, message = "This account has no password to change" });
+                if (Store.Hash(Q(c, "oldpassword"), u.passwordsalt) != u.password) return J(new { success = false, message = "Old password is incorrect" });
+                if (!PasswordRule.IsMatch(np)) return J(new { success = false, message = PasswordHint });
+                u.passwordsalt = Store.Random(16);
+                u.password = Store.Hash(np, u.passwordsalt);
+                return J(new { success = true, message = "Password changed successfully" });
+            }
+        });
+
+        dash.MapGet("/getsecurityquestion", (HttpContext c) =>
+        {
+            lock (s)
+            {
+                JsonNode data = null;
+                try { data = JsonNode.Parse(s.User(QI(c, "userid"))?.data ?? "null"); } catch { }
+                return J(new { Data = data, SecurityQuestion = s.Catalogue.securityquestions.OrderBy(q => q.Seqno).ToList() });
+            }
+        });
+
+        dash.MapPost("/UpdateUserSecurityQuestion", async (HttpContext c) =>
+        {
+            var b = await Body(c);
+            lock (s)
+            {
+                var u = s.User(QI(c, "userid"));
+                var data = S(b, "data");
+                bool ok = false;
+                try { ok = u != null && data != null && JsonNode.Parse(data) is null or JsonObject; } catch { }
+                if (ok) u.data = data;
+                return J(new { success = ok, message = ok ? "Security questions updated" : "Invalid security questions" }, ok ? 200 : 400);
+            }
+        });
+
+        dash.MapGet("/GetUserDetailsByUserId", (HttpContext c) =>
+        {
+            lock (s) { var u = s.User(QI(c, "userid")); return u == null ? Results.NotFound() : J(u); }
+        });
+
+        dash.MapPost("/updateUserAndContactDetails", async (HttpContext c) =>
+        {
+            var b = await Body(c);
+            lock (s)
+            {
+                var u = s.User(I(b, "userid"));
+                string email = S(b, "email")?.Trim(), name = S(b, "username")?.Trim();
+                if (u == null || string.IsNullOrEmpty(name) || email == null || !EmailRule.IsMatch(email) || (s.UserByEmail(email) is User o && o != u))
+                    return J(false, 400);
+                u.username = name; u.email = email; u.phone = S(b, "phone"); u.address = S(b, "address");
+                return J(true);
+            }
+        });
+
+        dash.MapGet("/getfolderspace", (HttpContext c) =>
+        {
+            lock (s)
+            {
+                int uid = QI(c, "userid");
+                double used = Math.Round(s.UsedBytes(uid) / 1048576.0, 2), total = s.TotalMB(uid);
+                return J(new { usedspace = used, totalspace = total, availablespace = Math.Round(Math.Max(0, total - used), 2) });
+            }
+        });
+
+        // ---- documents ----
+        dash.MapPost("/SaveUserDoument", async (HttpContext c) =>
+        {
+            var b = await Body(c);
+            lock (s)
+            {
+                int uid = I(b, "userid"), type = I(b, "type"), auth = I(b, "authenticationtype");
+                var name = S(b, "certificatename")?.Trim();
+                var up = S(First(b?["assets"]), "uploadname") ?? S(b, "filename");
+                var f = s.Files.FirstOrDefault(x => x.uploadname == up && x.userid == uid);
+                var folder = DocFolder(s, uid, type == 2 ? S(b, "folderpath") : null);
+                if (string.IsNullOrEmpty(name) || (type != 1 && type != 2) || f == null || folder == null
+                    || s.Documents.Any(d => d.uploadname == up) || Taken(s, uid, type, 0, name, Clean(folder)))
+                    return J(false, 400);
+                var doc = new Document
+                {
+                    userid = uid, certificatename = name, issuer = S(b, "issuer"), issueddate = S(b, "issueddate"), expireddate = S(b, "expireddate"),
+                    type = type, authenticationtype = auth, folderpath = folder, folder = Full(uid, Clean(folder)), uploadname = up,
+                    createdon = DateTimeOffset.Now, updatedon = DateTimeOffset.Now,
+                };
+                if (type == 1)
+                {
+                    var p = UseCredit(s, uid, I(b, "paymentid"), auth);
+                    if (p == null) return J(false, 400);
+                    doc.paymentid = p.paymentid; doc.creditcount = p.usedcredits;
+                }
+                doc.certificateid = s.NextId("document");
+                s.Documents.Add(doc);
+                return J(true);
+            }
+        });
+
+        dash.MapPost("/updateuserdocument", async (HttpContext c) =>
+        {
+            var b = await Body(c);
+            lock (s)
+            {
+                int uid = I(b, "userid");
+                var d = Doc(s, uid, I(b, "certificateid"));
+                var name = S(b, "certificatename")?.Trim();
+                var fp = S(b, "folderpath");
+                var folder = d != null && d.type == 2 && !string.IsNullOrWhiteSpace(fp) ? DocFolder(s, uid, fp) : d?.folderpath;
+                if (d == null || string.IsNullOrEmpty(name) || folder == null || Taken(s, uid, d.type, d.certificateid, name, Clean(folder)))
+                    return J(false, 400);
+                d.certificatename = name; d.issuer = S(b, "issuer"); d.issueddate = S(b, "issueddate") ?? d.issueddate;
+                d.expireddate = S(b, "expireddate"); d.folderpath = folder; d.folder = Full(uid, Clean(folder)); d.updatedon = DateTimeOffset.Now;
+                return J(true);
+            }
+        });
+
+        dash.MapPost("/movetowallet", async (HttpContext c) =>
+        {
+            var b = await Body(c);
+            lock (s)
+            {
+                int uid = I(b, "userid"), auth = I(b, "authenticationtype");
+                if (auth < 1 || auth > 3) auth = 1;
+                var d = Doc(s, uid, I(b, "certificateid"));
+                var name = S(b, "certificatename")?.Trim();
+                if (d == null || d.type != 2 || string.IsNullOrEmpty(name) || Taken(s, uid, 1, d.certificateid, name, Root)) return J(false, 400);
+                var p = UseCredit(s, uid, I(b, "paymentid"), auth);
+                if (p == null) return J(false, 400);
+                d.type = 1; d.authenticationtype = auth; d.certificatename = name; d.issuer = S(b, "issuer");
+                d.issueddate = S(b, "issueddate") ?? d.issueddate; d.expireddate = S(b, "expireddate");
+                d.folderpath = Root + "\\"; d.folder = Full(uid, Root); d.paymentid = p.paymentid; d.creditcount = p.usedcredits;
+                d.updatedon = DateTimeOffset.Now;
+                return J(true);
+            }
+        });
+
+        dash.MapGet("/GetAssets", (HttpContext c) =>
+        {
+            lock (s)
+            {
+                int uid = QI(c, "userid"), type = QI(c, "type");
+                return J(s.Documents.Where(d => d.userid == uid && (type == 0 || d.type == type)).OrderByDescending(d => d.updatedon)
+                    .Select(d => Asset(c, d, FileOf(s, d))).ToList());
+            }
+        });
+
+        dash.MapGet("/GetCertificatebyId", (HttpContext c) =>
+        {
+            lock (s)
+            {
+                var d = Doc(s, QI(c, "userid"), QI(c, "certificateid"));
+                return J(d == null ? Array.Empty<object>() : new[] { Asset(c, d, FileOf(s, d)) });
+            }
+        });
+
+        dash.MapGet("/DeleteCertificatebyId", (HttpContext c) =>
+        {
+            lock (s)
+            {
+                var d = Doc(s, QI(c, "userid"), QI(c, "certificateid"));
+                if (d != null) DeleteDoc(s, d);
+                return J(new { success = d != null });
+            }
+        });
+
+        dash.MapGet("/certificatename", (HttpContext c) =>
+        {
+            lock (s)
+            {
+                var folder = Clean(Q(c, "folderpath"));
+                return J(Taken(s, QI(c, "userid"), QI(c, "fileType"), QI(c, "certificateid"), Q(c, "certificatename").Trim(), folder == "" ? Root : folder));
+            }
+        });
+
+        // ---- shares ----
+        dash.MapPost("/savesharedoument", async (HttpContext c) =>
+        {
+            var b = await Body(c);
+            lock (s)
+            {
+                int uid = I(b, "userid"), type = I(b, "permissionstype");
+                var d = Doc(s, uid, I(b, "certificateid"));
+                string to = S(b, "sharewith")?.Trim(), key = S(b, "secretkey");
+                if (d == null || to == null || !EmailRule.IsMatch(to) || type < 1 || type > 3 || (type == 3 && string.IsNullOrWhiteSpace(key)))
+                    return J(0, 400);
+                var sh = new Share
+                {
+                    shareid = s.NextId("share"), userid = uid, certificateid = d.certificateid, documentname = d.certificatename,
+                    documentdate = d.issueddate, sharewith = to, permissionstype = type, secretkey = type == 3 ? key : null,
+                    expireson = type == 1 ? null : T(b, "Date"), message = S(b, "message"), shareddate = DateTimeOffset.Now, link = Store.Random(16),
+                };
+                s.Shares.Add(sh);
+                s.Mail(to, $"{s.User(uid)?.username} shared \"{d.certificatename}\" with you: {Api(c)}share/{sh.link}"
+                    + (type == 1 ? " (the link opens once)" : sh.expireson == null ? "" : $" (valid until {sh.expireson.Value.ToString("dd/MM/yyyy HH:mm", Inv)})")
+                    + (type == 3 ? " - add ?secretkey=<the key you were given>" : "")
+                    + (string.IsNullOrWhiteSpace(sh.message) ? "" : $". Message: {sh.message}"));
+                return J(sh.shareid);
+            }
+        });
+
+        dash.MapGet("/getsharedocumenthistory", (HttpContext c) =>
+        {
+            lock (s)
+            {
+                int uid = QI(c, "userId");
+                return J(s.Shares.Where(x => x.userid == uid).OrderByDescending(x => x.shareid).Select(x => new
+                {
+                    shareid = x.shareid, documentid = x.certificateid, documentname = x.documentname, documentdate = x.documentdate,
+                    sharetype = x.permissionstype, shareddate = Day(x.shareddate), docstatus = x.docstatus,
+                }).ToList());
+            }
+        });
+
+        dash.MapGet("/revokedocument", (HttpContext c) =>
+        {
+            lock (s)
+            {
+                var sh = s.Shares.FirstOrDefault(x => x.shareid == QI(c, "shareId") && x.userid == QI(c, "userId"));
+                if (sh == null) return Results.NotFound();
+                sh.revoked = true;
+                return J(new { success = true });
+            }
+        });
+
+        // ---- folders ----
+        dash.MapGet("/getfolders", (HttpContext c) =>
+        {
+            lock (s)
+            {
+                int uid = QI(c, "userid");
+                var path = Q(c, "folderBackPath");
+                if (string.IsNullOrWhiteSpace(path)) return J(Listing(s, uid, Root));
+                var rel = Dir(s, path, out var owner);
+                return rel == null || (uid != 0 && owner != uid) ? J(NoFolder(path)) : J(Listing(s, owner, rel));
+            }
+        });
+
+        dash.MapGet("/addfolder", (HttpContext c) =>
+        {
+            lock (s)
+            {
+                var rel = Dir(s, Q(c, "path"), out var uid);
+                var name = Q(c, "folderName").Trim();
+                if (rel == null) return J(NoFolder(Q(c, "path")));
+                if (name == "" || name.IndexOfAny(BadName) >= 0) return J(Listing(s, uid, rel, false, "Enter a valid folder name"));
+                if (FolderOf(s, uid, rel + "\\" + name) != null) return J(Listing(s, uid, rel, true, $"A folder named {name} already exists"));
+                s.Folders.Add(new Folder { userid = uid, path = rel + "\\" + name });
+                return J(Listing(s, uid, rel));
+            }
+        });
+
+        dash.MapGet("/editfolder", (HttpContext c) =>
+        {
+            lock (s)
+            {
+                IResult R(bool ok, string reason) => J(new { result = ok, reason });
+                var old = Dir(s, Q(c, "path"), out var uid);
+                if (old == null || Same(old, Root)) return R(false, "Folder not found");
+                if (!ParseFull(Q(c, "newpath"), out var newUid, out var target) || newUid != uid) return R(false, "Invalid folder path");
+                var parent = FolderOf(s, uid, Parent(target));
+                var name = Name(target).Trim();
+                if (parent == null) return R(false, "Folder not found");
+                if (name == "" || name.IndexOfAny(BadName) >= 0) return R(false, "Enter a valid folder name");
+                target = parent + "\\" + name;
+                if (!Same(target, old) && Under(target, old)) return R(false, "A folder cannot be moved into itself");
+                if (!Same(target, old) && FolderOf(s, uid, target) != null) return R(false, $"A folder named {name} already exists");
+                foreach (var f in s.Folders.Where(f => f.userid == uid && Under(f.path, old))) f.path = target + f.path[old.Length..];
+                foreach (var d in s.Documents.Where(d => d.userid == uid && Under(Clean(d.folderpath), old)))
+                {
+                    d.folderpath = target + Clean(d.folderpath)[old.Length..] + "\\";
+                    d.folder = Full(uid, Clean(d.folderpath));
+                }
+                return R(true, "");
+            }
+        });
+
+        dash.MapGet("/deletefolderpath", (HttpContext c) =>
+        {
+            lock (s)
+            {
+                var rel = Dir(s, Q(c, "path"), out var uid);
+                if (rel == null || Same(rel, Root)) return J(false);
+                s.Folders.RemoveAll(f => f.userid == uid && Under(f.path, rel));
+                foreach (var d in s.Documents.Where(d => d.userid == uid && Under(Clean(d.folderpath), rel)).ToList()) DeleteDoc(s, d);
+                return J(true);
+            }
+        });
+
+        dash.MapGet("/getsubfolders", (HttpContext c) =>
+        {
+            lock (s)
+            {
+                int uid = QI(c, "userid");
+                var ft = Q(c, "filetype");
+                if (ft != "" && !Same(ft, Root)) return J(Array.Empty<object>());
+                var paths = new[] { Root }.Concat(s.Folders.Where(f => f.userid == uid).Select(f => f.path).OrderBy(p => p, StringComparer.OrdinalIgnoreCase));
+                return J(paths.Select((p, i) => new { index = i, value = p, selvalue = p }).ToList());
+            }
+        });
+
+        // ---- catalogue, payments, credits ----
+        dash.MapGet("/validatepackage", (HttpContext c) =>
+        {
+            lock (s)
+            {
+                int uid = QI(c, "userId");
+                var service = Q(c, "authenticationtype").Trim();
+                var mine = s.Payments.Where(p => p.userid == uid && p.totalcredits > 0 && Covers(p, service)).OrderBy(p => p.paymentid).ToList();
+                var p = mine.FirstOrDefault(x => x.usedcredits < x.totalcredits) ?? mine.LastOrDefault();
+                return J(new
+                {
+                    walletsize = (int?)p?.size, price = p?.price, packagename = p?.packagename, totalcredits = p?.totalcredits,
+                    usedcredits = p?.usedcredits, paymentid = p?.paymentid, freeSize = Math.Round(s.TotalMB(uid) - s.UsedBytes(uid) / 1048576.0, 2),
+                });
+            }
+        });
+
+        dash.MapGet("/getservices", () => J(s.Catalogue.services));
+        dash.MapGet("/getonlinesubscriptions", () => J(s.Catalogue.packages.Where(k => k.isavailableonline && k.packagestatus == 1).ToList()));
+        dash.MapGet("/getusercoupondetailsbycode", (HttpContext c) =>
+        {
+            var code = Q(c, "code").Trim();
+            return J(s.Catalogue.coupons.Where(k => code != "" && Same(k.couponcode, code) && k.status == 1
+                && (k.expiredat == null || k.expiredat > DateTime.Now)).ToList());
+        });
+
+        dash.MapPost("/addpaymentdetails", async (HttpContext c) =>
+        {
+            var b = await Body(c);
+            lock (s)
+            {
+                var u = s.User(I(b, "userid"));
+                int type = I(b, "paymenttype"), packageId = I(b, "packageid"), serviceId = I(b, "serviceid");
+                if (u == null || type < 1 || type > 4) return J(0, 400);
+                var p = new Payment { userid = u.userid, paymenttype = type, price = D(b, "price"), paymentdate = DateTimeOffset.Now };
+                if (packageId > 0)
+                {
+                    var k = s.Catalogue.packages.FirstOrDefault(x => x.packageId == packageId && x.isavailableonline && x.packagestatus == 1);
+                    if (k == null) return J(0, 400);
+                    p.packageid = k.packageId; p.packagename = k.packagename; p.servicenames = k.servicenames;
+                    p.servicetype = k.servicetype; p.size = k.size; p.totalcredits = k.credits ?? 0;
+                }
+                else
+                {
+                    var sv = s.Catalogue.services.FirstOrDefault(x => x.serviceid == serviceId);
+                    if (sv == null) return J(0, 400);
+                    p.serviceid = sv.serviceid; p.packagename = sv.label; p.servicenames = sv.servicename;
+                    p.servicetype = sv.servicetype; p.size = sv.size; p.totalcredits = sv.servicetype == 2 ? 0 : 1;
+                }
+                p.paymentid = s.NextId("payment");
+                s.Payments.Add(p);
+                return J(p.paymentid);
+            }
+        });
+
+        dash.MapGet("/getusersubscriptions", (HttpContext c) =>
+        {
+            lock (s) { int uid = QI(c, "UserId"); return J(s.Payments.Where(p => p.userid == uid).OrderBy(p => p.paymentid).Select(Sub).ToList()); }
+        });
+
+        dash.MapGet("/getcredithistory", (HttpContext c) =>
+        {
+            lock (s)
+            {
+                int uid = QI(c, "userId");
+                var mine = s.Payments.Where(p => p.userid == uid && p.totalcredits > 0).OrderBy(p => p.paymentid).ToList();
+                return J(new
+                {
+                    lstactivecredits = mine.Where(p => p.usedcredits < p.totalcredits).Select(Sub).ToList(),
+                    lstusedcredits = mine.Where(p => p.usedcredits >= p.totalcredits).Select(Sub).ToList(),
+                });
+            }
+        });
+
+        dash.MapGet("/getdocumenthistory", (HttpContext c) =>
+        {
+            lock (s)
+            {
+                int uid = QI(c, "userId");
+                return J(s.Documents.Where(d => d.userid == uid).OrderBy(d => d.createdon).Select(d =>
+                {
+                    var p = s.Payments.FirstOrDefault(x => x.paymentid == d.paymentid);
+                    return new { documentid = d.certificateid, documentname = d.certificatename, paymentid = p?.paymentid ?? 0,
+                        packagename = p?.packagename, paymentdate = p == null ? null : Day(p.paymentdate) };
+                }).ToList());
+            }
+        });
+    }
+}
