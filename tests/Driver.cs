@@ -56,8 +56,25 @@ namespace Cytanix.Tests
 
         public Driver Tap(string text) => Do($"tap {Line(text)}");
 
-        public Driver Type(string text, string value) => Do($"type {Line(text)} {value}");
+        // Types into the entry with that placeholder.
+        public Driver Type(string placeholder, string value) => Do($"type {Line($"\"{placeholder}\"")} {value}");
 
         public Driver Pick(string text, int index) => Do($"pick {Line(text)} {index}");
+
+        // J3: signs up through the sign-up page, then returns to the login page.
+        public Driver SignUp(string name, string email, string password)
+        {
+            Tap("Sign Up").Type("Enter your name", name).Type("Your email address", email)
+                .Type("Password", password).Type("Confirm Password", password).Tap("button: Sign Up");
+            return Tap("left_arrow.png");
+        }
+
+        // J2: the first sign-in with the mailed code, then "Remind me later": the dashboard shows.
+        public Driver SignIn(Backend backend, string name = "Ann", string email = "ann@example.com", string password = "Secret1!")
+        {
+            SignUp(name, email, password).Type("Your email address", email).Type("Password", password).Tap("button: Login");
+            Type("Code sent to your email", backend.Store.UserByEmail(email).verificationnumber).Tap("button: Login");
+            return Tap("Remind me later");
+        }
     }
 }

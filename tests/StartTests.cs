@@ -15,7 +15,7 @@ namespace Cytanix.Tests
             Assert.Contains("\"Your email address\" [red]", app.Screen());
             Assert.Contains("\"Password\" [red]", app.Screen());
 
-            app.Type("Your email address", "someone.example").Type("\"Password\"", "Secret1!").Tap("button: Login");
+            app.Type("Your email address", "someone.example").Type("Password", "Secret1!").Tap("button: Login");
             Assert.Contains("snackbar: Enter valid email address", app.Said());
 
             app.Tap("Sign Up");

@@ -92,7 +92,7 @@ namespace Cytanix.Host
             var parts = line.Trim().Split(new[] { ' ' }, 3, StringSplitOptions.RemoveEmptyEntries);
             if (parts.Length == 0 || parts[0] == "show")
             {
-                Show();
+                Run(() => { });
                 return true;
             }
             if (parts[0] == "quit")

@@ -1,0 +1,78 @@
+using System;
+using System.Threading;
+using Cytanix.Views;
+using Xunit;
+
+namespace Cytanix.Tests
+{
+    public class AccountTests
+    {
+        [Fact]
+        public void SignUpChecksThePasswordAndShowsTheSuccessPage()
+        {
+            using var backend = new Backend();
+            var app = new Driver();
+            app.Tap("Sign Up").Type("Enter your name", "Ann").Type("Your email address", "ann@example.com")
+                .Type("Password", "secret").Type("Confirm Password", "secret").Tap("button: Sign Up");
+            Assert.Contains("snackbar: Password should contain atleast one uppercase letter", app.Said());
+
+            app.Type("Password", "Secret1!").Type("Confirm Password", "Secret2!").Tap("button: Sign Up");
+            Assert.Contains("snackbar: Password & confirm password mismatch", app.Said());
+            Assert.Empty(backend.Store.Users);
+
+            app.Type("Confirm Password", "Secret1!").Tap("button: Sign Up");
+            Assert.IsType<SignupSuccessPage>(app.Phone.CurrentPage);
+            Assert.Contains("Welcome Ann!", app.Screen());
+            Assert.Contains("Check ann@example.com", app.Screen());
+            var user = backend.Store.UserByEmail("ann@example.com");
+            Assert.Equal(0, user.status);
+            Assert.Contains(backend.Store.Mails, mail => mail.Contains(user.verificationnumber));
+
+            app.Tap("left_arrow.png");
+            Assert.IsType<LoginPage>(app.Phone.CurrentPage);
+        }
+
+        [Fact]
+        public void FirstSignInAsksForTheMailedCode()
+        {
+            using var backend = new Backend();
+            var app = new Driver().SignUp("Ann", "ann@example.com", "Secret1!");
+            app.Type("Your email address", "ann@example.com").Type("Password", "Secret1!").Tap("button: Login");
+            Assert.Contains("Code sent to your email", app.Screen());
+
+            app.Type("Code sent to your email", "000000").Tap("button: Login");
+            Assert.Contains("snackbar: Invalid verification code", app.Said());
+            Assert.IsType<LoginPage>(app.Phone.CurrentPage);
+
+            app.Type("Code sent to your email", backend.Store.UserByEmail("ann@example.com").verificationnumber).Tap("button: Login");
+            Assert.IsType<SecurityQuestion>(app.Phone.CurrentPage);
+            Assert.Equal(1, backend.Store.UserByEmail("ann@example.com").status);
+        }
+
+        [Fact]
+        public void SignInWithThePasswordCountsWrongAttemptsThenLocks()
+        {
+            using var backend = new Backend();
+            new Driver().SignIn(backend);
+            var app = new Driver();
+            app.Type("Your email address", "ann@example.com").Type("Password", "Secret1!").Tap("button: Login");
+            Assert.IsType<SecurityQuestion>(app.Phone.CurrentPage);
+
+            app = new Driver();
+            app.Type("Your email address", "ann@example.com").Type("Password", "Wrong1!x").Tap("button: Login");
+            Assert.Contains("snackbar: Enter valid email id & password", app.Said());
+            app.Tap("button: Login");
+            Assert.Contains("snackbar: Your have only one more attempt", app.Said());
+            app.Tap("button: Login");
+            var user = backend.Store.UserByEmail("ann@example.com");
+            Assert.Equal(0, user.status);
+            Assert.NotNull(user.aclockedat);
+
+            app.Type("Password", "Secret1!").Tap("button: Login");
+            Thread.Sleep(1100);
+            app.Do("show");
+            Assert.Contains("You have reached unsuccessful password Attempt Count.Wait for", app.Screen());
+            Assert.IsType<LoginPage>(app.Phone.CurrentPage);
+        }
+    }
+}
