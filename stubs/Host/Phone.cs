@@ -61,14 +61,19 @@ namespace Cytanix.Host
             DependencyService.RegisterSingleton<IFacebookManager>(new FacebookManager(this));
             DependencyService.RegisterSingleton<IGoogleManager>(new GoogleManager(this));
             Plugin.DeviceInput.Ask = Ask;
+            // Each handler answers for this phone's app only: an earlier phone in the same process (tests) keeps out.
             MessagingCenter.Subscribe<Page, AlertArguments>(this, "Xamarin.SendAlert", async (page, alert) =>
             {
-                var buttons = alert.Cancel == null ? $"[{alert.Accept}]" : $"[y: {alert.Accept} / n: {alert.Cancel}]";
+                if (Application.Current != App)
+                    return;
+                var buttons = alert.Cancel == null ? $"[{alert.Accept}]" : alert.Accept == null ? $"[{alert.Cancel}]" : $"[y: {alert.Accept} / n: {alert.Cancel}]";
                 var answer = await Ask($"alert: {alert.Title} {alert.Message} {buttons}".Replace("  ", " "));
                 alert.SetResult(alert.Cancel == null || answer.Trim().StartsWith("y", StringComparison.OrdinalIgnoreCase));
             });
             MessagingCenter.Subscribe<Page, ActionSheetArguments>(this, "Xamarin.ShowActionSheet", async (page, sheet) =>
             {
+                if (Application.Current != App)
+                    return;
                 var options = sheet.Buttons.Concat(new[] { sheet.Destruction, sheet.Cancel }).Where(o => o != null).ToList();
                 var answer = await Ask($"sheet: {sheet.Title} " + string.Join(" ", options.Select((o, i) => $"[{i + 1}: {o}]")));
                 sheet.SetResult(int.TryParse(answer, out var n) && n >= 1 && n <= options.Count ? options[n - 1] : sheet.Cancel);
@@ -129,6 +134,13 @@ namespace Cytanix.Host
         {
             mainThread.Post(_ => action(), null);
             mainThread.RunUntilIdle(() => questions.Count > 0);
+            // The page on screen has its renderer, as on the phone: the alerts it asked for before now come up.
+            var page = CurrentPage;
+            if (page != null && !page.IsPlatformEnabled)
+            {
+                mainThread.Post(_ => page.IsPlatformEnabled = true, null);
+                mainThread.RunUntilIdle(() => questions.Count > 0);
+            }
             Show();
         }
 
@@ -305,7 +317,10 @@ namespace Cytanix.Host
                 switch (element)
                 {
                     case InputView input:
+                        // Focused to type into, left when done, as on the phone.
+                        ((IElementController)input).SetValueFromRenderer(VisualElement.IsFocusedPropertyKey, true);
                         input.Text = text;
+                        ((IElementController)input).SetValueFromRenderer(VisualElement.IsFocusedPropertyKey, false);
                         break;
                     case DatePicker date:
                         date.Date = DateTime.ParseExact(text, date.Format, CultureInfo.InvariantCulture);
