@@ -76,5 +76,18 @@ namespace Cytanix.Tests
             Type("Code sent to your email", backend.Store.UserByEmail(email).verificationnumber).Tap("button: Login");
             return Tap("Remind me later");
         }
+
+        // J7: the first sign-in as SignIn, but question i is picked in slot i and given answers[i], then Submit.
+        public Driver SignInAnswering(Backend backend, params string[] answers)
+        {
+            SignUp("Ann", "ann@example.com", "Secret1!").Type("Your email address", "ann@example.com").Type("Password", "Secret1!").Tap("button: Login");
+            Type("Code sent to your email", backend.Store.UserByEmail("ann@example.com").verificationnumber).Tap("button: Login");
+            for (var i = 0; i < answers.Length; i++)
+            {
+                var slot = Line("= (none)");
+                Do($"pick {slot} {i}").Do($"type {slot + 1} {answers[i]}");
+            }
+            return Tap("button: Submit");
+        }
     }
 }
