@@ -50,7 +50,8 @@ namespace Cytanix.Host
         public Task<Stream> GetStreamAsync(Uri uri, CancellationToken cancellationToken) =>
             new HttpClient().GetStreamAsync(uri, cancellationToken);
 
-        public IIsolatedStorageFile GetUserStoreForApplication() => throw new NotSupportedException("No isolated storage on this host.");
+        // UriImageSource keeps its image cache here.
+        public IIsolatedStorageFile GetUserStoreForApplication() => new IsolatedStorage();
 
         public void OpenUriAction(Uri uri) => print($"open {uri}");
 
@@ -88,6 +89,28 @@ namespace Cytanix.Host
             timer = new Timer(_ => mainThread.Post(__ => SendSignals(), null), null, 0, 16);
 
         protected override void DisableTimer() => timer?.Dispose();
+    }
+
+    // The app's private storage: a folder under the machine's temporary folder.
+    public class IsolatedStorage : IIsolatedStorageFile
+    {
+        private readonly string root = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "cytanix-storage")).FullName;
+
+        private string Full(string path) => Path.Combine(root, path);
+
+        public Task CreateDirectoryAsync(string path) => Task.FromResult(Directory.CreateDirectory(Full(path)));
+
+        public Task<bool> GetDirectoryExistsAsync(string path) => Task.FromResult(Directory.Exists(Full(path)));
+
+        public Task<bool> GetFileExistsAsync(string path) => Task.FromResult(File.Exists(Full(path)));
+
+        public Task<DateTimeOffset> GetLastWriteTimeAsync(string path) => Task.FromResult(new DateTimeOffset(File.GetLastWriteTime(Full(path))));
+
+        public Task<Stream> OpenFileAsync(string path, FileMode mode, FileAccess access) =>
+            Task.FromResult<Stream>(File.Open(Full(path), mode, access));
+
+        public Task<Stream> OpenFileAsync(string path, FileMode mode, FileAccess access, FileShare share) =>
+            Task.FromResult<Stream>(File.Open(Full(path), mode, access, share));
     }
 
     public class SystemResourcesProvider : ISystemResourcesProvider
