@@ -51,9 +51,13 @@ namespace Cytanix.Host
         }
 
         // Runs posted work until nothing is queued and no operation is in flight, or until stop() holds.
-        public void RunUntilIdle(Func<bool> stop)
+        // Once the run has lasted a second (the app waits, e.g. on a delay), waiting() is called once while nothing
+        // is queued, so the screen is shown as it is during the wait.
+        public void RunUntilIdle(Func<bool> stop, Action waiting = null)
         {
             SetSynchronizationContext(this);
+            var started = DateTime.UtcNow;
+            var called = false;
             while (true)
             {
                 (SendOrPostCallback callback, object state) work;
@@ -63,9 +67,17 @@ namespace Cytanix.Host
                     {
                         if (Volatile.Read(ref pending) <= 0 || stop())
                             return;
+                        if (waiting != null && !called && DateTime.UtcNow - started > TimeSpan.FromSeconds(1))
+                            break;
                         Monitor.Wait(queue, 100);
                     }
-                    work = queue.Dequeue();
+                    work = queue.Count > 0 ? queue.Dequeue() : default;
+                }
+                if (work.callback == null)
+                {
+                    called = true;
+                    waiting();
+                    continue;
                 }
                 work.callback(work.state);
             }

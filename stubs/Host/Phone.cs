@@ -129,11 +129,12 @@ namespace Cytanix.Host
             return true;
         }
 
-        // Runs the action on the main thread, then the app until it is idle or asks something, then shows the page.
+        // Runs the action on the main thread, then the app until it is idle or asks something, then shows the page
+        // (also while it waits on a delay, e.g. a banner that hides after some seconds).
         private void Run(Action action)
         {
             mainThread.Post(_ => action(), null);
-            mainThread.RunUntilIdle(() => questions.Count > 0);
+            mainThread.RunUntilIdle(() => questions.Count > 0, Show);
             // The page on screen has its renderer, as on the phone: the alerts it asked for before now come up.
             var page = CurrentPage;
             if (page != null && !page.IsPlatformEnabled)
