@@ -286,6 +286,12 @@ namespace Cytanix.Host
 
             public void Tap()
             {
+                // As on the phone, a view that is not enabled takes no tap.
+                if (element is VisualElement visual && !visual.IsEnabled)
+                {
+                    phone.Print("not enabled: nothing happens");
+                    return;
+                }
                 switch (element)
                 {
                     case ListView list:
