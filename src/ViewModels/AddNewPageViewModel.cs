@@ -115,7 +115,7 @@ namespace Cytanix.ViewModels
                 else if(Helepers.CommonModel.IsFromRecentDocs)
                 {
                     IsLoading = true;
-                    App.SelectedFromPage = "recentdocs";
+                    App.SelectedFromPage = "RecentDocs";
                     await _navigationService.NavigateAsync("RecentDocs");
                     IsLoading = false;
                 }

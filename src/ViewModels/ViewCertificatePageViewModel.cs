@@ -230,9 +230,9 @@ namespace Cytanix.ViewModels
             }
             if (Assets != null)
             {
-                // type 1 marks a wallet item, and every other value is treated as a file. The same
-                // number is looked up by name in AuthenticationType, so a value with no enum
-                // member gives a null name.
+                // type 1 marks a wallet item, and every other value is treated as a file. The
+                // authentication type is looked up by name in AuthenticationType, so a value with
+                // no enum member gives a null name.
                 if (Assets.type == 1)
                     IsFromWallet = true;
                 else
@@ -241,7 +241,7 @@ namespace Cytanix.ViewModels
                 IssuerName = Assets.issuer;
                 IssuerDate = Assets.IssueDate;
                 DocType = "Professional Development";
-                AuthenticationType = Enum.GetName(typeof(Helepers.Enums.AuthenticationType), Assets.type);
+                AuthenticationType = Enum.GetName(typeof(Helepers.Enums.AuthenticationType), Assets.authenticationtype);
                 url = Assets.certificatePath;
                 DocumnetUrl = url;
                 // On Android a PDF is routed through the Google Docs viewer URL, so the web view
