@@ -32,11 +32,11 @@ namespace Cytanix.Views
         public void BindData()
         {
             viewModel.IsLoading = true;
+            // Every rebuild starts from an empty grid so earlier tiles are not stacked under the
+            // new ones, and a search that matches nothing shows none.
+            WalletGrid.Children.Clear();
             if (viewModel != null && viewModel.lstassets != null && viewModel.lstassets.Count > 0)
             {
-                // Every rebuild starts from an empty grid so earlier tiles are not stacked under
-                // the new ones.
-                WalletGrid.Children.Clear();
                 int i = 0, j = 0;
                 foreach (var items in viewModel.lstassets)
                 {
