@@ -273,6 +273,8 @@ namespace Cytanix.Tests
             app.Tap("] Recent Docs");
             Assert.Contains("] Diploma", app.Screen());
             Assert.Contains("] Notes", app.Screen());
+            app.Type("Certificate Name", "x");
+            Assert.DoesNotContain("Notes", app.Screen());
             app.Type("Certificate Name", "no");
             Assert.DoesNotContain("Diploma", app.Screen());
 
