@@ -24,7 +24,7 @@ namespace Cytanix.Tests
             app.Tap("] Add New").Tap(kind).Tap("Upload File").Do(path);
 
         // A document the server already holds for Ann (user 1), with its stored file.
-        private static Document Stored(Backend backend, string name, int type, int authenticationtype, string folderpath = "MyFiles\\")
+        private static Document Stored(Backend backend, string name, int type, int authenticationtype)
         {
             var store = backend.Store;
             lock (store)
@@ -35,7 +35,7 @@ namespace Cytanix.Tests
                 var document = new Document
                 {
                     certificateid = store.NextId("document"), userid = 1, certificatename = name, issuer = "MIT", issueddate = "05/04/2020", type = type,
-                    authenticationtype = authenticationtype, folderpath = folderpath, uploadname = file.uploadname, updatedon = DateTimeOffset.Now
+                    authenticationtype = authenticationtype, folderpath = "MyFiles\\", uploadname = file.uploadname, updatedon = DateTimeOffset.Now
                 };
                 store.Documents.Add(document);
                 return document;
