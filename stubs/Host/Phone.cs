@@ -134,15 +134,26 @@ namespace Cytanix.Host
         private void Run(Action action)
         {
             mainThread.Post(_ => action(), null);
-            mainThread.RunUntilIdle(() => questions.Count > 0, Show);
-            // The page on screen has its renderer, as on the phone: the alerts it asked for before now come up.
-            var page = CurrentPage;
-            if (page != null && !page.IsPlatformEnabled)
-            {
-                mainThread.Post(_ => page.IsPlatformEnabled = true, null);
-                mainThread.RunUntilIdle(() => questions.Count > 0);
-            }
+            do
+                mainThread.RunUntilIdle(Asking, Show);
+            while (Enable());
             Show();
+        }
+
+        private bool Asking()
+        {
+            Enable();
+            return questions.Count > 0;
+        }
+
+        // The page on screen has its renderer, as on the phone: the alerts it asked for come up.
+        private bool Enable()
+        {
+            var page = CurrentPage;
+            if (page == null || page.IsPlatformEnabled)
+                return false;
+            mainThread.Post(_ => page.IsPlatformEnabled = true, null);
+            return true;
         }
 
         private void Back()
