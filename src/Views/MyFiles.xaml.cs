@@ -29,10 +29,12 @@ namespace Cytanix.Views
 				BindData();
 			});
 
+			// Only its own view model's long press: an earlier MyFiles page still on the stack would
+			// otherwise show its sheet too, with no folder pressed.
 			MessagingCenter.Subscribe<MyFilesViewModel>(this, "LongPress", (sender) =>
 			  {
 				  ActionView();
-			  });
+			  }, viewModel);
 
 			MessagingCenter.Subscribe<MyFilesViewModel>(this, "Validation", (sender) =>
 			{
@@ -247,7 +249,8 @@ namespace Cytanix.Views
                    viewModel.finalAssets = viewModel.tempAssetlist.Where(a => a.certificatename.ToLower().StartsWith(e.NewTextValue.ToLower())).ToList();
 
                 if (viewModel.lstFolders != null && viewModel.tempLstFolders != null && viewModel.tempLstFolders.listofFolders != null && viewModel.tempLstFolders.listofFolders.Count > 0)
-                    viewModel.lstFolders.listofFolders = viewModel.tempLstFolders.listofFolders.Where(l => l.name.ToLower().StartsWith(e.NewTextValue.ToLower())).ToList();
+                    // A list of its own: lstFolders is the same object as tempLstFolders, which must keep every folder.
+                    viewModel.lstFolders = new FoldersList { listofFolders = viewModel.tempLstFolders.listofFolders.Where(l => l.name.ToLower().StartsWith(e.NewTextValue.ToLower())).ToList() };
 
                 BindData();
             }
