@@ -89,5 +89,17 @@ namespace Cytanix.Tests
             }
             return Tap("button: Submit");
         }
+
+        // J15-J18, the free path from MyFiles: Add New, Non-certified, a small .pdf, its name and item `folder` of the
+        // folder picker, the terms checked, Submit: the page is MyFiles again.
+        public Driver AddFile(string name, int folder)
+        {
+            var pdf = Path.Combine(Path.GetTempPath(), $"cytanix-test-{Guid.NewGuid():N}.pdf");
+            File.WriteAllText(pdf, "%PDF-1.4\n%%EOF\n");
+            Tap("Add New").Tap("Non-Certified Files").Tap("Upload File").Do(pdf);
+            File.Delete(pdf);
+            Type("What is the name of this documnet?", name).Pick("Select Folder", folder).Tap("button: UPLOAD");
+            return Tap("check_box_empty.png").Tap("button: Submit");
+        }
     }
 }
