@@ -70,24 +70,25 @@ namespace Cytanix.Tests
         }
 
         // J2: the first sign-in with the mailed code, then "Remind me later": the dashboard shows.
-        public Driver SignIn(Backend backend, string name = "Ann", string email = "ann@example.com", string password = "Secret1!")
-        {
-            SignUp(name, email, password).Type("Your email address", email).Type("Password", password).Tap("button: Login");
-            Type("Code sent to your email", backend.Store.UserByEmail(email).verificationnumber).Tap("button: Login");
-            return Tap("Remind me later");
-        }
+        public Driver SignIn(Backend backend, string name = "Ann", string email = "ann@example.com", string password = "Secret1!") =>
+            Verify(backend, name, email, password).Tap("Remind me later");
 
         // J7: the first sign-in as SignIn, but question i is picked in slot i and given answers[i], then Submit.
         public Driver SignInAnswering(Backend backend, params string[] answers)
         {
-            SignUp("Ann", "ann@example.com", "Secret1!").Type("Your email address", "ann@example.com").Type("Password", "Secret1!").Tap("button: Login");
-            Type("Code sent to your email", backend.Store.UserByEmail("ann@example.com").verificationnumber).Tap("button: Login");
+            Verify(backend, "Ann", "ann@example.com", "Secret1!");
             for (var i = 0; i < answers.Length; i++)
             {
                 var slot = Line("= (none)");
                 Do($"pick {slot} {i}").Do($"type {slot + 1} {answers[i]}");
             }
             return Tap("button: Submit");
+        }
+
+        private Driver Verify(Backend backend, string name, string email, string password)
+        {
+            SignUp(name, email, password).Type("Your email address", email).Type("Password", password).Tap("button: Login");
+            return Type("Code sent to your email", backend.Store.UserByEmail(email).verificationnumber).Tap("button: Login");
         }
 
         // J15-J18, the free path from MyFiles: Add New, Non-certified, a small .pdf, its name and item `folder` of the

@@ -11,19 +11,8 @@ namespace Cytanix.Tests
 {
     public class SharingTests
     {
-        private static readonly string Pdf = Path.Combine(Path.GetTempPath(), "cytanix-sharing-test.pdf");
-
         // The free path (J14, J15, J17, J18) from the dashboard: a small PDF saved to My Files as "Diploma".
-        private static Driver AddFile(Driver app)
-        {
-            File.WriteAllText(Pdf, "%PDF-1.4\n%%EOF\n");
-            app.Tap("Add New").Tap("Non-Certified").Tap("Upload File").Do(Pdf)
-                .Type("What is the name of this documnet?", "Diploma").Type("Who issued this documnet?", "Uni")
-                .Pick("Select Folder", 1).Tap("UPLOAD");
-            return app.Tap("check_box_empty.png").Tap("button: Submit");
-        }
-
-        private static Driver SignedInWithFile(Backend backend) => AddFile(new Driver().SignIn(backend).Tap("Skip Intro"));
+        private static Driver SignedInWithFile(Backend backend) => new Driver().SignIn(backend).Tap("Skip Intro").AddFile("Diploma", 1);
 
         [Fact]
         public void CopyPutsTheShareLinkOnTheClipboard()
@@ -92,7 +81,7 @@ namespace Cytanix.Tests
             var app = new Driver().SignIn(backend).Tap("Skip Intro").Tap("Hamburger_icon.png").Tap("Share History");
             Assert.Contains("label: No records found", app.Screen());
 
-            AddFile(app.Tap("left_arrow.png")).Tap("Diploma").Tap("Share").Tap("Send via Email")
+            app.Tap("left_arrow.png").AddFile("Diploma", 1).Tap("Diploma").Tap("Share").Tap("Send via Email")
                 .Type("Enter email address...", "bob@example.com").Pick("Select permission level", 0).Tap("button: SEND");
             app.Tap("left_arrow.png").Tap("left_arrow.png").Tap("Hamburger_icon.png").Tap("Share History");
             Assert.Contains("item: Document ID: 1 Document Name: Diploma", app.Screen());
@@ -116,8 +105,9 @@ namespace Cytanix.Tests
             Assert.Contains("label: Payments history not available", app.Screen());
 
             // The paid wallet path of J18, paid only by this test's own answer.
-            File.WriteAllText(Pdf, "%PDF-1.4\n%%EOF\n");
-            app.Tap("left_arrow.png").Tap("Add New").Tap("Self-Verified").Tap("Upload File").Do(Pdf)
+            var pdf = Path.Combine(Path.GetTempPath(), "cytanix-sharing-test.pdf");
+            File.WriteAllText(pdf, "%PDF-1.4\n%%EOF\n");
+            app.Tap("left_arrow.png").Tap("Add New").Tap("Self-Verified").Tap("Upload File").Do(pdf)
                 .Type("What is the name of this documnet?", "Licence").Type("Who issued this documnet?", "State").Tap("UPLOAD");
             app.Do($"tap {app.Line("Starter -$9.99") + 3}");
             try
