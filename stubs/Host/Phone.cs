@@ -118,7 +118,7 @@ namespace Cytanix.Host
             {
                 "tap" => target.Tap,
                 "type" => () => target.Type(text),
-                "pick" => () => target.Pick(int.Parse(text)),
+                "pick" when int.TryParse(text, out var index) => () => target.Pick(index),
                 "hold" => target.Hold,
                 _ => null
             };
@@ -340,11 +340,18 @@ namespace Cytanix.Host
                         input.Text = text;
                         ((IElementController)input).SetValueFromRenderer(VisualElement.IsFocusedPropertyKey, false);
                         break;
-                    case DatePicker date:
-                        date.Date = DateTime.ParseExact(text, date.Format, CultureInfo.InvariantCulture);
+                    // A picker takes only a date or time that it can show, as on the phone.
+                    case DatePicker date when DateTime.TryParseExact(text, date.Format, CultureInfo.InvariantCulture, DateTimeStyles.None, out var day):
+                        date.Date = day;
                         break;
-                    case TimePicker time:
-                        time.Time = TimeSpan.Parse(text, CultureInfo.InvariantCulture);
+                    case TimePicker time when TimeSpan.TryParse(text, CultureInfo.InvariantCulture, out var clock):
+                        time.Time = clock;
+                        break;
+                    case DatePicker date:
+                        phone.Print($"not a date: type it as {date.Format}");
+                        break;
+                    case TimePicker _:
+                        phone.Print("not a time: type it as hh:mm");
                         break;
                     default:
                         phone.Print("nothing to type into there");
