@@ -34,7 +34,7 @@ namespace Cytanix.Tests
                 store.Files.Add(file);
                 var document = new Document
                 {
-                    certificateid = store.NextId("document"), userid = 1, certificatename = name, issuer = "MIT", issueddate = "05/04/2020", type = type,
+                    certificateid = store.NextId("document"), userid = 1, certificatename = name, issuer = "MIT", issueddate = new DateTime(2020, 4, 5), type = type,
                     authenticationtype = authenticationtype, folderpath = "MyFiles\\", uploadname = file.uploadname, updatedon = DateTimeOffset.Now
                 };
                 store.Documents.Add(document);
@@ -195,6 +195,10 @@ namespace Cytanix.Tests
             Choose(app, "Starter").Tap("APPLY");
             Assert.Contains("label: -$2.00", app.Screen());
             Assert.Contains("label: $7.99", app.Screen());
+            app.Tap("Remove Coupon Code");
+            Choose(app, "Basic");
+            Assert.Contains($"{app.Line("label: Total") + 1} label: $4.99", app.Screen());
+            Choose(app, "Starter");
 
             app.Tap("button: Paypal").Tap("check_box_empty.png").Tap("button: Submit");
             Assert.Contains("snackbar: Please make the payment", app.Said());
@@ -299,9 +303,10 @@ namespace Cytanix.Tests
             app.Tap("close.png").Tap("] Edit");
             Assert.IsType<DocumnetData>(app.Phone.CurrentPage);
             Assert.Contains("\"What is the name of this documnet?\": Notes", app.Screen());
+            Assert.Contains("date: 04-05-2020", app.Screen());
             app.Type("What is the name of this documnet?", "Lecture notes").Tap("UPLOAD").Tap("check_box_empty.png").Tap("button: Submit");
             Assert.IsType<MyFiles>(app.Phone.CurrentPage);
-            Assert.Equal("Lecture notes", notes.certificatename);
+            Assert.Equal(("Lecture notes", new DateTime(2020, 4, 5)), (notes.certificatename, notes.issueddate?.Date));
         }
 
         [Fact]

@@ -65,11 +65,16 @@ namespace Cytanix.Tests
             Assert.Equal(@"MyFiles\Papers", backend.Store.Folders.Single().path);
             Assert.Equal(@"MyFiles\Papers\", backend.Store.Documents.Single().folderpath);
 
-            app.Do($"hold {app.Line("tap/hold")}").Do("2");
+            // A rename cancelled from the popup leaves Add Folder adding.
+            app.Do($"hold {app.Line("tap/hold")}").Do("1").Tap("button: Cancel");
+            app.Tap("Add Folder").Type("Enter folder name", "Extra").Tap("button: Add");
+            Assert.Equal(new[] { @"MyFiles\Papers", @"MyFiles\Extra" }, backend.Store.Folders.Select(f => f.path));
+
+            app.Do($"hold {app.Line("tap: [folder.png] Papers") + 1}").Do("2");
             Assert.Contains("? alert: Delete Are you sure wanto to delete this folder?", app.Screen());
             app.Do("y");
             Assert.DoesNotContain("Papers", app.Screen());
-            Assert.Empty(backend.Store.Folders);
+            Assert.Equal(@"MyFiles\Extra", backend.Store.Folders.Single().path);
         }
     }
 }

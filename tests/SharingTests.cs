@@ -103,11 +103,13 @@ namespace Cytanix.Tests
             Assert.Contains("label: No Used Credits Available", app.Screen());
             app.Tap("left_arrow.png").Tap("Hamburger_icon.png").Tap("Payment History");
             Assert.Contains("label: Payments history not available", app.Screen());
+            app.Tap("left_arrow.png").Tap("Profile & Settings").Tap("Document History");
+            Assert.Contains("label: Document history not available", app.Screen());
 
             // The paid wallet path of J18, paid only by this test's own answer.
             var pdf = Path.Combine(Path.GetTempPath(), "cytanix-sharing-test.pdf");
             File.WriteAllText(pdf, "%PDF-1.4\n%%EOF\n");
-            app.Tap("left_arrow.png").Tap("Add New").Tap("Self-Verified").Tap("Upload File").Do(pdf)
+            app.Tap("left_arrow.png").Tap("left_arrow.png").Tap("Add New").Tap("Self-Verified").Tap("Upload File").Do(pdf)
                 .Type("What is the name of this documnet?", "Licence").Type("Who issued this documnet?", "State").Tap("UPLOAD");
             app.Do($"tap {app.Line("Starter -$9.99") + 3}");
             try

@@ -265,6 +265,7 @@ namespace Cytanix.ViewModels
             {
                 IsLoading = true;
                 FolderName = string.Empty;
+                IsEditFolder = false;
                 PopUpIsVisible = true;
                 IsLoading = false;
             }
@@ -349,8 +350,6 @@ namespace Cytanix.ViewModels
                                 DisplayAlert("", result["reason"]);
                             }
                         }
-                        // The edit flag is cleared only when the server returned a result; on null
-                        // the next save still renames.
                         IsEditFolder = false;
                     }
                 }

@@ -1135,6 +1135,7 @@ namespace Cytanix.ViewModels
             isRemoveCouponCodeVisible = false;
             SubTotalLabel = "$0.00";
             TotalLabel = "$0.00";
+            Savings = 0;
             SavingsLabel = "-$0.00";
             IsPaymentDone = false;
             IsSubmitButtonEnabled = false;

@@ -69,7 +69,7 @@ public static class ServerApp
         DateTimeOffset.TryParse(S(o, k), Inv, DateTimeStyles.AssumeLocal, out var t) ? t : null;
     static JsonNode First(JsonNode a) => a is JsonArray arr && arr.Count > 0 ? arr[0] : null;
     static bool Same(string a, string b) => string.Equals(a, b, StringComparison.OrdinalIgnoreCase);
-    static string Day(DateTimeOffset d) => d.ToString("dd/MM/yyyy", Inv);
+    static string Day(DateTimeOffset? d) => d?.ToString("dd/MM/yyyy", Inv);
     static string Api(HttpContext c) => $"{c.Request.Scheme}://{c.Request.Host}/api/";
     static string FileUrl(HttpContext c, UploadedFile f) => f == null ? null : Api(c) + "files/" + f.uploadname;
     static string ThumbUrl(HttpContext c, UploadedFile f) => f == null ? null : f.extension == ".pdf" ? Api(c) + "thumbnails/pdf.png" : FileUrl(c, f);
@@ -100,7 +100,7 @@ public static class ServerApp
         assetid = d?.certificateid ?? 0, certificatename = d?.certificatename, originalname = f?.originalname, uploadname = f?.uploadname,
         thumbnailname = f == null ? null : f.extension == ".pdf" ? "pdf.png" : f.uploadname, size = f?.size.ToString(Inv),
         extension = f?.extension ?? "", thumbnailpath = ThumbUrl(c, f), uploadpath = FileUrl(c, f), type = d?.type ?? type,
-        issueddate = d?.issueddate, certificateid = d?.certificateid ?? 0, userid = f?.userid ?? d?.userid ?? 0, issuer = d?.issuer,
+        issueddate = Day(d?.issueddate), certificateid = d?.certificateid ?? 0, userid = f?.userid ?? d?.userid ?? 0, issuer = d?.issuer,
         filepath = f?.filerelativepath, authenticationtype = d?.authenticationtype ?? 0, filerelativepath = f?.filerelativepath,
         filehash = f?.filehash, certificatePath = FileUrl(c, f), folderpath = d?.folderpath, isfilesizeexceed = exceed, paymentid = d?.paymentid,
     };
@@ -437,7 +437,7 @@ public static class ServerApp
                     return J(false, 400);
                 var doc = new Document
                 {
-                    userid = uid, certificatename = name, issuer = S(b, "issuer"), issueddate = S(b, "issueddate"), expireddate = S(b, "expireddate"),
+                    userid = uid, certificatename = name, issuer = S(b, "issuer"), issueddate = T(b, "issueddate"), expireddate = S(b, "expireddate"),
                     type = type, authenticationtype = auth, folderpath = folder, folder = Full(uid, Clean(folder)), uploadname = up,
                     createdon = DateTimeOffset.Now, updatedon = DateTimeOffset.Now,
                 };
@@ -465,7 +465,7 @@ public static class ServerApp
                 var folder = d != null && d.type == 2 && !string.IsNullOrWhiteSpace(fp) ? DocFolder(s, uid, fp) : d?.folderpath;
                 if (d == null || string.IsNullOrEmpty(name) || folder == null || Taken(s, uid, d.type, d.certificateid, name, Clean(folder)))
                     return J(false, 400);
-                d.certificatename = name; d.issuer = S(b, "issuer"); d.issueddate = S(b, "issueddate") ?? d.issueddate;
+                d.certificatename = name; d.issuer = S(b, "issuer"); d.issueddate = T(b, "issueddate") ?? d.issueddate;
                 d.expireddate = S(b, "expireddate"); d.folderpath = folder; d.folder = Full(uid, Clean(folder)); d.updatedon = DateTimeOffset.Now;
                 return J(true);
             }
@@ -484,7 +484,7 @@ public static class ServerApp
                 var p = UseCredit(s, uid, I(b, "paymentid"), auth);
                 if (p == null) return J(false, 400);
                 d.type = 1; d.authenticationtype = auth; d.certificatename = name; d.issuer = S(b, "issuer");
-                d.issueddate = S(b, "issueddate") ?? d.issueddate; d.expireddate = S(b, "expireddate");
+                d.issueddate = T(b, "issueddate") ?? d.issueddate; d.expireddate = S(b, "expireddate");
                 d.folderpath = Root + "\\"; d.folder = Full(uid, Root); d.paymentid = p.paymentid; d.creditcount = p.usedcredits;
                 d.updatedon = DateTimeOffset.Now;
                 return J(true);
@@ -543,7 +543,7 @@ public static class ServerApp
                 var sh = new Share
                 {
                     shareid = s.NextId("share"), userid = uid, certificateid = d.certificateid, documentname = d.certificatename,
-                    documentdate = d.issueddate, sharewith = to, permissionstype = type, secretkey = type == 3 ? key : null,
+                    documentdate = Day(d.issueddate), sharewith = to, permissionstype = type, secretkey = type == 3 ? key : null,
                     expireson = type == 1 ? null : T(b, "Date"), message = S(b, "message"), shareddate = DateTimeOffset.Now, link = Store.Random(16),
                 };
                 s.Shares.Add(sh);
@@ -734,12 +734,13 @@ public static class ServerApp
             lock (s)
             {
                 int uid = QI(c, "userId");
-                return J(s.Documents.Where(d => d.userid == uid).OrderBy(d => d.createdon).Select(d =>
+                var rows = s.Documents.Where(d => d.userid == uid).OrderBy(d => d.createdon).Select(d =>
                 {
                     var p = s.Payments.FirstOrDefault(x => x.paymentid == d.paymentid);
                     return new { documentid = d.certificateid, documentname = d.certificatename, paymentid = p?.paymentid ?? 0,
-                        packagename = p?.packagename, paymentdate = p == null ? null : Day(p.paymentdate) };
-                }).ToList());
+                        packagename = p?.packagename, paymentdate = Day(p?.paymentdate) };
+                }).ToList();
+                return J(rows.Count == 0 ? null : rows);   // the client reads null as "no history"
             }
         });
     }

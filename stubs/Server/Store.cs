@@ -56,7 +56,7 @@ public class Document
     public int userid { get; set; }
     public string certificatename { get; set; }
     public string issuer { get; set; }
-    public string issueddate { get; set; }
+    public DateTimeOffset? issueddate { get; set; }
     public string expireddate { get; set; }
     public int type { get; set; }
     public int authenticationtype { get; set; }
