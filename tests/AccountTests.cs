@@ -69,8 +69,12 @@ namespace Cytanix.Tests
             Assert.NotNull(user.aclockedat);
 
             app.Type("Password", "Secret1!").Tap("button: Login");
-            Thread.Sleep(1100);
-            app.Do("show");
+            // The countdown ticks on a timer thread; wait for its first tick.
+            for (var i = 0; i < 50 && !app.Screen().Contains("Attempt Count.Wait for"); i++)
+            {
+                Thread.Sleep(200);
+                app.Do("show");
+            }
             Assert.Contains("You have reached unsuccessful password Attempt Count.Wait for", app.Screen());
             Assert.IsType<LoginPage>(app.Phone.CurrentPage);
         }
