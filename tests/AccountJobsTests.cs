@@ -1,3 +1,4 @@
+using Cytanix.ViewModels;
 using Cytanix.Views;
 using Xunit;
 
@@ -9,6 +10,8 @@ namespace Cytanix.Tests
         public void SocialSignInAndSignUpOpenTheDashboard()
         {
             using var backend = new Backend();
+            for (var i = 0; i < 32768; i++)
+                backend.Store.NextId("user");
             var app = new Driver();
             app.Tap("LOGIN WITH FACEBOOK").Do("Ann").Do("Lee").Do("ann@fb.com");
             Assert.IsType<LandingPage>(app.Phone.CurrentPage);
@@ -16,12 +19,14 @@ namespace Cytanix.Tests
             var user = backend.Store.UserByEmail("ann@fb.com");
             Assert.Equal((2, 1, "Ann", "Lee"), (user.providertype, user.status, user.firstname, user.lastname));
             Assert.Contains(App.AccessToken, backend.Store.Tokens.Keys);
+            Assert.Equal(user.userid, App.UserId);
 
             app = new Driver();
             app.Tap("Sign Up").Tap("SIGN UP WITH GOOGLE").Do("Bob Roe").Do("bob@gmail.com");
             Assert.IsType<LandingPage>(app.Phone.CurrentPage);
             Assert.Contains("Welcome Bob Roe", app.Screen());
             Assert.Equal(3, backend.Store.UserByEmail("bob@gmail.com").providertype);
+            Assert.Equal(backend.Store.UserByEmail("bob@gmail.com").userid, App.UserId);
         }
 
         [Fact]
@@ -30,18 +35,23 @@ namespace Cytanix.Tests
             using var backend = new Backend();
             new Driver().SignInAnswering(backend, "Rex", "Paris", "Smith");
             var app = new Driver();
-            app.Tap("Forgot Password?").Type("Enter Email", "nobody@example.com").Tap("SUBMIT");
+            app.Tap("Forgot Password?").Type("Enter Email", "nobody@example.info").Tap("SUBMIT");
             Assert.Contains("snackbar: User not exists", app.Said());
 
             app.Type("Enter Email", "ann@example.com").Tap("SUBMIT");
             Assert.Contains("label: In which city were you born?", app.Screen());
             Assert.Equal(3, app.Screen().Split("entry \"Answere\"").Length - 1);
+            // The saved answers stay on the server, which checks the typed ones.
+            var questions = ((ForgotPasswordPageViewModel)app.Phone.CurrentPage.BindingContext).LstSecurityQuestions;
+            Assert.All(questions, question => Assert.Equal("", question.Value));
             var first = app.Line("\"Answere\"");
-            app.Do($"type {first} Rex").Do($"type {first} Rex").Do($"type {first + 2} Lyon").Tap("button: Submit");
+            app.Do($"type {first} Rex").Do($"type {first} Rex").Tap("button: Submit");
             Assert.Contains("? alert: Please correctly answer atleast 2 question [OK]", app.Said());
+            app.Do("ok").Do($"type {first + 2} Lyon").Tap("button: Submit");
+            Assert.Contains("snackbar: Please correctly answer atleast 2 question", app.Said());
             Assert.Empty(backend.Store.ResetTokens);
 
-            app.Do("ok").Do($"type {first + 4} Smith").Tap("button: Submit");
+            app.Do($"type {first + 4} Smith").Tap("button: Submit");
             Assert.Contains("snackbar: Reset Password link sent to your mail.", app.Said());
             Assert.Contains(backend.Store.Mails, mail => mail.StartsWith("MAIL to ann@example.com: reset your password"));
         }
@@ -122,7 +132,9 @@ namespace Cytanix.Tests
             Assert.Contains("snackbar: Password mismatch", app.Said());
             app.Type("New Password", "newpass1").Type("Re-enter New Password", "newpass1").Tap("button: Submit");
             Assert.Contains("snackbar: Password should contain atleast one uppercase letter", app.Said());
-            app.Type("Old Password", "Wrong1!x").Type("New Password", "Newpass1!").Type("Re-enter New Password", "Newpass1!").Tap("button: Submit");
+            app.Type("New Password", "aaaaaNewpass1!").Type("Re-enter New Password", "aaaaaNewpass1!").Tap("button: Submit");
+            Assert.Contains("snackbar: Password should contain atleast one uppercase letter", app.Said());
+            app.Type("Old Password", "Wrong1!x").Type("New Password", "Newpass1&").Type("Re-enter New Password", "Newpass1&").Tap("button: Submit");
             Assert.Contains("snackbar: Old password is incorrect", app.Said());
 
             app.Type("Old Password", "Secret1!").Tap("button: Submit");
@@ -131,7 +143,7 @@ namespace Cytanix.Tests
             app = new Driver();
             app.Type("Your email address", "ann@example.com").Type("Password", "Secret1!").Tap("button: Login");
             Assert.Contains("snackbar: Enter valid email id & password", app.Said());
-            app.Type("Password", "Newpass1!").Tap("button: Login");
+            app.Type("Password", "Newpass1&").Tap("button: Login");
             Assert.IsType<SecurityQuestion>(app.Phone.CurrentPage);
         }
     }

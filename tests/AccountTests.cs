@@ -1,6 +1,8 @@
 using System;
 using System.Threading;
+using Cytanix.Services;
 using Cytanix.Views;
+using Xamarin.Forms;
 using Xunit;
 
 namespace Cytanix.Tests
@@ -27,6 +29,7 @@ namespace Cytanix.Tests
             var user = backend.Store.UserByEmail("ann@example.com");
             Assert.Equal(0, user.status);
             Assert.Contains(backend.Store.Mails, mail => mail.Contains(user.verificationnumber));
+            Assert.DoesNotContain(user.verificationnumber, user.data);
 
             app.Tap("left_arrow.png");
             Assert.IsType<LoginPage>(app.Phone.CurrentPage);
@@ -36,6 +39,8 @@ namespace Cytanix.Tests
         public void FirstSignInAsksForTheMailedCode()
         {
             using var backend = new Backend();
+            for (var i = 0; i < 32768; i++)
+                backend.Store.NextId("user");
             var app = new Driver().SignUp("Ann", "ann@example.com", "Secret1!");
             app.Type("Your email address", "ann@example.com").Type("Password", "Secret1!").Tap("button: Login");
             Assert.Contains("Code sent to your email", app.Screen());
@@ -47,6 +52,7 @@ namespace Cytanix.Tests
             app.Type("Code sent to your email", backend.Store.UserByEmail("ann@example.com").verificationnumber).Tap("button: Login");
             Assert.IsType<SecurityQuestion>(app.Phone.CurrentPage);
             Assert.Equal(1, backend.Store.UserByEmail("ann@example.com").status);
+            Assert.Equal(32769, App.UserId);
         }
 
         [Fact]
@@ -67,6 +73,16 @@ namespace Cytanix.Tests
             var user = backend.Store.UserByEmail("ann@example.com");
             Assert.Equal(0, user.status);
             Assert.NotNull(user.aclockedat);
+            // The phone gets neither the hash nor the salt, cannot lift the lock, and gets no token.
+            var service = DependencyService.Get<IServiceBase>();
+            var mine = service.IsExistingUser("ann@example.com", null).Result[0];
+            Assert.Equal((null, null), (mine.password, mine.passwordsalt));
+            mine.status = 1;
+            mine.unsuccessfulattemptcount = 0;
+            mine.aclockedat = null;
+            service.UpdatePasswordCount(mine).Wait();
+            Assert.NotNull(user.aclockedat);
+            Assert.Empty(service.GetAccessToken().Result);
 
             app.Type("Password", "Secret1!").Tap("button: Login");
             // The countdown ticks on a timer thread; wait for its first tick.

@@ -59,7 +59,7 @@ namespace Cytanix.Services
         Task<FoldersList> GetFolders(int UserId, string Path);
         Task<FoldersList> SaveFolders(string Path, string FolderName);
 
-        Task<Dictionary<string,string>> ForgotPassword(int UserId, string UserMailId);
+        Task<Dictionary<string,string>> ForgotPassword(int UserId, string UserMailId, List<Answers> answers);
 
         Task<List<SubFolder>>GetSubFolders(int UserId, string FileType);
 

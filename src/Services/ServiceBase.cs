@@ -14,7 +14,7 @@ namespace Cytanix.Services
 {
     public class ServiceBase:IServiceBase
     {
-        private static string BaseUrl => Environment.GetEnvironmentVariable("API_BASE_URL") ?? "http://portal-dev.example/api/";
+        private static string BaseUrl => Environment.GetEnvironmentVariable("API_BASE_URL") ?? "https://portal-dev.example/api/";
         public HttpClient _client { get; set; }
         public ServiceBase()
         {
@@ -32,8 +32,10 @@ namespace Cytanix.Services
             var userRegistrationModel = new List<UserRegistrationModel>();
             try
             {
-                var _url = string.Concat(BaseUrl, "auth/getuserbyusername", "?username=", UserName, "&password=", Password, "&pageaccess=access");
-                var response = await _client.GetStringAsync(_url).ConfigureAwait(false);
+                var _url = string.Concat(BaseUrl, "auth/getuserbyusername", "?pageaccess=access");
+                var content = new StringContent(JsonConvert.SerializeObject(new { username = UserName, password = Password }), Encoding.UTF8, "application/json");
+                var result = await _client.PostAsync(_url, content).ConfigureAwait(false);
+                var response = await result.Content.ReadAsStringAsync();
                 if (!string.IsNullOrWhiteSpace(response))
                 {
                     userRegistrationModel = JsonConvert.DeserializeObject<List<UserRegistrationModel>>(response);
@@ -64,6 +66,8 @@ namespace Cytanix.Services
             catch (Exception ex)
             {
                 dstregistartion = false;
+                var errorDict = new Dictionary<string, string> { { "Page", "ServiceBase" }, { "Region:", "UpdatePasswordCount" } };
+                Crashes.TrackError(ex, errorDict);
             }
             return dstregistartion;
         }
@@ -100,6 +104,8 @@ namespace Cytanix.Services
             try
             {
                 var _url = string.Concat(BaseUrl, "auth/getSecurityQuestions", "?pageaccess=access");
+                _client.DefaultRequestHeaders.Remove("EncodingCharSet");
+                _client.DefaultRequestHeaders.Remove("ContentType");
                 _client.DefaultRequestHeaders.Add("EncodingCharSet", "Encoding.UTF8");
                 _client.DefaultRequestHeaders.Add("ContentType", "application/json");
                 var response =  _client.GetStringAsync(_url).Result;
@@ -124,8 +130,10 @@ namespace Cytanix.Services
             Dictionary<string, string> KeyValues = new Dictionary<string, string> { };
             try
             {
-                var _Url= BaseUrl + "auth/sha256Encrypt" + "?password="+ Password + "&passwordsalt="+ PasswordSalt + "&pageaccess=access";
-                var response = await _client.GetStringAsync(_Url).ConfigureAwait(false);
+                var _Url= BaseUrl + "auth/sha256Encrypt" + "?pageaccess=access";
+                var content = new StringContent(JsonConvert.SerializeObject(new { password = Password, passwordsalt = PasswordSalt }), Encoding.UTF8, "application/json");
+                var result = await _client.PostAsync(_Url, content).ConfigureAwait(false);
+                var response = await result.Content.ReadAsStringAsync();
                 if (!string.IsNullOrWhiteSpace(response))
                 {
                     KeyValues = JsonConvert.DeserializeObject<Dictionary<string, string>>(response);
@@ -180,8 +188,10 @@ namespace Cytanix.Services
                 {
                     _client.DefaultRequestHeaders.Add("x-access-token", App.AccessToken);
                 }
-                var _Url = BaseUrl + "dashboard/changepassword" + "?userid=" + App.UserId + "&oldpassword=" + OldPasswod + "&newpassword=" + NewPassword;
-                var response = await _client.GetStringAsync(_Url).ConfigureAwait(false);
+                var _Url = BaseUrl + "dashboard/changepassword";
+                var content = new StringContent(JsonConvert.SerializeObject(new { userid = App.UserId, oldpassword = OldPasswod, newpassword = NewPassword }), Encoding.UTF8, "application/json");
+                var changeResult = await _client.PostAsync(_Url, content).ConfigureAwait(false);
+                var response = await changeResult.Content.ReadAsStringAsync();
                 if (!string.IsNullOrWhiteSpace(response))
                 {
                     result = JsonConvert.DeserializeObject<Dictionary<string,string>>(response);
@@ -524,6 +534,8 @@ namespace Cytanix.Services
                     _client.DefaultRequestHeaders.Add("x-access-token", App.AccessToken);
                 }
                 var _url = BaseUrl + "dashboard/getsecurityquestion" + "?userid=" + UserId;
+                _client.DefaultRequestHeaders.Remove("EncodingCharSet");
+                _client.DefaultRequestHeaders.Remove("ContentType");
                 _client.DefaultRequestHeaders.Add("EncodingCharSet", "Encoding.UTF8");
                 _client.DefaultRequestHeaders.Add("ContentType", "application/json");
                 var response = _client.GetStringAsync(_url).Result;
@@ -628,13 +640,15 @@ namespace Cytanix.Services
         /// <summary>
         /// Forgot Password
         /// </summary>
-        public async Task<Dictionary<string,string>> ForgotPassword(int UserId,string UserMailId)
+        public async Task<Dictionary<string,string>> ForgotPassword(int UserId,string UserMailId, List<Answers> answers)
         {
             Dictionary<string, string> dict = new Dictionary<string, string>();
             try
             {
                 var _Url = BaseUrl + "sendMail/resetpasswordnotification" + "?UserId=" + UserId + "&UserMailId=" + UserMailId + "&pageaccess=access";
-                var response = await _client.GetStringAsync(_Url).ConfigureAwait(false);
+                var content = new StringContent(JsonConvert.SerializeObject(answers), Encoding.UTF8, "application/json");
+                var result = await _client.PostAsync(_Url, content).ConfigureAwait(false);
+                var response = await result.Content.ReadAsStringAsync();
                 if (response != null)
                 {
                     dict = JsonConvert.DeserializeObject<Dictionary<string, string>>(response);

@@ -99,19 +99,22 @@ namespace Cytanix.ViewModels
         {
 
             // Each empty field turns its placeholder red independently, so several can be flagged
-            // at once.
-            if(string.IsNullOrEmpty(OldPassword))
+            // at once; a filled field turns back to gray.
+            if(string.IsNullOrWhiteSpace(OldPassword))
             {
                 OldPasswordPHColor = Color.Red;
             }
+            else OldPasswordPHColor = Color.Gray;
             if(string.IsNullOrWhiteSpace(NewPassword))
             {
                 NewPasswordPHColor = Color.Red;
             }
+            else NewPasswordPHColor = Color.Gray;
             if(string.IsNullOrWhiteSpace(ReEnterdPassword))
             {
                 ReEnterdPasswordPHColor = Color.Red;
             }
+            else ReEnterdPasswordPHColor = Color.Gray;
             // The mismatch alert appears only when both new fields have text, so an empty field is
             // reported by colour alone.
             if(!string.IsNullOrWhiteSpace(NewPassword)&&!string.IsNullOrWhiteSpace(ReEnterdPassword))
@@ -122,9 +125,7 @@ namespace Cytanix.ViewModels
                     
                 }
             }
-            // The old password is checked here with IsNullOrWhiteSpace, which is stricter than the
-            // IsNullOrEmpty check that coloured it; a whitespace-only old password is not coloured
-            // red and is still not submitted.
+            // The old password is checked with IsNullOrWhiteSpace, as it was coloured above.
             if(NewPassword==ReEnterdPassword&&!string.IsNullOrWhiteSpace(OldPassword)&&!string.IsNullOrWhiteSpace(NewPassword)&&!string.IsNullOrWhiteSpace(ReEnterdPassword))
             {
                  // The result of the call is not inspected, so the user gets no feedback from this

@@ -104,7 +104,7 @@ namespace Cytanix.ViewModels
             }
             if (!string.IsNullOrEmpty(UserName))
             {
-                Regex regex = new Regex(@"^([\w\.\-]+)@([\w\-]+)((\.(\w){2,3})+)$");
+                Regex regex = new Regex(@"^([\w\.\-]+)@([\w\-]+)((\.(\w){2,})+)$");
                 if (!string.IsNullOrEmpty(UserName))
                 {
                     if (!regex.Match(UserName).Success)
@@ -135,7 +135,9 @@ namespace Cytanix.ViewModels
                         {
                             if (obj.QuestionId == secObj.SQId)
                             {
-                                secObj.Value = obj.Answer;
+                                // The server keeps the answers and checks them: an answered question gets an
+                                // empty Value, which takes the answer typed on the page.
+                                secObj.Value = string.Empty;
                             }
                         });
 
@@ -161,13 +163,18 @@ namespace Cytanix.ViewModels
         public async void ForgotPassword()
         {
             IsLoading = true;
-            var result = await ServiceBase.ForgotPassword(UserId, UserName);
+            var answers = LstSecurityQuestions.Where(s => !string.IsNullOrEmpty(s.Value)).Select(s => new Answers(s.SQId, s.Value)).ToList();
+            var result = await ServiceBase.ForgotPassword(UserId, UserName, answers);
             IsLoading = false;
             if (result.ContainsKey("success"))
             {
                 if (Convert.ToBoolean(result["success"]))
                 {
                     DisplayAlert("", "Reset Password link sent to your mail.");
+                }
+                else
+                {
+                    DisplayAlert("", result.ContainsKey("message") ? result["message"] : "Something went wrong");
                 }
             }
             else

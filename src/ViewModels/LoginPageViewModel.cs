@@ -13,7 +13,7 @@ using Xamarin.Forms;
 
 namespace Cytanix.ViewModels
 {
-    public class LoginPageViewModel : BaseViewModel
+    public class LoginPageViewModel : BaseViewModel, INavigationAware
     {
         public string _Email;
         public string Email
@@ -105,6 +105,12 @@ namespace Cytanix.ViewModels
         }
 
         System.Timers.Timer timer = new System.Timers.Timer();
+        // The network check runs while this page is shown and alerts once each time the connection goes.
+        private Func<bool> checkNetwork;
+        private bool isShown = true;
+        private bool wasOffline;
+        // Only the page that started a Facebook or Google login takes its details.
+        private bool isSocialLogin;
         public LoginPageViewModel(INavigationService navigationService)
         {
             _navigationService = navigationService;
@@ -114,19 +120,21 @@ namespace Cytanix.ViewModels
             GooglePlusClicked = new Command(GooglePlusLogin);
             ForgotPasswordClicked = new Command(ForgotPassword);
 
-            Device.StartTimer(TimeSpan.FromSeconds(1), () =>
+            Device.StartTimer(TimeSpan.FromSeconds(1), checkNetwork = () =>
             {
-                if (App.IsConnection == false)
+                if (App.IsConnection == false && !wasOffline)
                 {
                     DisplayAlert("No Internet Connection", "Make sure Wi-Fi or cellular data is turned on, then try again");
                 }
-                return true;
+                wasOffline = App.IsConnection == false;
+                return isShown;
             });
 
             MessagingCenter.Subscribe<GoogleUser, String>(this, "Details", (sender, args) =>
             {
-                if (args != null)
+                if (args != null && isSocialLogin)
                 {
+                    isSocialLogin = false;
                     string[] dataArray = args.Split(',');
                     UserRegistrationModel userRegistrationModel = new UserRegistrationModel { username = dataArray[0], email = dataArray[1], providertype = 3, status = 1 };
                     SocialMediaRegistration(userRegistrationModel);
@@ -134,8 +142,9 @@ namespace Cytanix.ViewModels
             });
             MessagingCenter.Subscribe<FacebookUserModel, String>(this, "Details", (sender, args) =>
             {
-                if (args != null)
+                if (args != null && isSocialLogin)
                 {
+                    isSocialLogin = false;
                     string[] dataArray = args.Split(',');
                     UserRegistrationModel userRegistrationModel = new UserRegistrationModel { firstname = dataArray[0], lastname = dataArray[1], email = dataArray[2], username = dataArray[0] + " " + dataArray[1], providertype = 2, status = 1 };
                     SocialMediaRegistration(userRegistrationModel);
@@ -163,7 +172,7 @@ namespace Cytanix.ViewModels
 
             if (!string.IsNullOrEmpty(Email))
             {
-                Regex regexPat = new Regex(@"^([\w\.\-]+)@([\w\-]+)((\.(\w){2,3})+)$");
+                Regex regexPat = new Regex(@"^([\w\.\-]+)@([\w\-]+)((\.(\w){2,})+)$");
                 if (!string.IsNullOrEmpty(Email) && regexPat.Match(Email).Success == false)
                 {
                     DisplayAlert("", "Enter valid email address");
@@ -227,19 +236,9 @@ namespace Cytanix.ViewModels
                             {
                                 userRegistrationModel[0].unsuccessfulattemptcount = 0;
                             }
-                            var hashedPassword = await ServiceBase.GetPasswordHash(Password, userRegistrationModel[0].passwordsalt);
-                            if (hashedPassword == null)
-                            {
-                                return;
-                            }
-                            var Salt = hashedPassword["salt"];
-                            var Passwordhash = hashedPassword["passwordHash"];
-
-                            if (string.IsNullOrWhiteSpace(Passwordhash))
-                            {
-                                return;
-                            }
-                            if (Passwordhash == userRegistrationModel[0].password && userRegistrationModel[0].unsuccessfulattemptcount <= (userRegistrationModel[0].passwordattemptcount - 1))
+                            // IsExistingUser sent the password: the server checked it and keeps the count and the
+                            // lock, so a right password comes back with no unsuccessful attempt counted.
+                            if (userRegistrationModel[0].unsuccessfulattemptcount == 0)
                             {
                                 if (userRegistrationModel[0].status == 0)
                                 {
@@ -262,7 +261,7 @@ namespace Cytanix.ViewModels
                                         }
                                         if (data.ContainsKey("userid"))
                                         {
-                                            App.UserId = Convert.ToInt16(data["userid"]);
+                                            App.UserId = Convert.ToInt32(data["userid"]);
                                         }
                                         if (data.ContainsKey("username"))
                                         {
@@ -330,14 +329,6 @@ namespace Cytanix.ViewModels
                                 await _navigationService.NavigateAsync("LandingPage");
                                 return;
                             }
-                            if (!userRegistrationModel[0].unsuccessfulattemptcount.HasValue)
-                            {
-                                userRegistrationModel[0].unsuccessfulattemptcount = 1;
-                            }
-                            else
-                            {
-                                userRegistrationModel[0].unsuccessfulattemptcount = userRegistrationModel[0].unsuccessfulattemptcount + 1;
-                            }
                             if (userRegistrationModel[0].unsuccessfulattemptcount == (userRegistrationModel[0].passwordattemptcount - 1))
                             {
                                 DisplayAlert("", "Your have only one more attempt");
@@ -384,6 +375,7 @@ namespace Cytanix.ViewModels
                 catch (Exception)
                 {
                     IsLoading = false;
+                    DisplayAlert("", "Something went wrong");
                 }
                 finally
                 {
@@ -448,6 +440,7 @@ namespace Cytanix.ViewModels
             if (IsLoading == false)
             {
                 IsLoading = true;
+                isSocialLogin = true;
                 DependencyService.Get<IFacebookManager>().Login(OnLoginComplete);
                 IsLoading = false;
             }
@@ -457,6 +450,7 @@ namespace Cytanix.ViewModels
             if (IsLoading == false)
             {
                 IsLoading = true;
+                isSocialLogin = true;
                 DependencyService.Get<IGoogleManager>().Login(OnLoginComplete);
                 IsLoading = false;
             }
@@ -495,7 +489,7 @@ namespace Cytanix.ViewModels
                     }
                     if (UserRegistrationData.ContainsKey("userId"))
                     {
-                        App.UserId = Convert.ToInt16(UserRegistrationData["userId"]);
+                        App.UserId = Convert.ToInt32(UserRegistrationData["userId"]);
                     }
                     if (UserRegistrationData.ContainsKey("username"))
                     {
@@ -542,6 +536,20 @@ namespace Cytanix.ViewModels
         private void OnLoginComplete(FacebookUserModel googleUser, string message)
         {
 
+        }
+
+        public new void OnNavigatedFrom(NavigationParameters parameters)
+        {
+            isShown = false;
+        }
+
+        public new void OnNavigatedTo(NavigationParameters parameters)
+        {
+            if (!isShown)
+            {
+                isShown = true;
+                Device.StartTimer(TimeSpan.FromSeconds(1), checkNetwork);
+            }
         }
     }
 }

@@ -85,8 +85,9 @@ namespace Cytanix.ViewModels
 
         public async void BindData()
         {
-            // This call is not awaited; a null result leaves every field unset.
-            userRegistrationModel = ServiceBase.GetUserDetailsByID(App.UserId);
+            // This call is not awaited; a null result leaves every field unset, and Save starts from an
+            // empty model.
+            userRegistrationModel = ServiceBase.GetUserDetailsByID(App.UserId) ?? new UserRegistrationModel();
 
             if (userRegistrationModel != null)
             {

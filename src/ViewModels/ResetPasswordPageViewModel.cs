@@ -117,8 +117,8 @@ namespace Cytanix.ViewModels
 
         public async void ResetPassword()
         {
-            // ResetPassword never sets IsLoading, so repeated taps can send overlapping change
-            // requests.
+            // IsLoading is held while the change request is in flight, so repeated taps send no
+            // overlapping requests.
             if (!IsLoading)
             {
                 if (string.IsNullOrWhiteSpace(OldPassword))
@@ -146,17 +146,17 @@ namespace Cytanix.ViewModels
                         return;
                     }
                     // Lookaheads need at least one uppercase, one lowercase and one non-word
-                    // character anywhere. The trailing .{8,12}$ is not anchored at the start, so
-                    // the match can begin partway in; "Abcdefg!" (8 chars) passes, and a longer
-                    // string still passes if its last 8 to 12 characters satisfy the rule.
-                    Regex regex = new Regex(@"((?=.*[A-Z])(?=.*[a-z])(?=.*\W).{8,12}$)");
+                    // character anywhere; the whole password is 8 to 12 characters.
+                    Regex regex = new Regex(@"^((?=.*[A-Z])(?=.*[a-z])(?=.*\W).{8,12}$)");
                     if (!regex.Match(NewPassword).Success)
                     {
                         DisplayAlert("", "Password should contain atleast one uppercase letter,one lowercase letter,one special character,should be between 8 to 12 characters");
                         return;
                     }
                     Dictionary<string, string> pswdChangeResult = new Dictionary<string, string>();
+                    IsLoading = true;
                     pswdChangeResult = await ServiceBase.ChangePassword(OldPassword,NewPassword);
+                    IsLoading = false;
                     // A null or empty result, or one without "success", shows nothing to the user.
                     if ((pswdChangeResult != null) && (pswdChangeResult.Count > 0))
                     {

@@ -226,7 +226,6 @@ namespace Cytanix.ViewModels
                 };
                 IsLoading = true;
                 var response = await ServiceBase.UpdateSecurityQuestion(App.UserId , newData);
-                IsLoading = false;
                 // Navigation happens only when "success" is present and converts to true; any
                 // other response leaves the user on this page with no message.
                 if (response.ContainsKey("success"))
@@ -236,9 +235,9 @@ namespace Cytanix.ViewModels
                         await _navigationService.NavigateAsync("LandingPage");
                     }
                 }
+                IsLoading = false;
 
                 }
-            IsLoading = false;
 
 
         }

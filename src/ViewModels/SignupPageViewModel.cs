@@ -23,7 +23,8 @@ namespace Cytanix.ViewModels
         public Color _PasswordPHColor;
         public string _ConfirmPassword;
         public Color _ConfirmPasswordPHColor;
-        public string VertificationNumber = string.Empty;
+        // Only the page that started a Facebook or Google sign-up takes its details.
+        private bool isSocialLogin;
         #endregion
 
         #region Public Properties
@@ -99,8 +100,9 @@ namespace Cytanix.ViewModels
 
             MessagingCenter.Subscribe<GoogleUser, string>(this, "Details", (sender, args) =>
             {
-                if (args != null)
+                if (args != null && isSocialLogin)
                 {
+                    isSocialLogin = false;
                     var splittedStrings = args.Split(',');
                     UserRegistrationModel userRegistrationModel = new UserRegistrationModel
                     {
@@ -116,8 +118,9 @@ namespace Cytanix.ViewModels
 
             MessagingCenter.Subscribe<FacebookUserModel, string>(this, "Details", (sender, args) =>
             {
-                if (args != null)
+                if (args != null && isSocialLogin)
                 {
+                    isSocialLogin = false;
                     var splittedStrings = args.Split(',');
                     UserRegistrationModel userRegistrationModel = new UserRegistrationModel
                     {
@@ -164,7 +167,7 @@ namespace Cytanix.ViewModels
                     if (!string.IsNullOrEmpty(Email))
                     {
                         // Email validation
-                        Regex reEmail = new Regex(@"^([\w\.\-]+)@([\w\-]+)((\.(\w){2,3})+)$");
+                        Regex reEmail = new Regex(@"^([\w\.\-]+)@([\w\-]+)((\.(\w){2,})+)$");
 
                         if (!string.IsNullOrEmpty(Email) && !(reEmail.Match(Email).Success))
                         {
@@ -175,7 +178,7 @@ namespace Cytanix.ViewModels
                     if (!string.IsNullOrWhiteSpace(Name) && !string.IsNullOrWhiteSpace(Email) && !string.IsNullOrWhiteSpace(Password) && !string.IsNullOrWhiteSpace(ConfirmPassword))
                     {
                         // Password validation
-                        Regex rePass = new Regex(@"((?=.*[A-Z])(?=.*[a-z])(?=.*\W).{8,12}$)");
+                        Regex rePass = new Regex(@"^((?=.*[A-Z])(?=.*[a-z])(?=.*\W).{8,12}$)");
 
 
                         if (!string.IsNullOrEmpty(Password) && !(rePass.Match(Password).Success))
@@ -193,7 +196,7 @@ namespace Cytanix.ViewModels
                         #endregion
 
                         IsLoading = true;
-                        var data = generateRandomNumber();
+                        // The server makes the verification code and mails it.
                         UserRegistrationModel userRegistrationModel = new UserRegistrationModel
                         {
                             username = Name,
@@ -201,8 +204,6 @@ namespace Cytanix.ViewModels
                             password = Password,
                             providertype = 1,
                             status = 0,
-                            data=data,
-                            verificationnumber=VertificationNumber,
                             role = 2
                         };
                         IsLoading = true;
@@ -235,7 +236,8 @@ namespace Cytanix.ViewModels
                 }
                 catch (Exception)
                 {
-
+                    IsLoading = false;
+                    DisplayAlert("", "Something went wrong");
                 }
             }
         }
@@ -250,6 +252,7 @@ namespace Cytanix.ViewModels
             if (!IsLoading)
             {
                 IsLoading = true;
+                isSocialLogin = true;
                 DependencyService.Get<IFacebookManager>().Login(OnLoginComplete);
                 IsLoading = false;
             }
@@ -259,6 +262,7 @@ namespace Cytanix.ViewModels
             if (!IsLoading && !IsLoading)
             {
                 IsLoading = true;
+                isSocialLogin = true;
                 DependencyService.Get<IGoogleManager>().Login(OnLoginComplete);
                 IsLoading = false;
             }
@@ -286,7 +290,7 @@ namespace Cytanix.ViewModels
                     if (signupResult.ContainsKey("token"))
                         App.AccessToken = signupResult["token"];
                     if (signupResult.ContainsKey("userId"))
-                        App.UserId = Convert.ToInt16(signupResult["userId"]);
+                        App.UserId = Convert.ToInt32(signupResult["userId"]);
                     if (signupResult.ContainsKey("username"))
                         App.Username = signupResult["username"].ToString();
                     if (success.ToLower() == "true")
@@ -312,32 +316,5 @@ namespace Cytanix.ViewModels
         {
         }
         #endregion
-
-        public string generateRandomNumber()
-        {
-            var randomBytes = new byte[4];
-            using (var rng = RandomNumberGenerator.Create())
-                rng.GetBytes(randomBytes);
-            var code = (BitConverter.ToUInt32(randomBytes, 0) % 999999).ToString("D6");  //This creates a random number with 6 digit to send to the new user for verification.
-            VertificationNumber = code;
-            List<Verification> userverification = new List<Verification>();
-            userverification.Add(new Verification
-            {
-                verificationCode = code,
-                createdOn = DateTime.Now.ToString(),
-                verifiedOn = DateTime.Now.ToString(),
-                status = 1,
-                expiresOn = null,
-                verifiedIp = null,
-                verifiedMachine = null
-            });
-            Data data = new Data();
-            data.userVerification = userverification;
-            data.userSecurityQuestions = null;
-
-            string displaydata = JsonConvert.SerializeObject(data, Newtonsoft.Json.Formatting.None);
-            return displaydata;
-
-        }
     }
 }

@@ -162,29 +162,26 @@ namespace Cytanix.ViewModels
                             if (userSecurityQuestions[0] != null && userSecurityQuestions[0].QuestionId != 0)
                             {
                                 // Single throws when no catalogue entry has this id, or more than
-                                // one does; the exception lands in the empty catch, so the
-                                // remaining slots are left unfilled and no error is shown.
+                                // one does; the catch below tells the user, and the remaining slots
+                                // are left unfilled.
                                 SelectedFirstQuestion = SecurityQuestions.Single(s => s.SQId == userSecurityQuestions[0].QuestionId).SQTitle;
                                 FirstQuesAnswer = userSecurityQuestions[0].Answer;
                                 FirstAnswerEnable = true;
                             }
-                            // Indexes 1 to 3 are read once Count is above zero, so a user with
-                            // fewer than four saved answers throws ArgumentOutOfRangeException
-                            // here. The empty catch swallows it, and the slots filled before the
-                            // throw are kept.
-                            if (userSecurityQuestions[1] != null && userSecurityQuestions[1].QuestionId != 0)
+                            // Indexes 1 to 3 are read only when the user saved that many answers.
+                            if (userSecurityQuestions.Count > 1 && userSecurityQuestions[1] != null && userSecurityQuestions[1].QuestionId != 0)
                             {
                                 SelectedSecondQuestion = SecurityQuestions.Single(s => s.SQId == userSecurityQuestions[1].QuestionId).SQTitle;
                                 SecondQuesAnswere = userSecurityQuestions[1].Answer;
                                 SecondAnswerEnable = true;
                             }
-                            if (userSecurityQuestions[2] != null && userSecurityQuestions[2].QuestionId != 0)
+                            if (userSecurityQuestions.Count > 2 && userSecurityQuestions[2] != null && userSecurityQuestions[2].QuestionId != 0)
                             {
                                 SelectedThirdQuestion = SecurityQuestions.Single(s => s.SQId == userSecurityQuestions[2].QuestionId).SQTitle;
                                 ThirdQuesAnswere = userSecurityQuestions[2].Answer;
                                 ThirdAnswerEnable = true;
                             }
-                            if (userSecurityQuestions[3] != null && userSecurityQuestions[3].QuestionId != 0)
+                            if (userSecurityQuestions.Count > 3 && userSecurityQuestions[3] != null && userSecurityQuestions[3].QuestionId != 0)
                             {
                                 SelectedFourthQuestion = SecurityQuestions.Single(s => s.SQId == userSecurityQuestions[3].QuestionId).SQTitle;
                                 FourthQuesAnswere = userSecurityQuestions[3].Answer;
@@ -202,7 +199,7 @@ namespace Cytanix.ViewModels
             }
             catch(Exception)
             {
-
+                DisplayAlert("", "Something went wrong");
             }
         }
 

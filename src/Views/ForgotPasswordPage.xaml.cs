@@ -105,8 +105,6 @@ namespace Cytanix.Views
             if (count >= 2)
             {
                 viewModel.ForgotPassword();
-                count = 0;
-                answeredIds.Clear();
             }
             else
             {
@@ -118,11 +116,14 @@ namespace Cytanix.Views
         {
             Entry txt = (Entry)sender;
             string answere = txt.Text;
-            int id = Convert.ToInt16(txt.AutomationId);
+            int id = Convert.ToInt32(txt.AutomationId);
 
             if (!string.IsNullOrWhiteSpace(answere))
             {
-                if (viewModel.LstSecurityQuestions.Single(s => s.SQId == id).Value == answere && answeredIds.Add(id))
+                // The answer goes to the server with the others, which checks them; here each answered
+                // question counts once.
+                viewModel.LstSecurityQuestions.Single(s => s.SQId == id).Value = answere;
+                if (answeredIds.Add(id))
                 {
                     count = count + 1;
                 }

@@ -17,8 +17,8 @@ public static class ServerApp
     static readonly JsonNodeOptions NodeOpts = new() { PropertyNameCaseInsensitive = true };
     static readonly CultureInfo Inv = CultureInfo.InvariantCulture;
     // The client's own rules for e-mails and passwords.
-    static readonly Regex EmailRule = new(@"^([\w\.\-]+)@([\w\-]+)((\.(\w){2,3})+)$");
-    static readonly Regex PasswordRule = new(@"((?=.*[A-Z])(?=.*[a-z])(?=.*\W).{8,12}$)");
+    static readonly Regex EmailRule = new(@"^([\w\.\-]+)@([\w\-]+)((\.(\w){2,})+)$");
+    static readonly Regex PasswordRule = new(@"^((?=.*[A-Z])(?=.*[a-z])(?=.*\W).{8,12}$)");
     const string PasswordHint = "Password should contain atleast one uppercase letter,one lowercase letter,one special character,should be between 8 to 12 characters";
     // Folder paths the server hands out: "<userid>\MyFiles[\Sub...]".
     static readonly Regex FullPath = new(@"^(\d+)\\(MyFiles(?:\\.+)?)$", RegexOptions.IgnoreCase);
@@ -74,6 +74,31 @@ public static class ServerApp
     static string FileUrl(HttpContext c, UploadedFile f) => f == null ? null : Api(c) + "files/" + f.uploadname;
     static string ThumbUrl(HttpContext c, UploadedFile f) => f == null ? null : f.extension == ".pdf" ? Api(c) + "thumbnails/pdf.png" : FileUrl(c, f);
     static string Mime(string ext) => ext == ".pdf" ? "application/pdf" : ext == ".png" ? "image/png" : "image/jpeg";
+
+    /// <summary>A user as the client may see it: no password hash or salt, and no security answers.</summary>
+    static JsonNode Public(User u)
+    {
+        var o = JsonSerializer.SerializeToNode(u, Opts);
+        o["password"] = null; o["passwordsalt"] = null;
+        try
+        {
+            var data = JsonNode.Parse(u.data ?? "null");
+            foreach (var a in (data?["userSecurityQuestions"] as JsonArray) ?? new JsonArray()) if (a is JsonObject q) q["Answer"] = null;
+            o["data"] = data?.ToJsonString() ?? "null";
+        }
+        catch { o["data"] = "null"; }
+        return o;
+    }
+    /// <summary>The user's saved answer to a security question, or null.</summary>
+    static string Answer(User u, int questionId)
+    {
+        try
+        {
+            return (JsonNode.Parse(u.data ?? "null")?["userSecurityQuestions"] as JsonArray)?.OfType<JsonObject>()
+                .FirstOrDefault(q => I(q, "QuestionId") == questionId) is JsonObject q ? S(q, "Answer") : null;
+        }
+        catch { return null; }
+    }
 
     static User NewUser(Store s, string email, string name, int provider) => new()
     {
@@ -166,25 +191,39 @@ public static class ServerApp
         // ---------------- auth (no token needed) ----------------
         var auth = app.MapGroup("/api/auth");
 
-        auth.MapGet("/getuserbyusername", (HttpContext c) =>
-        {
-            lock (s) { var u = s.UserByEmail(Q(c, "username")); return J(u == null ? Array.Empty<User>() : new[] { u }); }
-        });
-
-        auth.MapPost("/updatepasswordcount", async (HttpContext c) =>
+        // With a password (sign-in) the server checks it and keeps the count and the lock: a lock whose time
+        // is up ends, a right password resets the count and lets getJWToken issue this user's token once, a
+        // wrong one is counted and locks the account at passwordattemptcount. Without one (forgot password)
+        // it only looks the user up.
+        auth.MapPost("/getuserbyusername", async (HttpContext c) =>
         {
             var b = await Body(c);
             lock (s)
             {
-                var u = s.User(I(b, "userid"));
-                if (u == null) return J(false, 400);
-                u.unsuccessfulattemptcount = I(b, "unsuccessfulattemptcount");
-                u.aclockedat = T(b, "aclockedat");
-                u.aclockreason = S(b, "aclockreason");
-                u.status = I(b, "status") == 1 && u.verified ? 1 : 0;   // unlocking never verifies an account
-                return J(true);
+                var u = s.UserByEmail(S(b, "username"));
+                var password = S(b, "password");
+                if (u != null && !string.IsNullOrEmpty(password))
+                {
+                    if (u.aclockedat != null && u.aclockdiff >= u.useraccountlocktime * 60)
+                    {
+                        u.unsuccessfulattemptcount = 0; u.aclockedat = null; u.aclockreason = null; u.status = u.verified ? 1 : 0;
+                    }
+                    if (u.aclockedat == null && u.password != null && Store.Hash(password, u.passwordsalt) == u.password)
+                    {
+                        u.unsuccessfulattemptcount = 0;
+                        c.Response.Cookies.Append("signin", s.NewSignIn(u.userid));
+                    }
+                    else if (u.aclockedat == null && ++u.unsuccessfulattemptcount >= u.passwordattemptcount)
+                    {
+                        u.aclockedat = DateTimeOffset.Now; u.status = 0; u.aclockreason = "You have reached unsuccessful password Attempt Count";
+                    }
+                }
+                return J(u == null ? Array.Empty<JsonNode>() : new[] { Public(u) });
             }
         });
+
+        // The count and the lock are the server's (getuserbyusername): the client's copy changes nothing.
+        auth.MapPost("/updatepasswordcount", () => J(false));
 
         auth.MapPost("/registration", async (HttpContext c) =>
         {
@@ -212,12 +251,11 @@ public static class ServerApp
                 if (u != null) return Fail("Email already exists");
                 if (string.IsNullOrEmpty(name)) return Fail("Enter your name");
                 if (password == null || !PasswordRule.IsMatch(password)) return Fail(PasswordHint);
-                var code = S(b, "verificationnumber")?.Trim();
-                if (string.IsNullOrEmpty(code)) code = RandomNumberGenerator.GetInt32(1000000).ToString("D6");
+                var code = RandomNumberGenerator.GetInt32(1000000).ToString("D6");
                 u = NewUser(s, email, name, 1);
                 u.passwordsalt = Store.Random(16);
                 u.password = Store.Hash(password, u.passwordsalt);
-                u.data = string.IsNullOrWhiteSpace(S(b, "data")) ? "null" : S(b, "data");
+                u.data = JsonSerializer.Serialize(new { userSecurityQuestions = (object)null, userVerification = new[] { new { createdOn = DateTime.Now.ToString(Inv), status = 0 } } });
                 u.verificationnumber = code;
                 s.Users.Add(u);
                 s.Mail(email, $"your verification code is {code}");
@@ -227,14 +265,23 @@ public static class ServerApp
 
         auth.MapGet("/getSecurityQuestions", () => J(s.Catalogue.securityquestions.OrderBy(q => q.Seqno).ToList()));
 
-        auth.MapGet("/sha256Encrypt", (HttpContext c) =>
+        auth.MapPost("/sha256Encrypt", async (HttpContext c) =>
         {
-            var salt = Q(c, "passwordsalt");
-            if (salt == "") salt = Store.Random(16);
-            return J(new Dictionary<string, string> { ["salt"] = salt, ["passwordHash"] = Store.Hash(Q(c, "password"), salt) });
+            var b = await Body(c);
+            var salt = S(b, "passwordsalt");
+            if (string.IsNullOrEmpty(salt)) salt = Store.Random(16);
+            return J(new Dictionary<string, string> { ["salt"] = salt, ["passwordHash"] = Store.Hash(S(b, "password"), salt) });
         });
 
-        auth.MapGet("/getJWToken", () => { lock (s) return J(new { token = s.NewToken(0) }); });
+        // Issues a token only to the client whose password getuserbyusername has just found right.
+        auth.MapGet("/getJWToken", (HttpContext c) =>
+        {
+            lock (s)
+            {
+                if (!s.SignIns.Remove(c.Request.Cookies["signin"] ?? "", out var uid)) return Results.StatusCode(401);
+                return J(new { token = s.NewToken(uid) });
+            }
+        });
 
         auth.MapGet("/checknativeappcode", (HttpContext c) =>
         {
@@ -277,12 +324,18 @@ public static class ServerApp
             }
         });
 
-        app.MapGet("/api/sendMail/resetpasswordnotification", (HttpContext c) =>
+        // The body holds the answers typed on the phone ([{QuestionId, Answer}]); at least two must be right.
+        app.MapPost("/api/sendMail/resetpasswordnotification", async (HttpContext c) =>
         {
+            JsonArray answers = null;
+            try { answers = JsonNode.Parse(await new StreamReader(c.Request.Body).ReadToEndAsync(), NodeOpts) as JsonArray; } catch { }
             lock (s)
             {
                 var u = s.User(QI(c, "UserId"));
                 if (u == null || u.providertype != 1 || !Same(u.email, Q(c, "UserMailId").Trim())) return J(new { success = false });
+                var right = (answers ?? new JsonArray()).OfType<JsonObject>().Where(a => Answer(u, I(a, "QuestionId")) is string saved && saved == S(a, "Answer"))
+                    .Select(a => I(a, "QuestionId")).Distinct().Count();
+                if (right < 2) return J(new { success = false, message = "Please correctly answer atleast 2 question" });
                 var t = Store.Random(16);
                 s.ResetTokens[t] = u.userid;
                 s.Mail(u.email, $"reset your password at {Api(c)}auth/resetpassword?token={t}");
@@ -353,14 +406,15 @@ public static class ServerApp
             return ok ? await next(ctx) : Results.StatusCode(401);
         });
 
-        dash.MapGet("/changepassword", (HttpContext c) =>
+        dash.MapPost("/changepassword", async (HttpContext c) =>
         {
+            var b = await Body(c);
             lock (s)
             {
-                var u = s.User(QI(c, "userid"));
-                var np = Q(c, "newpassword");
+                var u = s.User(I(b, "userid"));
+                var np = S(b, "newpassword") ?? "";
                 if (u == null || u.password == null) return J(new { success = false, message = "This account has no password to change" });
-                if (Store.Hash(Q(c, "oldpassword"), u.passwordsalt) != u.password) return J(new { success = false, message = "Old password is incorrect" });
+                if (Store.Hash(S(b, "oldpassword"), u.passwordsalt) != u.password) return J(new { success = false, message = "Old password is incorrect" });
                 if (!PasswordRule.IsMatch(np)) return J(new { success = false, message = PasswordHint });
                 u.passwordsalt = Store.Random(16);
                 u.password = Store.Hash(np, u.passwordsalt);
@@ -394,7 +448,7 @@ public static class ServerApp
 
         dash.MapGet("/GetUserDetailsByUserId", (HttpContext c) =>
         {
-            lock (s) { var u = s.User(QI(c, "userid")); return u == null ? Results.NotFound() : J(u); }
+            lock (s) { var u = s.User(QI(c, "userid")); return u == null ? Results.NotFound() : J(Public(u)); }
         });
 
         dash.MapPost("/updateUserAndContactDetails", async (HttpContext c) =>

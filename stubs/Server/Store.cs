@@ -180,6 +180,7 @@ public class Store
     public List<Payment> Payments { get; } = new();
     public Dictionary<string, int> Tokens { get; } = new();             // issued token -> user id (0: not bound)
     public Dictionary<string, int> ResetTokens { get; } = new();        // reset link token -> user id
+    public Dictionary<string, int> SignIns { get; } = new();            // sign-in cookie -> user id whose password was right
     public List<string> Mails { get; } = new();                         // every mail "sent" (also printed)
 
     readonly Dictionary<string, int> seq = new();
@@ -194,6 +195,7 @@ public class Store
     public static string Random(int bytes) => Convert.ToHexString(RandomNumberGenerator.GetBytes(bytes)).ToLowerInvariant();
 
     public string NewToken(int userid) { var t = Random(24); Tokens[t] = userid; return t; }
+    public string NewSignIn(int userid) { var t = Random(24); SignIns[t] = userid; return t; }
 
     public void Mail(string to, string text)
     {
