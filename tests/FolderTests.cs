@@ -75,6 +75,15 @@ namespace Cytanix.Tests
             app.Do("y");
             Assert.DoesNotContain("Papers", app.Screen());
             Assert.Equal(@"MyFiles\Extra", backend.Store.Folders.Single().path);
+
+            // Names with & and # reach the server whole: add, rename, open and back up, delete.
+            app.Tap("Add Folder").Type("Enter folder name", "R&D").Tap("button: Add");
+            app.Do($"hold {app.Line("tap: [folder.png] R&D") + 1}").Do("1").Type("Enter folder name", "Q&A #2").Tap("button: Add");
+            Assert.Equal(new[] { @"MyFiles\Extra", @"MyFiles\Q&A #2" }, backend.Store.Folders.Select(f => f.path));
+            app.Tap("tap: [folder.png] Q&A #2").Tap("left_arrow.png");
+            Assert.IsType<MyFiles>(app.Phone.CurrentPage);
+            app.Do($"hold {app.Line("tap: [folder.png] Q&A #2") + 1}").Do("2").Do("y");
+            Assert.Equal(@"MyFiles\Extra", backend.Store.Folders.Single().path);
         }
     }
 }

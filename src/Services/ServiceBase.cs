@@ -553,7 +553,7 @@ namespace Cytanix.Services
                 {
                     _client.DefaultRequestHeaders.Add("x-access-token", App.AccessToken);
                 }
-                var _Url = BaseUrl + "dashboard/getfolders" + "?userid=" + UserId + "&folderBackPath=" + Path;
+                var _Url = BaseUrl + "dashboard/getfolders" + "?userid=" + UserId + "&folderBackPath=" + Uri.EscapeDataString(Path ?? "");
                 var response = await _client.GetStringAsync(_Url).ConfigureAwait(false);
                 if (!string.IsNullOrWhiteSpace(response))
                 {
@@ -581,7 +581,7 @@ namespace Cytanix.Services
                 {
                     _client.DefaultRequestHeaders.Add("x-access-token", App.AccessToken);
                 }
-                var _Url = BaseUrl + "dashboard/addfolder" + "?path=" + Path + "&folderName=" + FolderName;
+                var _Url = BaseUrl + "dashboard/addfolder" + "?path=" + Uri.EscapeDataString(Path) + "&folderName=" + Uri.EscapeDataString(FolderName);
                 var response = await _client.GetStringAsync(_Url).ConfigureAwait(false);
                 if (!string.IsNullOrWhiteSpace(response))
                 {
@@ -661,7 +661,7 @@ namespace Cytanix.Services
                 {
                     _client.DefaultRequestHeaders.Add("x-access-token", App.AccessToken);
                 }
-                var _Url = BaseUrl + "dashboard/deletefolderpath" + "?path=" + path ;
+                var _Url = BaseUrl + "dashboard/deletefolderpath" + "?path=" + Uri.EscapeDataString(path) ;
                 var response = await _client.GetStringAsync(_Url).ConfigureAwait(false);
                 if (response != null)
                 {
@@ -689,7 +689,7 @@ namespace Cytanix.Services
                 {
                     _client.DefaultRequestHeaders.Add("x-access-token", App.AccessToken);
                 }
-                var _Url = BaseUrl + "dashboard/editfolder" + "?newpath=" + Newpath + "&path=" + path;
+                var _Url = BaseUrl + "dashboard/editfolder" + "?newpath=" + Uri.EscapeDataString(Newpath) + "&path=" + Uri.EscapeDataString(path);
                 var response = await _client.GetStringAsync(_Url).ConfigureAwait(false);
                 if (response != null)
                 {

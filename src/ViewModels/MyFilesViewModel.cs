@@ -288,14 +288,12 @@ namespace Cytanix.ViewModels
         /// </summary>
         public async void SaveFolder()
         {
-            // An empty name only turns the placeholder red; no request is sent.
-            if (string.IsNullOrEmpty(FolderName))
+            // An empty or blank name only turns the placeholder red; no request is sent.
+            if (string.IsNullOrWhiteSpace(FolderName))
             {
                 FolderNamePHColor = Color.Red;
                 return;
             }
-            // After trimming, a name made only of spaces becomes empty, skips the check below and
-            // is still sent.
             FolderName = FolderName.TrimStart();
             FolderName = FolderName.TrimEnd();
             //folder name validation
@@ -333,10 +331,8 @@ namespace Cytanix.ViewModels
                 }
                 else
                 {
-                    // NewPath is appended to, so every rename attempt adds another "//name" to
-                    // whatever it held before.
-                    NewPath = NewPath + "//" + FolderName;
-                    Dictionary<string, string> result = await ServiceBase.EditFolderPath(OldPath, NewPath);
+                    // NewPath stays the parent folder, so a second attempt sends "//name" once again.
+                    Dictionary<string, string> result = await ServiceBase.EditFolderPath(OldPath, NewPath + "//" + FolderName);
                     if (result != null)
                     {
                         if (result.ContainsKey("result"))
