@@ -63,6 +63,11 @@ namespace Cytanix.Tests
             Assert.Equal(day.AddHours(9.25), shares[2].expireson?.DateTime);
             foreach (var share in shares)
                 Assert.Contains(backend.Store.Mails, mail => mail.StartsWith($"MAIL to {share.sharewith}:") && mail.Contains("share/" + share.link));
+
+            // Only a time picked: the expiry is that time on the date shown (today).
+            app.Tap("Share").Tap("Send via Email").Type("Enter email address...", "eve@example.com").Pick("Select permission level", 1)
+                .Do($"type {app.Line("time:")} 18:45").Tap("button: SEND");
+            Assert.Equal(DateTime.Today.AddHours(18.75), backend.Store.Shares[3].expireson?.DateTime);
         }
 
         [Fact]
@@ -136,6 +141,22 @@ namespace Cytanix.Tests
             app.Tap("left_arrow.png").Tap("Profile & Settings").Tap("Document History");
             Assert.IsType<DocumentHistoryPage>(app.Phone.CurrentPage);
             Assert.Contains($"Document Name: Licence Document Id: 1 Package Name: Starter Payment Id: {payment.paymentid}", app.Screen());
+
+            // Under a device culture with another calendar (ar-SA) the server's dd/MM/yyyy dates are still read as they are.
+            var (culture, threads) = (CultureInfo.CurrentCulture, CultureInfo.DefaultThreadCurrentCulture);
+            try
+            {
+                CultureInfo.CurrentCulture = CultureInfo.DefaultThreadCurrentCulture = new CultureInfo("ar-SA");
+                var day = $"{date.Day} {CultureInfo.CurrentCulture.DateTimeFormat.GetAbbreviatedMonthName(date.Month)} {date.Year}";
+                app.Tap("left_arrow.png").Tap("Document History");
+                Assert.Contains($"item: {day} Document Name: Licence", app.Screen());
+                app.Tap("left_arrow.png").Tap("left_arrow.png").Tap("Hamburger_icon.png").Tap("Payment History");
+                Assert.Contains($"Payment Date: {day} Payment Via: Paypal", app.Screen());
+            }
+            finally
+            {
+                (CultureInfo.CurrentCulture, CultureInfo.DefaultThreadCurrentCulture) = (culture, threads);
+            }
         }
     }
 }

@@ -22,7 +22,7 @@ namespace Cytanix.Models
                     // paymentdate must be exactly "dd/MM/yyyy", or ParseExact throws
                     // FormatException. For example, "05/03/2024" shows as "5 Mar 2024" under an
                     // English culture.
-                    var date = DateTime.ParseExact(paymentdate, "dd/MM/yyyy", null);
+                    var date = DateTime.ParseExact(paymentdate, "dd/MM/yyyy", CultureInfo.InvariantCulture);
                     string Month = CultureInfo.CurrentCulture.DateTimeFormat.GetAbbreviatedMonthName(date.Month);
                     int Day = date.Day;
                     int Year = date.Year;

@@ -67,7 +67,7 @@ namespace Cytanix.ViewModels
                 {
                     // paymentdate must be exactly dd/MM/yyyy; any other format throws and stops
                     // the whole list from binding.
-                    DateTime dateTime = DateTime.ParseExact(subscriptionDto1.paymentdate, "dd/MM/yyyy", null);
+                    DateTime dateTime = DateTime.ParseExact(subscriptionDto1.paymentdate, "dd/MM/yyyy", CultureInfo.InvariantCulture);
                     string monthName = CultureInfo.CurrentCulture.DateTimeFormat.GetAbbreviatedMonthName(dateTime.Month);
                     int day = dateTime.Day;
                     int year = dateTime.Year;
@@ -77,7 +77,7 @@ namespace Cytanix.ViewModels
                 }
                 // Sorted oldest first. The dates are parsed again here because the parsed values
                 // were not kept.
-                finalsubscriptionDto = new ObservableCollection<SubscriptionDto>(subscriptionDto.OrderBy(x => DateTime.ParseExact(x.paymentdate, "dd/MM/yyyy", null)).ToList());
+                finalsubscriptionDto = new ObservableCollection<SubscriptionDto>(subscriptionDto.OrderBy(x => DateTime.ParseExact(x.paymentdate, "dd/MM/yyyy", CultureInfo.InvariantCulture)).ToList());
             }
             else
             {

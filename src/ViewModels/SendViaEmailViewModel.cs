@@ -158,7 +158,7 @@ namespace Cytanix.ViewModels
             model.status = 1;
             model.username = App.Username;
             model.secretkey = SecreteKey;
-            model.Date = date + time;
+            model.Date = date.Date + time;
             model.sharedfrom = App.UserEmail;
             model.permissionstype = SelectedItemId;
 
