@@ -14,23 +14,23 @@ namespace Cytanix.CustomControls
         /// <summary>
         /// Attached property usable on any BindableObject; defaults to null.
         /// </summary>
-        public static readonly BindableProperty Command = BindableProperty.CreateAttached("Command", typeof(ICommand), typeof(LongPressedEffect), (object)null);
+        public static readonly BindableProperty CommandProperty = BindableProperty.CreateAttached("Command", typeof(ICommand), typeof(LongPressedEffect), (object)null);
 
         /// <summary>
         /// Returns null when no command has been attached to the view.
         /// </summary>
         public static ICommand GetCommand(BindableObject view)
         {
-            return (ICommand)view.GetValue(LongPressedEffect.Command);
+            return (ICommand)view.GetValue(LongPressedEffect.CommandProperty);
         }
 
         public static void SetCommand(BindableObject view, ICommand value)
         {
-            view.SetValue(LongPressedEffect.Command, (object)value);
+            view.SetValue(LongPressedEffect.CommandProperty, (object)value);
         }
 
         /// <summary>
-        /// Defaults to null; it is stored separately from Command.
+        /// Defaults to null; it is stored separately from CommandProperty.
         /// </summary>
         public static readonly BindableProperty CommandParameterProperty = BindableProperty.CreateAttached("CommandParameter", typeof(object), typeof(LongPressedEffect), (object)null);
 

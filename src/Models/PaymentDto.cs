@@ -25,7 +25,7 @@ namespace Cytanix.Models
         /// No JsonProperty, so this goes by its own name in JSON.
         /// </summary>
         public int serviceid { get; set; }
-        [JsonProperty(PropertyName = "creditcount ")]
+        [JsonProperty(PropertyName = "creditcount")]
         public int creditcount { get; set; }
     }
 }

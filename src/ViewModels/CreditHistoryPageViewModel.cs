@@ -116,8 +116,10 @@ namespace Cytanix.ViewModels
             }
         }
 
-        public double ActiveCreditsHeight { get; set; }
-        public double UsedCreditsHeight { get; set; }
+        public double _ActiveCreditsHeight;
+        public double ActiveCreditsHeight { get { return _ActiveCreditsHeight; } set { SetProperty(ref _ActiveCreditsHeight, value); } }
+        public double _UsedCreditsHeight;
+        public double UsedCreditsHeight { get { return _UsedCreditsHeight; } set { SetProperty(ref _UsedCreditsHeight, value); } }
 
         public CreditHistoryPageViewModel(INavigationService navigationService)
         {
@@ -151,8 +153,8 @@ namespace Cytanix.ViewModels
                 if(LstActiveCredits!=null&&LstActiveCredits.Count>0)
                 {
                     // The list height is a fixed 150 per row, so 3 active credits give 450. These
-                    // height properties do not raise change notifications, so a binding only sees
-                    // the value present when it first reads them.
+                    // height properties raise change notifications, so a binding sees the value set
+                    // after the data arrives.
                     ActiveCreditsHeight = LstActiveCredits.Count * 150;
                     ActiveCreditsEmptyMessage = false;
                     ActiveCreditListviewVisible = true;
