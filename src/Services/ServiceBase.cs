@@ -735,7 +735,7 @@ namespace Cytanix.Services
                 {
                     FolderPath = null;
                 }
-                var _Url=BaseUrl+"dashboard/certificatename"+"?userid="+userid+"&certificatename="+CertificateName+"&fileType="+FileType+"&certificateid="+CertificateId+"&folderpath="+FolderPath;
+                var _Url=BaseUrl+"dashboard/certificatename"+"?userid="+userid+"&certificatename="+Uri.EscapeDataString(CertificateName ?? "")+"&fileType="+FileType+"&certificateid="+CertificateId+"&folderpath="+Uri.EscapeDataString(FolderPath ?? "");
                 var response = await _client.GetStringAsync(_Url).ConfigureAwait(false);
                 if (response != null)
                 {

@@ -331,7 +331,7 @@ namespace Cytanix.ViewModels
                 }
                 else
                 {
-                    // NewPath stays the parent folder, so a second attempt sends "//name" once again.
+                    // NewPath stays the parent folder, so each attempt sends it with "//" and the name once.
                     Dictionary<string, string> result = await ServiceBase.EditFolderPath(OldPath, NewPath + "//" + FolderName);
                     if (result != null)
                     {
