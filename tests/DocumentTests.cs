@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using Cytanix.Server;
@@ -110,6 +111,8 @@ namespace Cytanix.Tests
             var app = new Driver().SignIn(backend).Tap("Skip Intro");
             Upload(app, "Self-Verified", NewFile("notes.txt", 100));
             Assert.Contains("snackbar: Select only pdf and jpg images", app.Said());
+            app.Tap("Upload File").Do(NewFile("scan.pdf.png", 100));
+            Assert.Contains("snackbar: Select only pdf and jpg images", app.Said());
             app.Tap("Upload File").Do(NewFile("scan.pdf", 3 * 1024 * 1024));
             Assert.Contains("snackbar: File size should be lessthan 2MB", app.Said());
             Assert.Empty(backend.Store.Files);
@@ -121,6 +124,11 @@ namespace Cytanix.Tests
             var file = Assert.Single(backend.Store.Files);
             Assert.Equal("diploma.pdf", file.originalname);
             Assert.Equal(File.ReadAllBytes(path), File.ReadAllBytes(Path.Combine(backend.Store.FilesDir, file.uploadname)));
+
+            // The extension is read whatever its case.
+            app.Tap("left_arrow.png").Tap("Upload File").Do(NewFile("SCAN.JPG", 2000));
+            Assert.IsType<DocumnetData>(app.Phone.CurrentPage);
+            Assert.Equal(2, backend.Store.Files.Count);
         }
 
         [Fact]
@@ -128,8 +136,15 @@ namespace Cytanix.Tests
         {
             using var backend = new Backend();
             var app = new Driver().SignIn(backend).Tap("Skip Intro");
+            // A photo that is gone before it is saved to the album: the failure is told and the page is free again.
+            var gone = NewFile($"photo-{Guid.NewGuid():N}.jpg", 500);
+            File.Delete(gone);
+            app.Tap("] Add New").Tap("Self-Verified").Tap("Use Camera").Do(gone);
+            Assert.Contains("snackbar: Upload Failed", app.Said());
+            Assert.DoesNotContain("Loading...", app.Screen());
+
             var photo = NewFile($"photo-{Guid.NewGuid():N}.jpg", 500);
-            app.Tap("] Add New").Tap("Self-Verified").Tap("Use Camera").Do(photo);
+            app.Tap("Use Camera").Do(photo);
 
             Assert.IsType<DocumnetData>(app.Phone.CurrentPage);
             Assert.True(File.Exists(Path.Combine(Path.GetTempPath(), "cytanix-album", Path.GetFileName(photo))));
@@ -159,6 +174,26 @@ namespace Cytanix.Tests
             Assert.IsType<ReviewAndFinishPage>(app.Phone.CurrentPage);
             app.Tap("check_box_empty.png").Tap("button: Submit");
             Assert.Contains(backend.Store.Documents, d => d.certificatename == "Lease" && d.folderpath == "MyFiles\\Work\\");
+
+            // On a phone set to German (day first, dots): the stored issue date (5 April) is read and sent as it is,
+            // month first with slashes; an expiry date picked, then "does not expire" ticked, is not sent.
+            var diploma = Stored(backend, "Diploma", 1, 1);
+            var culture = CultureInfo.CurrentCulture;
+            CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+            try
+            {
+                app.Tap("left_arrow.png").Tap("] Wallet").Tap("] Diploma").Tap("] Edit");
+                Assert.Contains("date: 04-05-2020", app.Screen());
+                app.Do($"type {app.Line("date: MM-dd-yyyy")} 01-02-2099").Tap("check_box_empty.png").Tap("UPLOAD");
+                Assert.Contains("label: 04/05/2020", app.Screen());
+                app.Tap("check_box_empty.png").Tap("button: Submit");
+            }
+            finally
+            {
+                CultureInfo.CurrentCulture = culture;
+            }
+            Assert.IsType<SelfVierfiedFileUploadSuccessMessage>(app.Phone.CurrentPage);
+            Assert.Equal((new DateTime(2020, 4, 5), ""), (diploma.issueddate?.Date, diploma.expireddate));
         }
 
         [Fact]

@@ -207,19 +207,24 @@ namespace Cytanix.Services
                 streamContent.Headers.ContentDisposition = new ContentDispositionHeaderValue("form-data") { FileName = FileName, Name = FileName };
                
                     streamContent.Headers.ContentType = new MediaTypeHeaderValue("application/pdf");
-                HttpClient client = new HttpClient();
-                MultipartFormDataContent content = new MultipartFormDataContent();
-                content.Add(streamContent);
-                client.BaseAddress = new Uri(BaseUrl);
-                var requestUri = string.Concat("upload/fileUpload", "?token=", App.AccessToken, "&userid=", App.UserId, "&type=", 2);
-                var response = client.PostAsync(requestUri, content);
-                var result = await response.Result.Content.ReadAsStringAsync();
-                assetsDto = JsonConvert.DeserializeObject<AssetsDto>(result);
+                using (HttpClient client = new HttpClient())
+                using (MultipartFormDataContent content = new MultipartFormDataContent())
+                {
+                    content.Add(streamContent);
+                    client.BaseAddress = new Uri(BaseUrl);
+                    var requestUri = string.Concat("upload/fileUpload", "?token=", App.AccessToken, "&userid=", App.UserId, "&type=", 2);
+                    using (var response = await client.PostAsync(requestUri, content))
+                    {
+                        var result = await response.Content.ReadAsStringAsync();
+                        assetsDto = JsonConvert.DeserializeObject<AssetsDto>(result);
+                    }
+                }
 
             }
             catch (Exception ex)
             {
-
+                Dictionary<string, string> ErrorDict = new Dictionary<string, string> { { "ServiceBase", "UploadFile" } };
+                Crashes.TrackError(ex, ErrorDict);
             }
 
             return assetsDto;

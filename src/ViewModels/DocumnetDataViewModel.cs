@@ -5,6 +5,7 @@ using Plugin.FilePicker.Abstractions;
 using Prism.Navigation;
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO.Compression;
 using System.Linq;
 using System.Windows.Input;
@@ -287,7 +288,7 @@ namespace Cytanix.ViewModels
             if (CheckboxImage.ToString().Contains("check_box_empty.png"))
             {
                 // Ticking hides the expiry date picker and shows the message. The expiry value
-                // itself is not cleared, so a date chosen earlier is still sent.
+                // itself is kept for unticking; Upload sends none while the picker is hidden.
                 CheckboxImage = "check_box.png";
                 IsExpiryDateVisible = false;
                 isMessageVisible = true;
@@ -336,15 +337,18 @@ namespace Cytanix.ViewModels
                     {
                         var date = selectedDate;
                         // The issue date is sent as month/day/year text, for example 03/07/2024
-                        // for 7 March 2024. A custom pattern like this still follows the current
-                        // culture's date separator.
-                        FormattedDate = date.ToString("MM/dd/yyyy");
-                        var expirydate = SelectedExpiryDate;
-                        // With no expiry date chosen, FormattedExpiryDate stays empty, or keeps a
-                        // value from an earlier Upload call.
+                        // for 7 March 2024, with slashes whatever the device's culture.
+                        FormattedDate = date.ToString("MM/dd/yyyy", CultureInfo.InvariantCulture);
+                        // With the picker hidden ("does not expire" ticked, or type 4) no expiry is sent.
+                        var expirydate = IsExpiryDateVisible ? SelectedExpiryDate : null;
+                        // With no expiry date, FormattedExpiryDate is sent empty.
                         if (expirydate != null)
                         {
-                            FormattedExpiryDate = expirydate?.ToString("MM/dd/yyyy");
+                            FormattedExpiryDate = expirydate?.ToString("MM/dd/yyyy", CultureInfo.InvariantCulture);
+                        }
+                        else
+                        {
+                            FormattedExpiryDate = string.Empty;
                         }
 
                         CertificatesDto certificatesDto = new CertificatesDto
@@ -375,18 +379,21 @@ namespace Cytanix.ViewModels
                             certificatesDto.folder = App.UserId + @"\" + selectedFolder;
                             certificatesDto.folderpath = selectedFolder + @"\";
 
-                            // assetsDto is only set when an AssetDto parameter arrived. Without
-                            // one, these folder branches would dereference null.
-                            assetsDto.folderpath = selectedFolder + @"\";
+                            // assetsDto is only set when an AssetDto parameter arrived; without
+                            // one there is no asset to move.
+                            if (assetsDto != null)
+                                assetsDto.folderpath = selectedFolder + @"\";
                         }
                         else if (IsAddtoFolderVisible == true && string.IsNullOrWhiteSpace(selectedFolder) == true)
                         {
-                            assetsDto.folderpath = "MyFiles" + @"\";
+                            if (assetsDto != null)
+                                assetsDto.folderpath = "MyFiles" + @"\";
                             certificatesDto.folderpath = "MyFiles" + @"\";
                         }
                         else if (IsAddtoFolderVisible == true && string.IsNullOrEmpty(selectedFolder) == false && selectedFolder == "Select from List")
                         {
-                            assetsDto.folderpath = "MyFiles" + @"\";
+                            if (assetsDto != null)
+                                assetsDto.folderpath = "MyFiles" + @"\";
                             certificatesDto.folderpath = "MyFiles" + @"\";
                         }
 
@@ -480,16 +487,15 @@ namespace Cytanix.ViewModels
                     {
                         if (assetsDto.IssueDate != null)
                         {
-                            // The stored issue date is read as month/day/year and rebuilt as
-                            // day-month-year before parsing; for example "03/07/2024" becomes
-                            // "07-03-2024".
+                            // The stored issue date arrives day first (dd/MM/yyyy), so "mm" below
+                            // holds the day and "dd" the month; it is rebuilt month first for the
+                            // invariant parse, for example "07/03/2024" (7 March) becomes "03-07-2024".
                             string mm = assetsDto.IssueDate.Split('/')[0];
                             string yy = assetsDto.IssueDate.Split('/')[2];
                             string dd = assetsDto.IssueDate.Split('/')[1];
                             var cd = dd + "-" + mm + "-" + yy;
-                            // DateTime.Parse uses the current culture, and any failure here is
-                            // swallowed, leaving the default date in place.
-                            selectedDate = DateTime.Parse(cd);
+                            // Any failure here is swallowed, leaving the default date in place.
+                            selectedDate = DateTime.Parse(cd, CultureInfo.InvariantCulture);
                         }
                     }
                     catch (Exception)
@@ -536,11 +542,11 @@ namespace Cytanix.ViewModels
                     selectedDate = DateTime.Now;
                 }
 
-                // A nonzero type on the asset overrides the displayed name taken from the
-                // navigation parameter, although AuthenticationTypeId keeps the parameter's value.
+                // With a nonzero type on the asset, the displayed name is that of the type the
+                // upload uses: the navigation parameter's, else the asset's.
                 if (assetsDto.authenticationtype != 0)
                 {
-                    SelectedDocumentName = Enum.GetName(typeof(Cytanix.Helepers.Enums.AuthenticationType), assetsDto.authenticationtype);
+                    SelectedDocumentName = Enum.GetName(typeof(Cytanix.Helepers.Enums.AuthenticationType), AuthenticationTypeId);
                 }
             }
         }

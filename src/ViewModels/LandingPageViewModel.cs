@@ -237,13 +237,13 @@ namespace Cytanix.ViewModels
         {
         }
 
-        public void AddNew()
+        public async void AddNew()
         {
             if (!IsLoading)
             {
                 App.SelectedFromPage = "LandingPage";
                 IsLoading = true;
-                _navigationService.NavigateAsync("AddNewPage");
+                await _navigationService.NavigateAsync("AddNewPage");
                 IsLoading = false;
             }
         }

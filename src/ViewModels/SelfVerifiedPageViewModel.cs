@@ -162,16 +162,15 @@ namespace Cytanix.ViewModels
 
                         if (!string.IsNullOrWhiteSpace(name))
                         {
-                            // This is a substring test and is case-sensitive, so "A.PDF" is
-                            // rejected and "x.pdf.png" is accepted.
-                            if (name.Contains(".pdf") || name.Contains(".jpg") || name.Contains(".jpeg"))
+                            // The name's own extension is tested, whatever its case: "A.PDF" is
+                            // accepted and "x.pdf.png" is rejected.
+                            if (name.EndsWith(".pdf", StringComparison.OrdinalIgnoreCase) || name.EndsWith(".jpg", StringComparison.OrdinalIgnoreCase) || name.EndsWith(".jpeg", StringComparison.OrdinalIgnoreCase))
                             {
                                 if (bytes != null)
                                 {
-                                    // Integer division rounds down to whole megabytes, so a 2.9 MB
-                                    // file (3,040,870 bytes) gives 2 and is accepted; only files
-                                    // of 3 MB or more are rejected.
-                                    var newSize = bytes.Length / 1024 / 1024;
+                                    // The size in megabytes with its fraction, so a 2.9 MB file
+                                    // (3,040,870 bytes) is rejected.
+                                    var newSize = bytes.Length / 1024.0 / 1024;
                                     if (newSize > 2)
                                     {
                                         IsLoading = false;
@@ -179,9 +178,8 @@ namespace Cytanix.ViewModels
                                         return;
                                     }
                                 }
-                                // If DataArray is null this line throws, and the catch block
-                                // reports it.
-                                if (bytes.Length > 0)
+                                // A null or empty DataArray gets the "Can't read" alert.
+                                if (bytes != null && bytes.Length > 0)
                                 {
                                     IsLoading = true;
                                     var imageContent = new StreamContent(new System.IO.MemoryStream(bytes));
@@ -191,18 +189,19 @@ namespace Cytanix.ViewModels
                                         FileName = name
                                     };
 
-                                    HttpClient httpClient = new HttpClient();
-
-                                    MultipartFormDataContent requestContent = new MultipartFormDataContent();
-
-                                    requestContent.Add(imageContent);
-                                    httpClient.BaseAddress = new System.Uri(UploadBaseUrl);
-                                    // The token and user id go in the query string without URL
-                                    // encoding; type is always 2.
-                                    string uploadServiceBaseAddress = $"upload/mobileupload?token={App.AccessToken}" + "&" + $"userid={App.UserId}" + "&" + $"type={2}";
-                                    var httpResponseMessage = await httpClient.PostAsync(uploadServiceBaseAddress, requestContent);
-                                    var responseString = await httpResponseMessage.Content.ReadAsStringAsync();
-                                    var newData = JsonConvert.DeserializeObject<Asset>(responseString);
+                                    Asset newData;
+                                    using (HttpClient httpClient = new HttpClient())
+                                    using (MultipartFormDataContent requestContent = new MultipartFormDataContent())
+                                    {
+                                        requestContent.Add(imageContent);
+                                        httpClient.BaseAddress = new System.Uri(UploadBaseUrl);
+                                        // The token and user id go in the query string without URL
+                                        // encoding; type is always 2.
+                                        string uploadServiceBaseAddress = $"upload/mobileupload?token={App.AccessToken}" + "&" + $"userid={App.UserId}" + "&" + $"type={2}";
+                                        var httpResponseMessage = await httpClient.PostAsync(uploadServiceBaseAddress, requestContent);
+                                        var responseString = await httpResponseMessage.Content.ReadAsStringAsync();
+                                        newData = JsonConvert.DeserializeObject<Asset>(responseString);
+                                    }
                                     // Success arrives as a string and is compared without regard
                                     // to case; if it is null, ToLower throws and the catch block
                                     // handles it.
@@ -256,6 +255,7 @@ namespace Cytanix.ViewModels
                      { "Region:", "While Uploading files" }
                  };
                 Crashes.TrackError(ex, properties);
+                DisplayAlert("", "Upload Failed");
             }
 
         }
@@ -269,7 +269,8 @@ namespace Cytanix.ViewModels
             try
             {
                 IsLoading = true;
-                // The media stream is read while the request is sent and is not disposed here.
+                // The media stream is read while the request is sent, and disposed with the
+                // request content once the response is read.
                 var imageContent = new StreamContent(mediaFile.GetStream());
                 imageContent.Headers.ContentDisposition = new ContentDispositionHeaderValue("form-data")
                 {
@@ -279,17 +280,18 @@ namespace Cytanix.ViewModels
 
                 imageContent.Headers.ContentType = new MediaTypeHeaderValue("image/jpeg");
 
-                HttpClient httpClient = new HttpClient();
+                Asset objResult;
+                using (HttpClient httpClient = new HttpClient())
+                using (MultipartFormDataContent requestContent = new MultipartFormDataContent())
+                {
+                    requestContent.Add(imageContent);
+                    httpClient.BaseAddress = new System.Uri(UploadBaseUrl);
 
-                MultipartFormDataContent requestContent = new MultipartFormDataContent();
-
-                requestContent.Add(imageContent);
-                httpClient.BaseAddress = new System.Uri(UploadBaseUrl);
-
-                string uploadServiceBaseAddress = $"upload/mobileupload?token={App.AccessToken}" + "&" + $"userid={App.UserId}" + "&" + $"type={2}";
-                var httpResponseMessage = await httpClient.PostAsync(uploadServiceBaseAddress, requestContent);
-                var responseString = await httpResponseMessage.Content.ReadAsStringAsync();
-                var objResult = JsonConvert.DeserializeObject<Asset>(responseString);
+                    string uploadServiceBaseAddress = $"upload/mobileupload?token={App.AccessToken}" + "&" + $"userid={App.UserId}" + "&" + $"type={2}";
+                    var httpResponseMessage = await httpClient.PostAsync(uploadServiceBaseAddress, requestContent);
+                    var responseString = await httpResponseMessage.Content.ReadAsStringAsync();
+                    objResult = JsonConvert.DeserializeObject<Asset>(responseString);
+                }
                 if (objResult != null && objResult.Success.ToLower() == "true")
                 {
                     NavigationParameters parameters = new NavigationParameters();
@@ -314,6 +316,7 @@ namespace Cytanix.ViewModels
                      { "Region:", "While upload image via camera" }
                  };
                 Crashes.TrackError(ex, properties);
+                DisplayAlert("", "Upload Failed");
             }
         }
 

@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using Cytanix.CustomControls;
@@ -52,7 +53,7 @@ namespace Cytanix.Views
                             AllowCropping = true,
                             PhotoSize = PhotoSize.Small,
                             Directory = "Cytanix",
-                            Name = $"{DateTime.UtcNow}.jpg"
+                            Name = $"{DateTime.UtcNow.ToString("yyyyMMddHHmmss", CultureInfo.InvariantCulture)}.jpg"
                         });
 
                         // A null file means no photo was returned, for example when the capture is
@@ -64,7 +65,7 @@ namespace Cytanix.Views
                     }
                     catch (Exception ex)
                     {
-
+                        viewModel.DisplayAlert("", "Upload Failed");
                     }
 
                 }
@@ -93,9 +94,11 @@ namespace Cytanix.Views
                     path = filePathHelper.SaveImageToAlbum(path);
 
 
-                    var sr = new StreamReader(file.Path);
-                    ImagePath = path;
-                    ImageBytes = filePathHelper.GetBytesFromImage(path);
+                    using (var sr = new StreamReader(file.Path))
+                    {
+                        ImagePath = path;
+                        ImageBytes = filePathHelper.GetBytesFromImage(path);
+                    }
                     viewModel.IsLoading = false;
                 }
                 else
@@ -116,13 +119,18 @@ namespace Cytanix.Views
                     IFilePathHelper filePathHelper = DependencyService.Get<IFilePathHelper>();
                     path = filePathHelper.SaveImageToAlbum(path);
                     ImagePath = path;
-                    ImageBytes = ReadFully(file.GetStream());
-                    viewModel.IsLoading = true;
+                    using (var stream = file.GetStream())
+                    {
+                        ImageBytes = ReadFully(stream);
+                    }
+                    viewModel.IsLoading = false;
                 }
                 viewModel.UploadViaCamera(file);
             }
             catch (Exception ex)
             {
+                viewModel.IsLoading = false;
+                viewModel.DisplayAlert("", "Upload Failed");
             }
 
         }
