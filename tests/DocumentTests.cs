@@ -159,10 +159,10 @@ namespace Cytanix.Tests
             using var backend = new Backend();
             var app = new Driver().SignIn(backend).Tap("Skip Intro");
             lock (backend.Store)
-                backend.Store.Folders.Add(new Folder { userid = 1, path = "MyFiles\\Work" });
+                backend.Store.Folders.Add(new Folder { userid = 1, path = "MyFiles\\R&D" });
             Stored(backend, "Lease", 2, 4);
             Upload(app, "Non-Certified", NewFile("lease.pdf", 2000));
-            Assert.Contains("picker \"Select Folder\" = (none) {0: Select from List, 1: MyFiles, 2: MyFiles\\Work}", app.Screen());
+            Assert.Contains("picker \"Select Folder\" = (none) {0: Select from List, 1: MyFiles, 2: MyFiles\\R&D}", app.Screen());
 
             app.Tap("UPLOAD");
             Assert.Contains("\"What is the name of this documnet?\" [red]", app.Screen());
@@ -173,7 +173,7 @@ namespace Cytanix.Tests
             app.Pick("Select Folder", 2).Tap("UPLOAD");
             Assert.IsType<ReviewAndFinishPage>(app.Phone.CurrentPage);
             app.Tap("check_box_empty.png").Tap("button: Submit");
-            Assert.Contains(backend.Store.Documents, d => d.certificatename == "Lease" && d.folderpath == "MyFiles\\Work\\");
+            Assert.Contains(backend.Store.Documents, d => d.certificatename == "Lease" && d.folderpath == "MyFiles\\R&D\\");
 
             // On a phone set to German (day first, dots): the stored issue date (5 April) is read and sent as it is,
             // month first with slashes; an expiry date picked, then "does not expire" ticked, is not sent.
@@ -194,6 +194,10 @@ namespace Cytanix.Tests
             }
             Assert.IsType<SelfVierfiedFileUploadSuccessMessage>(app.Phone.CurrentPage);
             Assert.Equal((new DateTime(2020, 4, 5), ""), (diploma.issueddate?.Date, diploma.expireddate));
+
+            Upload(app.Tap("left_arrow.png").Tap("left_arrow.png"), "Non-Certified", NewFile("lease.pdf", 2000));
+            app.Type("What is the name of this documnet?", "Lease").Pick("Select Folder", 2).Tap("UPLOAD");
+            Assert.Contains("snackbar: Certificate name already exists", app.Said());
         }
 
         [Fact]
