@@ -122,11 +122,12 @@ namespace Cytanix.ViewModels
 
             Device.StartTimer(TimeSpan.FromSeconds(1), checkNetwork = () =>
             {
-                if (App.IsConnection == false && !wasOffline)
+                var isOffline = App.IsConnection == false;
+                if (isOffline && !wasOffline)
                 {
                     DisplayAlert("No Internet Connection", "Make sure Wi-Fi or cellular data is turned on, then try again");
                 }
-                wasOffline = App.IsConnection == false;
+                wasOffline = isOffline;
                 return isShown;
             });
 
