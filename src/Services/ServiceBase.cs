@@ -54,36 +54,36 @@ namespace Cytanix.Services
         /// </summary>
         public async Task<bool> UpdatePasswordCount(UserRegistrationModel userRegistrationModel)
         {
-            bool dstregistartion = false;
+            bool isSuccess = false;
             try
             {
                 var _url = BaseUrl + "auth/updatepasswordcount?pageaccess=access"; 
                 var content = new StringContent(JsonConvert.SerializeObject(userRegistrationModel), Encoding.UTF8, "application/json");
                 var addOrderResult = await _client.PostAsync(_url, content).ConfigureAwait(false);
                 var response = await addOrderResult.Content.ReadAsStringAsync();
-                dstregistartion = JsonConvert.DeserializeObject<bool>(response);
+                isSuccess = JsonConvert.DeserializeObject<bool>(response);
             }
             catch (Exception ex)
             {
-                dstregistartion = false;
+                isSuccess = false;
                 var errorDict = new Dictionary<string, string> { { "Page", "ServiceBase" }, { "Region:", "UpdatePasswordCount" } };
                 Crashes.TrackError(ex, errorDict);
             }
-            return dstregistartion;
+            return isSuccess;
         }
         #endregion
 
         #region SignUp
         public async Task<Dictionary<string, string>> SaveUserInfo(UserRegistrationModel userRegistrationModel)
         {
-            Dictionary<string, string> dstregistartion = null;
+            Dictionary<string, string> registrationResult = null;
             try
             {               
                 var addurl = BaseUrl + "auth/registration?pageaccess=access";
                 var content = new StringContent(JsonConvert.SerializeObject(userRegistrationModel), Encoding.UTF8, "application/json");                
                 var addOrderResult = await _client.PostAsync(addurl, content).ConfigureAwait(false);                
                 var response = await addOrderResult.Content.ReadAsStringAsync();                
-                dstregistartion = JsonConvert.DeserializeObject<Dictionary<string, string>>(response);
+                registrationResult = JsonConvert.DeserializeObject<Dictionary<string, string>>(response);
                
             }
             catch(Exception ex)
@@ -92,7 +92,7 @@ namespace Cytanix.Services
                 var errorDict = new Dictionary<string, string> { { "Page", "ServiceBase" }, { "Region:", "SignUp" } };
                 Crashes.TrackError(ex, errorDict);
             }
-            return dstregistartion;
+            return registrationResult;
         }
 
         /// <summary>
