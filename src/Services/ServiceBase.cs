@@ -59,8 +59,8 @@ namespace Cytanix.Services
             {
                 var _url = BaseUrl + "auth/updatepasswordcount?pageaccess=access"; 
                 var content = new StringContent(JsonConvert.SerializeObject(userRegistrationModel), Encoding.UTF8, "application/json");
-                var addOrderResult = await _client.PostAsync(_url, content).ConfigureAwait(false);
-                var response = await addOrderResult.Content.ReadAsStringAsync();
+                var result = await _client.PostAsync(_url, content).ConfigureAwait(false);
+                var response = await result.Content.ReadAsStringAsync();
                 isSuccess = JsonConvert.DeserializeObject<bool>(response);
             }
             catch (Exception ex)
@@ -81,8 +81,8 @@ namespace Cytanix.Services
             {               
                 var addurl = BaseUrl + "auth/registration?pageaccess=access";
                 var content = new StringContent(JsonConvert.SerializeObject(userRegistrationModel), Encoding.UTF8, "application/json");                
-                var addOrderResult = await _client.PostAsync(addurl, content).ConfigureAwait(false);                
-                var response = await addOrderResult.Content.ReadAsStringAsync();                
+                var result = await _client.PostAsync(addurl, content).ConfigureAwait(false);                
+                var response = await result.Content.ReadAsStringAsync();                
                 registrationResult = JsonConvert.DeserializeObject<Dictionary<string, string>>(response);
                
             }
@@ -263,8 +263,8 @@ namespace Cytanix.Services
                 }
                
                 var content = new StringContent(JsonConvert.SerializeObject(certificatesDto), Encoding.UTF8, "application/json");
-                var addOrderResult = await _client.PostAsync(url, content);
-                var response = await addOrderResult.Content.ReadAsStringAsync().ConfigureAwait(false);
+                var result = await _client.PostAsync(url, content);
+                var response = await result.Content.ReadAsStringAsync().ConfigureAwait(false);
 
                 isSuccess = JsonConvert.DeserializeObject<bool>(response);
             }
@@ -380,8 +380,8 @@ namespace Cytanix.Services
                 }
                 var url = BaseUrl + "dashboard/savesharedoument";
                 var content = new StringContent(JsonConvert.SerializeObject(shareDocumentDto), Encoding.UTF8, "application/json");
-                var addOrderResult = await _client.PostAsync(url, content).ConfigureAwait(false);
-                var stringResponse = await addOrderResult.Content.ReadAsStringAsync();
+                var result = await _client.PostAsync(url, content).ConfigureAwait(false);
+                var stringResponse = await result.Content.ReadAsStringAsync();
                 response = JsonConvert.DeserializeObject<int>(stringResponse);
             }
             catch (Exception ex)
@@ -463,8 +463,8 @@ namespace Cytanix.Services
                 }
                 var url= BaseUrl + "dashboard/updateUserAndContactDetails";
                 var content = new StringContent(JsonConvert.SerializeObject(userRegistrationModel), Encoding.UTF8, "application/json");
-                var addOrderResult = await _client.PostAsync(url, content);
-                var stringResponse = await addOrderResult.Content.ReadAsStringAsync();               
+                var result = await _client.PostAsync(url, content);
+                var stringResponse = await result.Content.ReadAsStringAsync();               
                 isSuccess = JsonConvert.DeserializeObject<bool>(stringResponse);
             }
             catch (Exception ex)
@@ -490,8 +490,8 @@ namespace Cytanix.Services
                 }
                 var url = BaseUrl + "dashboard/UpdateUserSecurityQuestion" + "?userid=" + UserId;
                 var content = new StringContent(JsonConvert.SerializeObject(data), Encoding.UTF8, "application/json");
-                var addOrderResult = await _client.PostAsync(url, content);
-                var stringResponse = await addOrderResult.Content.ReadAsStringAsync();
+                var result = await _client.PostAsync(url, content);
+                var stringResponse = await result.Content.ReadAsStringAsync();
                 response = JsonConvert.DeserializeObject<Dictionary<string, string>>(stringResponse);
             }
             catch (Exception ex)
@@ -975,8 +975,8 @@ namespace Cytanix.Services
                     var url = BaseUrl + "dashboard/movetowallet?isfromMove=" + true.ToString();
 
                 var content = new StringContent(JsonConvert.SerializeObject(certificatesDto), Encoding.UTF8, "application/json");
-                var addOrderResult = await _client.PostAsync(url, content);
-                var response = await addOrderResult.Content.ReadAsStringAsync().ConfigureAwait(false);
+                var result = await _client.PostAsync(url, content);
+                var response = await result.Content.ReadAsStringAsync().ConfigureAwait(false);
                 isSuccess = JsonConvert.DeserializeObject<bool>(response);
 
             }
