@@ -893,8 +893,7 @@ namespace Cytanix.Services
             }
             catch(Exception ex)
             {
-                subscriptionDto = null;
-                return subscriptionDto;
+                return null;
             }
             
         }
@@ -923,8 +922,7 @@ namespace Cytanix.Services
             }
             catch(Exception ex)
                 {
-                documentDto = null;
-                return documentDto;
+                return null;
             }
          
         }
@@ -953,8 +951,7 @@ namespace Cytanix.Services
             }
             catch(Exception ex)
                 {
-                creditsHistoryDto = null;
-                return creditsHistoryDto;
+                return null;
             }
           
         }
