@@ -26,8 +26,7 @@ namespace Cytanix.Models
                     string Month = CultureInfo.CurrentCulture.DateTimeFormat.GetAbbreviatedMonthName(date.Month);
                     int Day = date.Day;
                     int Year = date.Year;
-                    string dateFormat = Day + " " + Month + " " + Year;
-                    return dateFormat;
+                    return Day + " " + Month + " " + Year;
                 }
                 else
                     return "";
