@@ -189,7 +189,7 @@ namespace Cytanix.ViewModels
                                         FileName = name
                                     };
 
-                                    Asset newData;
+                                    Asset uploadResult;
                                     using (HttpClient httpClient = new HttpClient())
                                     using (MultipartFormDataContent requestContent = new MultipartFormDataContent())
                                     {
@@ -200,18 +200,18 @@ namespace Cytanix.ViewModels
                                         string uploadServiceBaseAddress = $"upload/mobileupload?token={App.AccessToken}" + "&" + $"userid={App.UserId}" + "&" + $"type={2}";
                                         var httpResponseMessage = await httpClient.PostAsync(uploadServiceBaseAddress, requestContent);
                                         var responseString = await httpResponseMessage.Content.ReadAsStringAsync();
-                                        newData = JsonConvert.DeserializeObject<Asset>(responseString);
+                                        uploadResult = JsonConvert.DeserializeObject<Asset>(responseString);
                                     }
                                     // Success arrives as a string and is compared without regard
                                     // to case; if it is null, ToLower throws and the catch block
                                     // handles it.
-                                    if (newData != null && newData.Success.ToLower() == "true")
+                                    if (uploadResult != null && uploadResult.Success.ToLower() == "true")
                                     {
                                         // The user id is stamped on the asset here but not in the
                                         // camera path.
-                                        newData.objAssets.userid = App.UserId;
+                                        uploadResult.objAssets.userid = App.UserId;
                                         NavigationParameters parameters = new NavigationParameters();
-                                        parameters.Add("AssetDto", newData.objAssets);
+                                        parameters.Add("AssetDto", uploadResult.objAssets);
                                         parameters.Add("AuthenticationType", AuthenticationType);
                                         await _navigationService.NavigateAsync("DocumnetData", parameters);
                                     }
@@ -280,7 +280,7 @@ namespace Cytanix.ViewModels
 
                 imageContent.Headers.ContentType = new MediaTypeHeaderValue("image/jpeg");
 
-                Asset objResult;
+                Asset uploadResult;
                 using (HttpClient httpClient = new HttpClient())
                 using (MultipartFormDataContent requestContent = new MultipartFormDataContent())
                 {
@@ -290,12 +290,12 @@ namespace Cytanix.ViewModels
                     string uploadServiceBaseAddress = $"upload/mobileupload?token={App.AccessToken}" + "&" + $"userid={App.UserId}" + "&" + $"type={2}";
                     var httpResponseMessage = await httpClient.PostAsync(uploadServiceBaseAddress, requestContent);
                     var responseString = await httpResponseMessage.Content.ReadAsStringAsync();
-                    objResult = JsonConvert.DeserializeObject<Asset>(responseString);
+                    uploadResult = JsonConvert.DeserializeObject<Asset>(responseString);
                 }
-                if (objResult != null && objResult.Success.ToLower() == "true")
+                if (uploadResult != null && uploadResult.Success.ToLower() == "true")
                 {
                     NavigationParameters parameters = new NavigationParameters();
-                    parameters.Add("AssetDto", objResult.objAssets);
+                    parameters.Add("AssetDto", uploadResult.objAssets);
                     parameters.Add("AuthenticationType", AuthenticationType);
                     await _navigationService.NavigateAsync("DocumnetData", parameters);
 
