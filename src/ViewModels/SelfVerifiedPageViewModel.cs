@@ -77,20 +77,20 @@ namespace Cytanix.ViewModels
                 if (CommonModel.IsFromWalletPage)
                 {
                     IsLoading = true;
-                    NavigationParameters parapms = new NavigationParameters();
-                    parapms.Add("IsFromWalletPage", true);
-                    await _navigationService.NavigateAsync("AddNewPage", parapms);
+                    NavigationParameters parameters = new NavigationParameters();
+                    parameters.Add("IsFromWalletPage", true);
+                    await _navigationService.NavigateAsync("AddNewPage", parameters);
                     IsLoading = false;
                 }
                 else if (CommonModel.IsFromFilesPage)
                 {
 
                     IsLoading = true;
-                    NavigationParameters parapms = new NavigationParameters();
+                    NavigationParameters parameters = new NavigationParameters();
                     // The key is spelled "IsFromMyFiesPage", and the receiving page has to read
                     // that exact key.
-                    parapms.Add("IsFromMyFiesPage", true);
-                    await _navigationService.NavigateAsync("AddNewPage", parapms);
+                    parameters.Add("IsFromMyFiesPage", true);
+                    await _navigationService.NavigateAsync("AddNewPage", parameters);
                     IsLoading = false;
                 }
 
@@ -109,18 +109,18 @@ namespace Cytanix.ViewModels
                 if (CommonModel.IsFromWalletPage)
                 {
                     IsLoading = true;
-                    NavigationParameters parapms = new NavigationParameters();
-                    parapms.Add("IsFromWalletPage", true);
-                    await _navigationService.NavigateAsync("AddNewPage", parapms);
+                    NavigationParameters parameters = new NavigationParameters();
+                    parameters.Add("IsFromWalletPage", true);
+                    await _navigationService.NavigateAsync("AddNewPage", parameters);
                     IsLoading = false;
                 }
                 else if (CommonModel.IsFromFilesPage)
                 {
 
                     IsLoading = true;
-                    NavigationParameters parapms = new NavigationParameters();
-                    parapms.Add("IsFromMyFiesPage", true);
-                    await _navigationService.NavigateAsync("AddNewPage", parapms);
+                    NavigationParameters parameters = new NavigationParameters();
+                    parameters.Add("IsFromMyFiesPage", true);
+                    await _navigationService.NavigateAsync("AddNewPage", parameters);
                     IsLoading = false;
                 }
                 else
