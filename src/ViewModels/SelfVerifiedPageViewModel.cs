@@ -145,9 +145,7 @@ namespace Cytanix.ViewModels
                 IsLoading = true;
                 if (await CheckPermissionsAsync())
                 {
-                    FileData fileData = new FileData();
-                    var filePicker = CrossFilePicker.Current;
-                    fileData = await CrossFilePicker.Current.PickFile();
+                    FileData fileData = await CrossFilePicker.Current.PickFile();
                     if (fileData != null)
                     {
                         byte[] bytes = fileData.DataArray;
