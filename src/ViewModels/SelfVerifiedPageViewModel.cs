@@ -150,12 +150,12 @@ namespace Cytanix.ViewModels
                     {
                         byte[] bytes = fileData.DataArray;
                         var name = fileData.FileName;
-                        var file = fileData.FilePath;
+                        var filePath = fileData.FilePath;
                         if (string.IsNullOrWhiteSpace(name))
                         {
                             // Some pickers return no file name, so the last segment of the path is
                             // used instead.
-                            name = file.Split('/').Last();
+                            name = filePath.Split('/').Last();
                         }
 
                         if (!string.IsNullOrWhiteSpace(name))
@@ -168,8 +168,8 @@ namespace Cytanix.ViewModels
                                 {
                                     // The size in megabytes with its fraction, so a 2.9 MB file
                                     // (3,040,870 bytes) is rejected.
-                                    var newSize = bytes.Length / 1024.0 / 1024;
-                                    if (newSize > 2)
+                                    var sizeInMegabytes = bytes.Length / 1024.0 / 1024;
+                                    if (sizeInMegabytes > 2)
                                     {
                                         IsLoading = false;
                                         DisplayAlert("Error", "File size should be lessthan 2MB");
@@ -195,8 +195,8 @@ namespace Cytanix.ViewModels
                                         httpClient.BaseAddress = new System.Uri(UploadBaseUrl);
                                         // The token and user id go in the query string without URL
                                         // encoding; type is always 2.
-                                        string uploadServiceBaseAddress = $"upload/mobileupload?token={App.AccessToken}" + "&" + $"userid={App.UserId}" + "&" + $"type={2}";
-                                        var httpResponseMessage = await httpClient.PostAsync(uploadServiceBaseAddress, requestContent);
+                                        string requestUri = $"upload/mobileupload?token={App.AccessToken}" + "&" + $"userid={App.UserId}" + "&" + $"type={2}";
+                                        var httpResponseMessage = await httpClient.PostAsync(requestUri, requestContent);
                                         var responseString = await httpResponseMessage.Content.ReadAsStringAsync();
                                         uploadResult = JsonConvert.DeserializeObject<Asset>(responseString);
                                     }
@@ -285,8 +285,8 @@ namespace Cytanix.ViewModels
                     requestContent.Add(imageContent);
                     httpClient.BaseAddress = new System.Uri(UploadBaseUrl);
 
-                    string uploadServiceBaseAddress = $"upload/mobileupload?token={App.AccessToken}" + "&" + $"userid={App.UserId}" + "&" + $"type={2}";
-                    var httpResponseMessage = await httpClient.PostAsync(uploadServiceBaseAddress, requestContent);
+                    string requestUri = $"upload/mobileupload?token={App.AccessToken}" + "&" + $"userid={App.UserId}" + "&" + $"type={2}";
+                    var httpResponseMessage = await httpClient.PostAsync(requestUri, requestContent);
                     var responseString = await httpResponseMessage.Content.ReadAsStringAsync();
                     uploadResult = JsonConvert.DeserializeObject<Asset>(responseString);
                 }
