@@ -137,7 +137,7 @@ namespace Cytanix.ViewModels
                 {
                     isSocialLogin = false;
                     string[] dataArray = args.Split(',');
-                    UserRegistrationModel userRegistrationModel = new UserRegistrationModel { username = dataArray[0], email = dataArray[1], providertype = 3, status = 1 };
+                    UserRegistrationModel userRegistrationModel = new UserRegistrationModel { username = dataArray[0], email = dataArray[1], providertype = (int)Enums.SignUpType.Google, status = (int)Enums.LoginStatus.Active };
                     SocialMediaRegistration(userRegistrationModel);
                 }
             });
@@ -147,7 +147,7 @@ namespace Cytanix.ViewModels
                 {
                     isSocialLogin = false;
                     string[] dataArray = args.Split(',');
-                    UserRegistrationModel userRegistrationModel = new UserRegistrationModel { firstname = dataArray[0], lastname = dataArray[1], email = dataArray[2], username = dataArray[0] + " " + dataArray[1], providertype = 2, status = 1 };
+                    UserRegistrationModel userRegistrationModel = new UserRegistrationModel { firstname = dataArray[0], lastname = dataArray[1], email = dataArray[2], username = dataArray[0] + " " + dataArray[1], providertype = (int)Enums.SignUpType.Facebook, status = (int)Enums.LoginStatus.Active };
                     SocialMediaRegistration(userRegistrationModel);
                 }
             });
@@ -190,7 +190,7 @@ namespace Cytanix.ViewModels
                     userRegistrationModel = await ServiceBase.IsExistingUser(Email, Password);
                     if (userRegistrationModel != null && userRegistrationModel.Count > 0)
                     {
-                        if (userRegistrationModel[0].role != 1)
+                        if (userRegistrationModel[0].role != (int)Enums.Roles.Admin)
                         {
                             if (userRegistrationModel[0].status != 1 && userRegistrationModel[0].unsuccessfulattemptcount <= userRegistrationModel[0].passwordattemptcount && userRegistrationModel[0].aclockdiff < userRegistrationModel[0].useraccountlocktime * 60)
                             {
