@@ -474,11 +474,11 @@ namespace Cytanix.ViewModels
                 IsLoading = false;
                 if (UserRegistrationData != null)
                 {
-                    string sucess = string.Empty;
+                    string success = string.Empty;
                     string message = string.Empty;
                     if (UserRegistrationData.ContainsKey("success"))
                     {
-                        sucess = UserRegistrationData["success"];
+                        success = UserRegistrationData["success"];
                     }
                     if (UserRegistrationData.ContainsKey("message"))
                     {
@@ -496,7 +496,7 @@ namespace Cytanix.ViewModels
                     {
                         App.Username = UserRegistrationData["username"].ToString();
                     }
-                    if (sucess.ToLower() == "true")
+                    if (success.ToLower() == "true")
                     {
                         await _navigationService.NavigateAsync("LandingPage");
                     }
@@ -534,7 +534,7 @@ namespace Cytanix.ViewModels
             await ServiceBase.UpdatePasswordCount(userRegistrationModel);
 
         }
-        private void OnLoginComplete(FacebookUserModel googleUser, string message)
+        private void OnLoginComplete(FacebookUserModel facebookUser, string message)
         {
 
         }
