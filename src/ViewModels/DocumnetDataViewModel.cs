@@ -321,11 +321,11 @@ namespace Cytanix.ViewModels
                     // Authentication types 1, 2 and 3 map to upload type 1 and type 4 to upload
                     // type 2; only otherwise does the "IsFrom" value passed in decide. If none
                     // applies, FileUploadType keeps its previous value.
-                    if (AuthenticationTypeId == 2 || AuthenticationTypeId == 3 || AuthenticationTypeId == 1)
+                    if (AuthenticationTypeId == (int)Enums.AuthenticationType.CytanixCertified || AuthenticationTypeId == (int)Enums.AuthenticationType.OrganizationIssued || AuthenticationTypeId == (int)Enums.AuthenticationType.SelfVerified)
                     {
                         FileUploadType = 1;
                     }
-                    else if (AuthenticationTypeId == 4)
+                    else if (AuthenticationTypeId == (int)Enums.AuthenticationType.NonCertified)
                     {
                         FileUploadType = 2;
                     }
@@ -432,7 +432,7 @@ namespace Cytanix.ViewModels
             }
 
             // Type 4 always shows the folder picker and hides both expiry controls.
-            if (AuthenticationTypeId == 4)
+            if (AuthenticationTypeId == (int)Enums.AuthenticationType.NonCertified)
             {
                 IsAddtoFolderVisible = true;
                 IsExpiryDateVisible = false;
