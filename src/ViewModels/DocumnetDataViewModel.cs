@@ -335,10 +335,9 @@ namespace Cytanix.ViewModels
                     }
                     if (string.IsNullOrEmpty(DocumentName) == false)
                     {
-                        var date = selectedDate;
                         // The issue date is sent as month/day/year text, for example 03/07/2024
                         // for 7 March 2024, with slashes whatever the device's culture.
-                        FormattedDate = date.ToString("MM/dd/yyyy", CultureInfo.InvariantCulture);
+                        FormattedDate = selectedDate.ToString("MM/dd/yyyy", CultureInfo.InvariantCulture);
                         // With the picker hidden ("does not expire" ticked, or type 4) no expiry is sent.
                         var expirydate = IsExpiryDateVisible ? SelectedExpiryDate : null;
                         // With no expiry date, FormattedExpiryDate is sent empty.
