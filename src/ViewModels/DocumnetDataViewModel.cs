@@ -486,15 +486,14 @@ namespace Cytanix.ViewModels
                     {
                         if (assetsDto.IssueDate != null)
                         {
-                            // The stored issue date arrives day first (dd/MM/yyyy), so "mm" below
-                            // holds the day and "dd" the month; it is rebuilt month first for the
+                            // The stored issue date arrives day first (dd/MM/yyyy); it is rebuilt month first for the
                             // invariant parse, for example "07/03/2024" (7 March) becomes "03-07-2024".
-                            string mm = assetsDto.IssueDate.Split('/')[0];
-                            string yy = assetsDto.IssueDate.Split('/')[2];
-                            string dd = assetsDto.IssueDate.Split('/')[1];
-                            var cd = dd + "-" + mm + "-" + yy;
+                            string day = assetsDto.IssueDate.Split('/')[0];
+                            string year = assetsDto.IssueDate.Split('/')[2];
+                            string month = assetsDto.IssueDate.Split('/')[1];
+                            var monthFirstDate = month + "-" + day + "-" + year;
                             // Any failure here is swallowed, leaving the default date in place.
-                            selectedDate = DateTime.Parse(cd, CultureInfo.InvariantCulture);
+                            selectedDate = DateTime.Parse(monthFirstDate, CultureInfo.InvariantCulture);
                         }
                     }
                     catch (Exception)
