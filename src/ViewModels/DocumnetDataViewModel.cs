@@ -513,12 +513,11 @@ namespace Cytanix.ViewModels
 
                     if (string.IsNullOrWhiteSpace(assetsDto.folderpath) == false && IsAddtoFolderVisible)
                     {
-                        string str = assetsDto.folderpath;
+                        string folderPath = assetsDto.folderpath;
                         // Removes the trailing backslash so the picker value matches a folder
                         // name; "Work\" gives "Work". With no backslash, LastIndexOf returns -1
                         // and Substring throws.
-                        string str2 = str.Substring(0, str.LastIndexOf('\\'));
-                        selectedFolder = str2;
+                        selectedFolder = folderPath.Substring(0, folderPath.LastIndexOf('\\'));
                     }
                     // The asset's type is used only when navigation did not supply one, which
                     // happens when the parameter arrived as 0 or was absent.
