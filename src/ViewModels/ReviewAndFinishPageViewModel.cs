@@ -919,18 +919,18 @@ namespace Cytanix.ViewModels
                 if (IsCheckboxChecked)
                 {
                     IsLoading = true;
-                    bool iscertificateNameValid = false;
+                    bool isSaved = false;
                     if (certificateDto.isfromMove)
                     {
                         App.SelectedFromPage = "Wallet";
-                        iscertificateNameValid = await ServiceBase.MoveTowallet(certificateDto);
+                        isSaved = await ServiceBase.MoveTowallet(certificateDto);
                     }
                     else
                     {
-                        iscertificateNameValid = await ServiceBase.SaveDocument(certificateDto);
+                        isSaved = await ServiceBase.SaveDocument(certificateDto);
                     }
                     IsLoading = false;
-                    if (iscertificateNameValid)
+                    if (isSaved)
                     {
                         if (App.SelectedFromPage == "Wallet")
                         {
