@@ -735,7 +735,6 @@ namespace Cytanix.ViewModels
         }
         public void RadioClicked(SubscriptionDto subscription)
         {
-            string currentselected = this.SelectedSubscription;
 
             selectedServiceImage = "RadioOff.png";
             SelectedServiceCouponCode = subscription.couponcode;
@@ -774,7 +773,7 @@ namespace Cytanix.ViewModels
             {
                 if (FiliteredSubscription != null)
                 {
-                    var addd = FiliteredSubscription.Select(x => { x.Radio = "RadioOff.png"; return x; }).ToList();
+                    FiliteredSubscription.Select(x => { x.Radio = "RadioOff.png"; return x; }).ToList();
                 }
                 paymentDto = new PaymentDto();
                 IsPaymentMethodsVisible = true;
