@@ -321,11 +321,11 @@ namespace Cytanix.ViewModels
                     // Authentication types 1, 2 and 3 map to upload type 1 and type 4 to upload
                     // type 2; only otherwise does the "IsFrom" value passed in decide. If none
                     // applies, FileUploadType keeps its previous value.
-                    if (AuthenticationTypeId == 2 || AuthenticationTypeId == 3 || AuthenticationTypeId == 1)
+                    if (AuthenticationTypeId == (int)Enums.AuthenticationType.CytanixCertified || AuthenticationTypeId == (int)Enums.AuthenticationType.OrganizationIssued || AuthenticationTypeId == (int)Enums.AuthenticationType.SelfVerified)
                     {
                         FileUploadType = 1;
                     }
-                    else if (AuthenticationTypeId == 4)
+                    else if (AuthenticationTypeId == (int)Enums.AuthenticationType.NonCertified)
                     {
                         FileUploadType = 2;
                     }
@@ -335,10 +335,9 @@ namespace Cytanix.ViewModels
                     }
                     if (string.IsNullOrEmpty(DocumentName) == false)
                     {
-                        var date = selectedDate;
                         // The issue date is sent as month/day/year text, for example 03/07/2024
                         // for 7 March 2024, with slashes whatever the device's culture.
-                        FormattedDate = date.ToString("MM/dd/yyyy", CultureInfo.InvariantCulture);
+                        FormattedDate = selectedDate.ToString("MM/dd/yyyy", CultureInfo.InvariantCulture);
                         // With the picker hidden ("does not expire" ticked, or type 4) no expiry is sent.
                         var expirydate = IsExpiryDateVisible ? SelectedExpiryDate : null;
                         // With no expiry date, FormattedExpiryDate is sent empty.
@@ -432,7 +431,7 @@ namespace Cytanix.ViewModels
             }
 
             // Type 4 always shows the folder picker and hides both expiry controls.
-            if (AuthenticationTypeId == 4)
+            if (AuthenticationTypeId == (int)Enums.AuthenticationType.NonCertified)
             {
                 IsAddtoFolderVisible = true;
                 IsExpiryDateVisible = false;
@@ -487,15 +486,14 @@ namespace Cytanix.ViewModels
                     {
                         if (assetsDto.IssueDate != null)
                         {
-                            // The stored issue date arrives day first (dd/MM/yyyy), so "mm" below
-                            // holds the day and "dd" the month; it is rebuilt month first for the
+                            // The stored issue date arrives day first (dd/MM/yyyy); it is rebuilt month first for the
                             // invariant parse, for example "07/03/2024" (7 March) becomes "03-07-2024".
-                            string mm = assetsDto.IssueDate.Split('/')[0];
-                            string yy = assetsDto.IssueDate.Split('/')[2];
-                            string dd = assetsDto.IssueDate.Split('/')[1];
-                            var cd = dd + "-" + mm + "-" + yy;
+                            string day = assetsDto.IssueDate.Split('/')[0];
+                            string year = assetsDto.IssueDate.Split('/')[2];
+                            string month = assetsDto.IssueDate.Split('/')[1];
+                            var monthFirstDate = month + "-" + day + "-" + year;
                             // Any failure here is swallowed, leaving the default date in place.
-                            selectedDate = DateTime.Parse(cd, CultureInfo.InvariantCulture);
+                            selectedDate = DateTime.Parse(monthFirstDate, CultureInfo.InvariantCulture);
                         }
                     }
                     catch (Exception)
@@ -515,12 +513,11 @@ namespace Cytanix.ViewModels
 
                     if (string.IsNullOrWhiteSpace(assetsDto.folderpath) == false && IsAddtoFolderVisible)
                     {
-                        string str = assetsDto.folderpath;
+                        string folderPath = assetsDto.folderpath;
                         // Removes the trailing backslash so the picker value matches a folder
                         // name; "Work\" gives "Work". With no backslash, LastIndexOf returns -1
                         // and Substring throws.
-                        string str2 = str.Substring(0, str.LastIndexOf('\\'));
-                        selectedFolder = str2;
+                        selectedFolder = folderPath.Substring(0, folderPath.LastIndexOf('\\'));
                     }
                     // The asset's type is used only when navigation did not supply one, which
                     // happens when the parameter arrived as 0 or was absent.

@@ -735,7 +735,6 @@ namespace Cytanix.ViewModels
         }
         public void RadioClicked(SubscriptionDto subscription)
         {
-            string currentselected = this.SelectedSubscription;
 
             selectedServiceImage = "RadioOff.png";
             SelectedServiceCouponCode = subscription.couponcode;
@@ -774,7 +773,7 @@ namespace Cytanix.ViewModels
             {
                 if (FiliteredSubscription != null)
                 {
-                    var addd = FiliteredSubscription.Select(x => { x.Radio = "RadioOff.png"; return x; }).ToList();
+                    FiliteredSubscription.Select(x => { x.Radio = "RadioOff.png"; return x; }).ToList();
                 }
                 paymentDto = new PaymentDto();
                 IsPaymentMethodsVisible = true;
@@ -919,18 +918,18 @@ namespace Cytanix.ViewModels
                 if (IsCheckboxChecked)
                 {
                     IsLoading = true;
-                    bool iscertificateNameValid = false;
+                    bool isSaved = false;
                     if (certificateDto.isfromMove)
                     {
                         App.SelectedFromPage = "Wallet";
-                        iscertificateNameValid = await ServiceBase.MoveTowallet(certificateDto);
+                        isSaved = await ServiceBase.MoveTowallet(certificateDto);
                     }
                     else
                     {
-                        iscertificateNameValid = await ServiceBase.SaveDocument(certificateDto);
+                        isSaved = await ServiceBase.SaveDocument(certificateDto);
                     }
                     IsLoading = false;
-                    if (iscertificateNameValid)
+                    if (isSaved)
                     {
                         if (App.SelectedFromPage == "Wallet")
                         {

@@ -77,20 +77,20 @@ namespace Cytanix.ViewModels
                 if (CommonModel.IsFromWalletPage)
                 {
                     IsLoading = true;
-                    NavigationParameters parapms = new NavigationParameters();
-                    parapms.Add("IsFromWalletPage", true);
-                    await _navigationService.NavigateAsync("AddNewPage", parapms);
+                    NavigationParameters parameters = new NavigationParameters();
+                    parameters.Add("IsFromWalletPage", true);
+                    await _navigationService.NavigateAsync("AddNewPage", parameters);
                     IsLoading = false;
                 }
                 else if (CommonModel.IsFromFilesPage)
                 {
 
                     IsLoading = true;
-                    NavigationParameters parapms = new NavigationParameters();
+                    NavigationParameters parameters = new NavigationParameters();
                     // The key is spelled "IsFromMyFiesPage", and the receiving page has to read
                     // that exact key.
-                    parapms.Add("IsFromMyFiesPage", true);
-                    await _navigationService.NavigateAsync("AddNewPage", parapms);
+                    parameters.Add("IsFromMyFiesPage", true);
+                    await _navigationService.NavigateAsync("AddNewPage", parameters);
                     IsLoading = false;
                 }
 
@@ -109,18 +109,18 @@ namespace Cytanix.ViewModels
                 if (CommonModel.IsFromWalletPage)
                 {
                     IsLoading = true;
-                    NavigationParameters parapms = new NavigationParameters();
-                    parapms.Add("IsFromWalletPage", true);
-                    await _navigationService.NavigateAsync("AddNewPage", parapms);
+                    NavigationParameters parameters = new NavigationParameters();
+                    parameters.Add("IsFromWalletPage", true);
+                    await _navigationService.NavigateAsync("AddNewPage", parameters);
                     IsLoading = false;
                 }
                 else if (CommonModel.IsFromFilesPage)
                 {
 
                     IsLoading = true;
-                    NavigationParameters parapms = new NavigationParameters();
-                    parapms.Add("IsFromMyFiesPage", true);
-                    await _navigationService.NavigateAsync("AddNewPage", parapms);
+                    NavigationParameters parameters = new NavigationParameters();
+                    parameters.Add("IsFromMyFiesPage", true);
+                    await _navigationService.NavigateAsync("AddNewPage", parameters);
                     IsLoading = false;
                 }
                 else
@@ -145,19 +145,17 @@ namespace Cytanix.ViewModels
                 IsLoading = true;
                 if (await CheckPermissionsAsync())
                 {
-                    FileData fileData = new FileData();
-                    var filePicker = CrossFilePicker.Current;
-                    fileData = await CrossFilePicker.Current.PickFile();
+                    FileData fileData = await CrossFilePicker.Current.PickFile();
                     if (fileData != null)
                     {
                         byte[] bytes = fileData.DataArray;
                         var name = fileData.FileName;
-                        var file = fileData.FilePath;
+                        var filePath = fileData.FilePath;
                         if (string.IsNullOrWhiteSpace(name))
                         {
                             // Some pickers return no file name, so the last segment of the path is
                             // used instead.
-                            name = file.Split('/').Last();
+                            name = filePath.Split('/').Last();
                         }
 
                         if (!string.IsNullOrWhiteSpace(name))
@@ -170,8 +168,8 @@ namespace Cytanix.ViewModels
                                 {
                                     // The size in megabytes with its fraction, so a 2.9 MB file
                                     // (3,040,870 bytes) is rejected.
-                                    var newSize = bytes.Length / 1024.0 / 1024;
-                                    if (newSize > 2)
+                                    var sizeInMegabytes = bytes.Length / 1024.0 / 1024;
+                                    if (sizeInMegabytes > 2)
                                     {
                                         IsLoading = false;
                                         DisplayAlert("Error", "File size should be lessthan 2MB");
@@ -189,7 +187,7 @@ namespace Cytanix.ViewModels
                                         FileName = name
                                     };
 
-                                    Asset newData;
+                                    Asset uploadResult;
                                     using (HttpClient httpClient = new HttpClient())
                                     using (MultipartFormDataContent requestContent = new MultipartFormDataContent())
                                     {
@@ -197,21 +195,21 @@ namespace Cytanix.ViewModels
                                         httpClient.BaseAddress = new System.Uri(UploadBaseUrl);
                                         // The token and user id go in the query string without URL
                                         // encoding; type is always 2.
-                                        string uploadServiceBaseAddress = $"upload/mobileupload?token={App.AccessToken}" + "&" + $"userid={App.UserId}" + "&" + $"type={2}";
-                                        var httpResponseMessage = await httpClient.PostAsync(uploadServiceBaseAddress, requestContent);
+                                        string requestUri = $"upload/mobileupload?token={App.AccessToken}" + "&" + $"userid={App.UserId}" + "&" + $"type={2}";
+                                        var httpResponseMessage = await httpClient.PostAsync(requestUri, requestContent);
                                         var responseString = await httpResponseMessage.Content.ReadAsStringAsync();
-                                        newData = JsonConvert.DeserializeObject<Asset>(responseString);
+                                        uploadResult = JsonConvert.DeserializeObject<Asset>(responseString);
                                     }
                                     // Success arrives as a string and is compared without regard
                                     // to case; if it is null, ToLower throws and the catch block
                                     // handles it.
-                                    if (newData != null && newData.Success.ToLower() == "true")
+                                    if (uploadResult != null && uploadResult.Success.ToLower() == "true")
                                     {
                                         // The user id is stamped on the asset here but not in the
                                         // camera path.
-                                        newData.objAssets.userid = App.UserId;
+                                        uploadResult.objAssets.userid = App.UserId;
                                         NavigationParameters parameters = new NavigationParameters();
-                                        parameters.Add("AssetDto", newData.objAssets);
+                                        parameters.Add("AssetDto", uploadResult.objAssets);
                                         parameters.Add("AuthenticationType", AuthenticationType);
                                         await _navigationService.NavigateAsync("DocumnetData", parameters);
                                     }
@@ -280,22 +278,22 @@ namespace Cytanix.ViewModels
 
                 imageContent.Headers.ContentType = new MediaTypeHeaderValue("image/jpeg");
 
-                Asset objResult;
+                Asset uploadResult;
                 using (HttpClient httpClient = new HttpClient())
                 using (MultipartFormDataContent requestContent = new MultipartFormDataContent())
                 {
                     requestContent.Add(imageContent);
                     httpClient.BaseAddress = new System.Uri(UploadBaseUrl);
 
-                    string uploadServiceBaseAddress = $"upload/mobileupload?token={App.AccessToken}" + "&" + $"userid={App.UserId}" + "&" + $"type={2}";
-                    var httpResponseMessage = await httpClient.PostAsync(uploadServiceBaseAddress, requestContent);
+                    string requestUri = $"upload/mobileupload?token={App.AccessToken}" + "&" + $"userid={App.UserId}" + "&" + $"type={2}";
+                    var httpResponseMessage = await httpClient.PostAsync(requestUri, requestContent);
                     var responseString = await httpResponseMessage.Content.ReadAsStringAsync();
-                    objResult = JsonConvert.DeserializeObject<Asset>(responseString);
+                    uploadResult = JsonConvert.DeserializeObject<Asset>(responseString);
                 }
-                if (objResult != null && objResult.Success.ToLower() == "true")
+                if (uploadResult != null && uploadResult.Success.ToLower() == "true")
                 {
                     NavigationParameters parameters = new NavigationParameters();
-                    parameters.Add("AssetDto", objResult.objAssets);
+                    parameters.Add("AssetDto", uploadResult.objAssets);
                     parameters.Add("AuthenticationType", AuthenticationType);
                     await _navigationService.NavigateAsync("DocumnetData", parameters);
 
