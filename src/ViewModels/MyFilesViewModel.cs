@@ -208,8 +208,7 @@ namespace Cytanix.ViewModels
             // Keeps the path from "MyFiles" onward and adds a backslash, so "C:\\x\\MyFiles\\Docs"
             // becomes "MyFiles\\Docs\\". A path without "MyFiles" makes IndexOf return -1 and
             // Substring throw.
-            string result1 = Path.Substring(Path.IndexOf("MyFiles")) + "\\";
-            SelectedFolderName = result1;
+            SelectedFolderName = Path.Substring(Path.IndexOf("MyFiles")) + "\\";
             lstassets = null;
             BindData();
         }
@@ -236,9 +235,9 @@ namespace Cytanix.ViewModels
             // for the landing page.
             if (!string.IsNullOrEmpty(BackPath) && BackPath.Contains("MyFiles"))
             {
-                string result1 = BackPath.Substring(BackPath.IndexOf("MyFiles")) + "\\";
+                string parentFolderName = BackPath.Substring(BackPath.IndexOf("MyFiles")) + "\\";
                 CommonModel.FolderPath = BackPath;
-                SelectedFolderName = result1;
+                SelectedFolderName = parentFolderName;
                 BindData();
             }
             else
@@ -378,8 +377,7 @@ namespace Cytanix.ViewModels
                 FolderName = TappedFolderName;
                 IsEditFolder = true;
                 CommonModel.FolderPath = NewPath;
-                string result1 = NewPath.Substring(NewPath.IndexOf("MyFiles")) + "\\";
-                SelectedFolderName = result1;
+                SelectedFolderName = NewPath.Substring(NewPath.IndexOf("MyFiles")) + "\\";
                 SaveFolder();
                 IsLoading = false;
             }
