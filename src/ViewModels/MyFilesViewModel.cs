@@ -299,9 +299,9 @@ namespace Cytanix.ViewModels
             if (!string.IsNullOrEmpty(FolderName))
             {
                 // These characters are not allowed in file or folder names on common file systems.
-                char[] InvalidFileExtensionsCharacters = { '\\', '/', ':', '?', '<', '>', '\"', '*', '|' };
+                char[] invalidNameCharacters = { '\\', '/', ':', '?', '<', '>', '\"', '*', '|' };
 
-                if (FolderName.IndexOfAny(InvalidFileExtensionsCharacters) != -1)
+                if (FolderName.IndexOfAny(invalidNameCharacters) != -1)
                 {
                     MessagingCenter.Send(this, "Validation");
                     return;
