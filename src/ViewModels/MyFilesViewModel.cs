@@ -144,7 +144,7 @@ namespace Cytanix.ViewModels
             finalAssets = new List<AssetsDto>();
             tempAssetlist = new List<AssetsDto>();
             // Every asset is fetched on each call and then filtered here by folder path.
-            lstassets = await ServiceBase.GetListOfAssets(App.UserId, 2, 0);
+            lstassets = await ServiceBase.GetListOfAssets(App.UserId, (int)Enums.FileUploadEnums.FileFolder, 0);
             if (string.IsNullOrEmpty(SelectedFolderName))
             {
                 if (lstassets != null && lstassets.Count > 0)
