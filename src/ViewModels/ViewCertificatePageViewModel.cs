@@ -188,14 +188,14 @@ namespace Cytanix.ViewModels
 
         public async void Delete()
         {
-            Dictionary<string, string> dicController = new Dictionary<string, string>();
+            Dictionary<string, string> deleteResult = new Dictionary<string, string>();
 
             // Navigation happens only when "success" is present and equal to "true", ignoring
             // case. A missing key does nothing and shows nothing.
-            dicController =await ServiceBase.DeleteAssetById(App.UserId, App.SelectedCertificateId);
-            if (dicController.ContainsKey("success"))
+            deleteResult =await ServiceBase.DeleteAssetById(App.UserId, App.SelectedCertificateId);
+            if (deleteResult.ContainsKey("success"))
             {
-                if (dicController["success"].ToLower()=="true")
+                if (deleteResult["success"].ToLower()=="true")
                 {
                     if (App.SelectedFromPage == "Wallet")
                         await _navigationService.NavigateAsync(nameof(WalletPage));
