@@ -266,15 +266,13 @@ namespace Cytanix.ViewModels
                 }
                 else
                 {
-                    string certificatepath = string.Empty;
                     if (Assets.filepath != null)
                     {
                         // Backslashes are replaced by "//" before the path is bound on non-Android
                         // platforms. For example, "a\b.png" becomes "a//b.png".
                         if (Assets.filepath.Contains("\\"))
                         {
-                            certificatepath = Assets.filepath.Replace("\\", "//");
-                            UploadedFilePath = certificatepath;
+                            UploadedFilePath = Assets.filepath.Replace("\\", "//");
                         }
                         else
                             UploadedFilePath = Assets.filepath;
