@@ -233,7 +233,7 @@ namespace Cytanix.ViewModels
                 // type 1 marks a wallet item, and every other value is treated as a file. The
                 // authentication type is looked up by name in AuthenticationType, so a value with
                 // no enum member gives a null name.
-                if (Assets.type == 1)
+                if (Assets.type == (int)Helepers.Enums.FileUploadEnums.Wallet)
                     IsFromWallet = true;
                 else
                     IsFromFiles = true;
