@@ -140,15 +140,15 @@ namespace Cytanix.ViewModels
                         // is copied into Value. The IsNextVisible and IsPrevVisible flags are set
                         // once per pair, so they become true only when the user has at least one
                         // saved answer.
-                        SecurityQuestions.ForEach(obj =>
+                        SecurityQuestions.ForEach(securityQuestion =>
                         {
-                            userSecurityQuestions.ForEach(objUserQA =>
+                            userSecurityQuestions.ForEach(savedAnswer =>
                             {
-                                obj.IsNextVisible = true;
-                                obj.IsPrevVisible = true;
-                                if (obj.SQId == objUserQA.QuestionId)
+                                securityQuestion.IsNextVisible = true;
+                                securityQuestion.IsPrevVisible = true;
+                                if (securityQuestion.SQId == savedAnswer.QuestionId)
                                 {
-                                    obj.Value = objUserQA.Answer;
+                                    securityQuestion.Value = savedAnswer.Answer;
                                 }
                             }
                             );
