@@ -99,7 +99,6 @@ namespace Cytanix.ViewModels
             SecondQuestionSelected = new Command(SecondQuestion);
             ThirdQuestionSelected = new Command(ThirdQuestion);
             FourthQuestionSelected = new Command(FourthQuestion);
-            SubmitClicked = new Command(SubmitSecurityQuestions);
             BindData();
         }
 
