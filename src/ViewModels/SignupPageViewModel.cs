@@ -259,7 +259,7 @@ namespace Cytanix.ViewModels
         }
         public void GooglePlusLogin()
         {
-            if (!IsLoading && !IsLoading)
+            if (!IsLoading)
             {
                 IsLoading = true;
                 isSocialLogin = true;
