@@ -312,7 +312,7 @@ namespace Cytanix.ViewModels
         private void OnLoginComplete(GoogleUser googleUser, string message)
         {
         }
-        private void OnLoginComplete(FacebookUserModel googleUser, string message)
+        private void OnLoginComplete(FacebookUserModel facebookUser, string message)
         {
         }
         #endregion
