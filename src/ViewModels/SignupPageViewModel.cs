@@ -108,7 +108,7 @@ namespace Cytanix.ViewModels
                     {
                         username = splittedStrings[0],
                         email = splittedStrings[1],
-                        providertype = 3,
+                        providertype = (int)Helepers.Enums.SignUpType.Google,
                         status = 1,
                         role = 2
                     };
@@ -128,7 +128,7 @@ namespace Cytanix.ViewModels
                         lastname = splittedStrings[1],
                         email = splittedStrings[2],
                         username = splittedStrings[0] + " " + splittedStrings[1],
-                        providertype = 2,
+                        providertype = (int)Helepers.Enums.SignUpType.Facebook,
                         status = 1,
                         role = 2
                     };
@@ -202,7 +202,7 @@ namespace Cytanix.ViewModels
                             username = Name,
                             email = Email,
                             password = Password,
-                            providertype = 1,
+                            providertype = (int)Helepers.Enums.SignUpType.Cytanix,
                             status = 0,
                             role = 2
                         };
