@@ -109,8 +109,8 @@ namespace Cytanix.ViewModels
                         username = splittedStrings[0],
                         email = splittedStrings[1],
                         providertype = (int)Helepers.Enums.SignUpType.Google,
-                        status = 1,
-                        role = 2
+                        status = (int)Helepers.Enums.LoginStatus.Active,
+                        role = (int)Helepers.Enums.Roles.user
                     };
                     SocialMediaRegistration(userRegistrationModel);
                 }
@@ -129,8 +129,8 @@ namespace Cytanix.ViewModels
                         email = splittedStrings[2],
                         username = splittedStrings[0] + " " + splittedStrings[1],
                         providertype = (int)Helepers.Enums.SignUpType.Facebook,
-                        status = 1,
-                        role = 2
+                        status = (int)Helepers.Enums.LoginStatus.Active,
+                        role = (int)Helepers.Enums.Roles.user
                     };
                     SocialMediaRegistration(userRegistrationModel);
                 }
@@ -203,8 +203,8 @@ namespace Cytanix.ViewModels
                             email = Email,
                             password = Password,
                             providertype = (int)Helepers.Enums.SignUpType.Cytanix,
-                            status = 0,
-                            role = 2
+                            status = (int)Helepers.Enums.LoginStatus.InActive,
+                            role = (int)Helepers.Enums.Roles.user
                         };
                         IsLoading = true;
                         Dictionary<string, string> signupResult = await ServiceBase.SaveUserInfo(userRegistrationModel);
