@@ -108,9 +108,9 @@ namespace Cytanix.ViewModels
                     {
                         username = splittedStrings[0],
                         email = splittedStrings[1],
-                        providertype = 3,
-                        status = 1,
-                        role = 2
+                        providertype = (int)Helepers.Enums.SignUpType.Google,
+                        status = (int)Helepers.Enums.LoginStatus.Active,
+                        role = (int)Helepers.Enums.Roles.user
                     };
                     SocialMediaRegistration(userRegistrationModel);
                 }
@@ -128,9 +128,9 @@ namespace Cytanix.ViewModels
                         lastname = splittedStrings[1],
                         email = splittedStrings[2],
                         username = splittedStrings[0] + " " + splittedStrings[1],
-                        providertype = 2,
-                        status = 1,
-                        role = 2
+                        providertype = (int)Helepers.Enums.SignUpType.Facebook,
+                        status = (int)Helepers.Enums.LoginStatus.Active,
+                        role = (int)Helepers.Enums.Roles.user
                     };
                     SocialMediaRegistration(userRegistrationModel);
                 }
@@ -202,9 +202,9 @@ namespace Cytanix.ViewModels
                             username = Name,
                             email = Email,
                             password = Password,
-                            providertype = 1,
-                            status = 0,
-                            role = 2
+                            providertype = (int)Helepers.Enums.SignUpType.Cytanix,
+                            status = (int)Helepers.Enums.LoginStatus.InActive,
+                            role = (int)Helepers.Enums.Roles.user
                         };
                         IsLoading = true;
                         Dictionary<string, string> signupResult = await ServiceBase.SaveUserInfo(userRegistrationModel);
@@ -259,7 +259,7 @@ namespace Cytanix.ViewModels
         }
         public void GooglePlusLogin()
         {
-            if (!IsLoading && !IsLoading)
+            if (!IsLoading)
             {
                 IsLoading = true;
                 isSocialLogin = true;
@@ -312,7 +312,7 @@ namespace Cytanix.ViewModels
         private void OnLoginComplete(GoogleUser googleUser, string message)
         {
         }
-        private void OnLoginComplete(FacebookUserModel googleUser, string message)
+        private void OnLoginComplete(FacebookUserModel facebookUser, string message)
         {
         }
         #endregion

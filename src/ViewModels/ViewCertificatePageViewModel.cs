@@ -188,14 +188,14 @@ namespace Cytanix.ViewModels
 
         public async void Delete()
         {
-            Dictionary<string, string> dicController = new Dictionary<string, string>();
+            Dictionary<string, string> deleteResult = new Dictionary<string, string>();
 
             // Navigation happens only when "success" is present and equal to "true", ignoring
             // case. A missing key does nothing and shows nothing.
-            dicController =await ServiceBase.DeleteAssetById(App.UserId, App.SelectedCertificateId);
-            if (dicController.ContainsKey("success"))
+            deleteResult =await ServiceBase.DeleteAssetById(App.UserId, App.SelectedCertificateId);
+            if (deleteResult.ContainsKey("success"))
             {
-                if (dicController["success"].ToLower()=="true")
+                if (deleteResult["success"].ToLower()=="true")
                 {
                     if (App.SelectedFromPage == "Wallet")
                         await _navigationService.NavigateAsync(nameof(WalletPage));
@@ -233,7 +233,7 @@ namespace Cytanix.ViewModels
                 // type 1 marks a wallet item, and every other value is treated as a file. The
                 // authentication type is looked up by name in AuthenticationType, so a value with
                 // no enum member gives a null name.
-                if (Assets.type == 1)
+                if (Assets.type == (int)Helepers.Enums.FileUploadEnums.Wallet)
                     IsFromWallet = true;
                 else
                     IsFromFiles = true;
@@ -266,15 +266,13 @@ namespace Cytanix.ViewModels
                 }
                 else
                 {
-                    string certificatepath = string.Empty;
                     if (Assets.filepath != null)
                     {
                         // Backslashes are replaced by "//" before the path is bound on non-Android
                         // platforms. For example, "a\b.png" becomes "a//b.png".
                         if (Assets.filepath.Contains("\\"))
                         {
-                            certificatepath = Assets.filepath.Replace("\\", "//");
-                            UploadedFilePath = certificatepath;
+                            UploadedFilePath = Assets.filepath.Replace("\\", "//");
                         }
                         else
                             UploadedFilePath = Assets.filepath;
