@@ -129,15 +129,15 @@ namespace Cytanix.ViewModels
                 }
                 if (Answers != null && Answers.Count > 0)
                 {
-                    Answers.ForEach(obj =>
+                    Answers.ForEach(answer =>
                     {
-                        securityQuestions.ForEach(secObj =>
+                        securityQuestions.ForEach(question =>
                         {
-                            if (obj.QuestionId == secObj.SQId)
+                            if (answer.QuestionId == question.SQId)
                             {
                                 // The server keeps the answers and checks them: an answered question gets an
                                 // empty Value, which takes the answer typed on the page.
-                                secObj.Value = string.Empty;
+                                question.Value = string.Empty;
                             }
                         });
 
