@@ -103,7 +103,7 @@ namespace Cytanix.ViewModels
             }
         }
 
-        public async void TappedDocumnet(int CertificateId)
+        public async void TappedDocumnet(int certificateId)
         {
             // The id is cleared before the busy check, so an ignored tap leaves no stale
             // selection.
@@ -113,7 +113,7 @@ namespace Cytanix.ViewModels
                 IsLoading = true;
                 CommonModel.IsFromWalletPage = true;
                 CommonModel.IsFromEmailPage = false;
-                App.SelectedCertificateId = CertificateId;
+                App.SelectedCertificateId = certificateId;
                 NavigationParameters keys = new NavigationParameters();
                 // The source flag goes both into CommonModel and into the navigation parameters
                 // for the certificate page.

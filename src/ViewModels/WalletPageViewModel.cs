@@ -104,7 +104,7 @@ namespace Cytanix.ViewModels
             IsLoading = false;
         }
 
-        public async void TappedDocumnet(int CertificateId)
+        public async void TappedDocumnet(int certificateId)
         {
             // The selection is cleared before the busy check, so a tap during a navigation leaves
             // it at 0.
@@ -116,7 +116,7 @@ namespace Cytanix.ViewModels
                 IsLoading = true;
                 CommonModel.IsFromWalletPage = true;
                 CommonModel.IsFromEmailPage = false;
-                App.SelectedCertificateId = CertificateId;
+                App.SelectedCertificateId = certificateId;
                 NavigationParameters Parameter = new NavigationParameters();
                 Parameter.Add("IsFromWalletPage", true);
                 await _navigationService.NavigateAsync("ViewCertificatePage", Parameter);
