@@ -53,7 +53,7 @@ namespace Cytanix.ViewModels
             DocumentHistoryClicked = new Command(DocumentHistory);
             PaymentHistoryClicked = new Command(PaymentHistory);
             // Only LoginType 1 shows the security question option; every other value hides it.
-            if( CommonModel.LoginType == 1)
+            if( CommonModel.LoginType == (int)Enums.SignUpType.Cytanix)
             {
                 IsSecurityQuestionVisible = true;
             }
