@@ -152,7 +152,7 @@ namespace Cytanix.ViewModels
             model.sharewith = Email;
             model.shareddate = DateTime.Now;
             model.message = Message;
-            model.sharetype = 1;
+            model.sharetype = (int)ShareType.Email;
             model.userid = App.UserId;
             model.certificateid = App.SelectedCertificateId;
             model.status = 1;
