@@ -153,7 +153,7 @@ namespace Cytanix.ViewModels
                         DisplayAlert("", "Password should contain atleast one uppercase letter,one lowercase letter,one special character,should be between 8 to 12 characters");
                         return;
                     }
-                    Dictionary<string, string> pswdChangeResult = new Dictionary<string, string>();
+                    Dictionary<string, string> pswdChangeResult;
                     IsLoading = true;
                     pswdChangeResult = await ServiceBase.ChangePassword(OldPassword,NewPassword);
                     IsLoading = false;
