@@ -37,7 +37,7 @@ namespace Cytanix.Views
             WalletGrid.Children.Clear();
             if (viewModel != null && viewModel.lstassets != null && viewModel.lstassets.Count > 0)
             {
-                int i = 0, j = 0;
+                int row = 0, column = 0;
                 foreach (var items in viewModel.lstassets)
                 {
                     StackLayout sl = new StackLayout
@@ -79,20 +79,20 @@ namespace Cytanix.Views
                         WidthRequest = 100
                     };
 
-                    var getoutlet = new TapGestureRecognizer();
-                    frame.GestureRecognizers.Add(getoutlet);
+                    var tap = new TapGestureRecognizer();
+                    frame.GestureRecognizers.Add(tap);
                     // Each loop pass captures its own item, so every tile opens its own
                     // certificate id.
-                    getoutlet.Tapped += (s, e) => viewModel.TappedDocumnet(items.certificateid);
+                    tap.Tapped += (s, e) => viewModel.TappedDocumnet(items.certificateid);
                     frame.Content = sl;
-                    // Tiles fill two columns left to right. For example, the fifth item (j=0, i=2)
+                    // Tiles fill two columns left to right. For example, the fifth item (index 4)
                     // goes to column 0, row 2.
-                    WalletGrid.Children.Add(frame, j, i);
-                    j++;
-                    if (j == 2)
+                    WalletGrid.Children.Add(frame, column, row);
+                    column++;
+                    if (column == 2)
                     {
-                        j = 0;
-                        i++;
+                        column = 0;
+                        row++;
                     }
                 }
             }
