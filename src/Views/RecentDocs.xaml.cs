@@ -18,7 +18,7 @@ namespace Cytanix.Views
 
             // Prism's AutowireViewModel sets the BindingContext while the XAML loads, so the view
             // model can only be read after InitializeComponent.
-            viewModel = (this.BindingContext ?? null) as RecentDocsViewModel;
+            viewModel = this.BindingContext as RecentDocsViewModel;
 
             // The view model sends "Message" when its list is ready. The tiles are then rebuilt
             // here, because they are built in code rather than bound.
