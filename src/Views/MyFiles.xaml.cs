@@ -89,12 +89,12 @@ namespace Cytanix.Views
 						// The image needs its own tap recognizer: the long-press effect on the
 						// image can keep taps from reaching the parent layout's recognizer, so a
 						// tap on the icon would otherwise not open the folder.
-						TapGestureRecognizer tapFolder1 = new TapGestureRecognizer();
-						tapFolder1.Tapped += (s, e) =>
+						TapGestureRecognizer tapFolderImage = new TapGestureRecognizer();
+						tapFolderImage.Tapped += (s, e) =>
 						{
 							viewModel.TappedFolder(items.path, items.name);
 						};
-						image.GestureRecognizers.Add(tapFolder1);
+						image.GestureRecognizers.Add(tapFolderImage);
 
                         Label foldrName = new Label();
                         foldrName.Text = items.name;
@@ -157,9 +157,9 @@ namespace Cytanix.Views
 							HeightRequest = 130,
 							WidthRequest = 160
 						};
-						TapGestureRecognizer TapGestureRecognizer = new TapGestureRecognizer();
-						frame.GestureRecognizers.Add(TapGestureRecognizer);
-						TapGestureRecognizer.Tapped += (s, e) =>
+						TapGestureRecognizer tapDocument = new TapGestureRecognizer();
+						frame.GestureRecognizers.Add(tapDocument);
+						tapDocument.Tapped += (s, e) =>
 						{
 							viewModel.TappedDocumnet(items.certificateid);
 						};
