@@ -20,8 +20,8 @@ namespace Cytanix.Views
             string entryText = EmailEntry.Text;
             if (!string.IsNullOrEmpty(entryText))
             {
-                Regex regex1 = new Regex(@"^([\w\.\-]+)@([\w\-]+)((\.(\w){2,})+)$");
-                if (!string.IsNullOrEmpty(entryText) && (!regex1.Match(entryText).Success))
+                Regex emailRegex = new Regex(@"^([\w\.\-]+)@([\w\-]+)((\.(\w){2,})+)$");
+                if (!string.IsNullOrEmpty(entryText) && (!emailRegex.Match(entryText).Success))
                     DisplayAlert("", "Enter valid email address", "OK");
             }
         }
