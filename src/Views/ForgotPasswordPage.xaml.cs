@@ -12,7 +12,7 @@ namespace Cytanix.Views
     public partial class ForgotPasswordPage : ContentPage
     {
         ForgotPasswordPageViewModel viewModel;
-        int count = 0;
+        int answeredCount = 0;
         HashSet<int> answeredIds = new HashSet<int>();
 
         public ForgotPasswordPage()
@@ -102,7 +102,7 @@ namespace Cytanix.Views
 
         void Button_Clicked(object sender, EventArgs e)
         {
-            if (count >= 2)
+            if (answeredCount >= 2)
             {
                 viewModel.ForgotPassword();
             }
@@ -125,7 +125,7 @@ namespace Cytanix.Views
                 viewModel.LstSecurityQuestions.Single(s => s.SQId == id).Value = answere;
                 if (answeredIds.Add(id))
                 {
-                    count = count + 1;
+                    answeredCount = answeredCount + 1;
                 }
             }
         }
