@@ -22,7 +22,6 @@ namespace Cytanix.Views
         }
         void EntryAnswer_TextChanged(object sender, TextChangedEventArgs e)
         {
-            var tem = e.NewTextValue;
         }
     }
 }
