@@ -14,7 +14,7 @@ namespace Cytanix.CustomControls
         /// <summary>
         /// Attached property usable on any BindableObject; defaults to null.
         /// </summary>
-        public static readonly BindableProperty CommandProperty = BindableProperty.CreateAttached("Command", typeof(ICommand), typeof(LongPressedEffect), (object)null);
+        public static readonly BindableProperty CommandProperty = BindableProperty.CreateAttached("Command", typeof(ICommand), typeof(LongPressedEffect), null);
 
         /// <summary>
         /// Returns null when no command has been attached to the view.
@@ -26,13 +26,13 @@ namespace Cytanix.CustomControls
 
         public static void SetCommand(BindableObject view, ICommand value)
         {
-            view.SetValue(LongPressedEffect.CommandProperty, (object)value);
+            view.SetValue(LongPressedEffect.CommandProperty, value);
         }
 
         /// <summary>
         /// Defaults to null; it is stored separately from CommandProperty.
         /// </summary>
-        public static readonly BindableProperty CommandParameterProperty = BindableProperty.CreateAttached("CommandParameter", typeof(object), typeof(LongPressedEffect), (object)null);
+        public static readonly BindableProperty CommandParameterProperty = BindableProperty.CreateAttached("CommandParameter", typeof(object), typeof(LongPressedEffect), null);
 
         /// <summary>
         /// Returns null when no parameter has been attached.
