@@ -44,7 +44,7 @@ namespace Cytanix.Views
                         {
                             Detail = new RootPage(page.Result);
                             Detail.BackgroundColor = Color.White;
-                            IsPresented = false; ;
+                            IsPresented = false;
                         });
 
                     });
