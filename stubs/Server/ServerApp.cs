@@ -179,7 +179,7 @@ public static class ServerApp
         p.usedcredits++;
         return p;
     }
-    static object Sub(Payment p) => new
+    static object Subscription(Payment p) => new
     {
         packageId = p.packageid, packagename = p.packagename, price = p.price, credits = p.totalcredits, size = p.size,
         servicenames = p.servicenames, servicetype = p.servicetype, paymenttype = p.paymenttype, paymentdate = Day(p.paymentdate),
@@ -766,7 +766,7 @@ public static class ServerApp
 
         dash.MapGet("/getusersubscriptions", (HttpContext c) =>
         {
-            lock (s) { int uid = QI(c, "UserId"); return J(s.Payments.Where(p => p.userid == uid).OrderBy(p => p.paymentid).Select(Sub).ToList()); }
+            lock (s) { int uid = QI(c, "UserId"); return J(s.Payments.Where(p => p.userid == uid).OrderBy(p => p.paymentid).Select(Subscription).ToList()); }
         });
 
         dash.MapGet("/getcredithistory", (HttpContext c) =>
@@ -777,8 +777,8 @@ public static class ServerApp
                 var mine = s.Payments.Where(p => p.userid == uid && p.totalcredits > 0).OrderBy(p => p.paymentid).ToList();
                 return J(new
                 {
-                    lstactivecredits = mine.Where(p => p.usedcredits < p.totalcredits).Select(Sub).ToList(),
-                    lstusedcredits = mine.Where(p => p.usedcredits >= p.totalcredits).Select(Sub).ToList(),
+                    lstactivecredits = mine.Where(p => p.usedcredits < p.totalcredits).Select(Subscription).ToList(),
+                    lstusedcredits = mine.Where(p => p.usedcredits >= p.totalcredits).Select(Subscription).ToList(),
                 });
             }
         });
