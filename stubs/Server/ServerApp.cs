@@ -412,12 +412,12 @@ public static class ServerApp
             lock (s)
             {
                 var u = s.User(I(b, "userid"));
-                var np = S(b, "newpassword") ?? "";
+                var newPassword = S(b, "newpassword") ?? "";
                 if (u == null || u.password == null) return J(new { success = false, message = "This account has no password to change" });
                 if (Store.Hash(S(b, "oldpassword"), u.passwordsalt) != u.password) return J(new { success = false, message = "Old password is incorrect" });
-                if (!PasswordRule.IsMatch(np)) return J(new { success = false, message = PasswordHint });
+                if (!PasswordRule.IsMatch(newPassword)) return J(new { success = false, message = PasswordHint });
                 u.passwordsalt = Store.Random(16);
-                u.password = Store.Hash(np, u.passwordsalt);
+                u.password = Store.Hash(newPassword, u.passwordsalt);
                 return J(new { success = true, message = "Password changed successfully" });
             }
         });
@@ -483,16 +483,16 @@ public static class ServerApp
             {
                 int uid = I(b, "userid"), type = I(b, "type"), auth = I(b, "authenticationtype");
                 var name = S(b, "certificatename")?.Trim();
-                var up = S(First(b?["assets"]), "uploadname") ?? S(b, "filename");
-                var f = s.Files.FirstOrDefault(x => x.uploadname == up && x.userid == uid);
+                var uploadName = S(First(b?["assets"]), "uploadname") ?? S(b, "filename");
+                var f = s.Files.FirstOrDefault(x => x.uploadname == uploadName && x.userid == uid);
                 var folder = DocFolder(s, uid, type == 2 ? S(b, "folderpath") : null);
                 if (string.IsNullOrEmpty(name) || (type != 1 && type != 2) || f == null || folder == null
-                    || s.Documents.Any(d => d.uploadname == up) || Taken(s, uid, type, 0, name, Clean(folder)))
+                    || s.Documents.Any(d => d.uploadname == uploadName) || Taken(s, uid, type, 0, name, Clean(folder)))
                     return J(false, 400);
                 var doc = new Document
                 {
                     userid = uid, certificatename = name, issuer = S(b, "issuer"), issueddate = T(b, "issueddate"), expireddate = S(b, "expireddate"),
-                    type = type, authenticationtype = auth, folderpath = folder, folder = Full(uid, Clean(folder)), uploadname = up,
+                    type = type, authenticationtype = auth, folderpath = folder, folder = Full(uid, Clean(folder)), uploadname = uploadName,
                     createdon = DateTimeOffset.Now, updatedon = DateTimeOffset.Now,
                 };
                 if (type == 1)
@@ -702,8 +702,8 @@ public static class ServerApp
             lock (s)
             {
                 int uid = QI(c, "userid");
-                var ft = Q(c, "filetype");
-                if (ft != "" && !Same(ft, Root)) return J(Array.Empty<object>());
+                var fileType = Q(c, "filetype");
+                if (fileType != "" && !Same(fileType, Root)) return J(Array.Empty<object>());
                 var paths = new[] { Root }.Concat(s.Folders.Where(f => f.userid == uid).Select(f => f.path).OrderBy(p => p, StringComparer.OrdinalIgnoreCase));
                 return J(paths.Select((p, i) => new { index = i, value = p, selvalue = p }).ToList());
             }
