@@ -264,7 +264,7 @@ namespace Cytanix.Host
 
         private static IEnumerable<string> Texts(Element element) =>
             element is Label label ? new[] { label.Text } :
-            element is Image image && ((VisualElement)element).IsVisible ? new[] { $"[{Source(image.Source)}]" } :
+            element is Image image && image.IsVisible ? new[] { $"[{Source(image.Source)}]" } :
             element is VisualElement visual && !visual.IsVisible ? Enumerable.Empty<string>() :
             ((IElementController)element).LogicalChildren.SelectMany(Texts);
 
