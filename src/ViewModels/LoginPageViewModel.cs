@@ -192,7 +192,7 @@ namespace Cytanix.ViewModels
                     {
                         if (userRegistrationModel[0].role != (int)Enums.Roles.Admin)
                         {
-                            if (userRegistrationModel[0].status != 1 && userRegistrationModel[0].unsuccessfulattemptcount <= userRegistrationModel[0].passwordattemptcount && userRegistrationModel[0].aclockdiff < userRegistrationModel[0].useraccountlocktime * 60)
+                            if (userRegistrationModel[0].status != (int)Enums.LoginStatus.Active && userRegistrationModel[0].unsuccessfulattemptcount <= userRegistrationModel[0].passwordattemptcount && userRegistrationModel[0].aclockdiff < userRegistrationModel[0].useraccountlocktime * 60)
                             {
                                 duration = (userRegistrationModel[0].useraccountlocktime * 60) - (int)userRegistrationModel[0].aclockdiff;
                                 isTimerEnabled = true;
@@ -205,13 +205,13 @@ namespace Cytanix.ViewModels
 
                                 return;
                             }
-                            if (userRegistrationModel[0].status != 1 && userRegistrationModel[0].unsuccessfulattemptcount <= userRegistrationModel[0].passwordattemptcount && userRegistrationModel[0].aclockdiff > userRegistrationModel[0].useraccountlocktime * 60)
+                            if (userRegistrationModel[0].status != (int)Enums.LoginStatus.Active && userRegistrationModel[0].unsuccessfulattemptcount <= userRegistrationModel[0].passwordattemptcount && userRegistrationModel[0].aclockdiff > userRegistrationModel[0].useraccountlocktime * 60)
                             {
                                 timer.Stop();
                                 isTimerEnabled = false;
                                 userRegistrationModel[0].unsuccessfulattemptcount = 0;
                                 userRegistrationModel[0].aclockedat = null;
-                                userRegistrationModel[0].status = 1;
+                                userRegistrationModel[0].status = (int)Enums.LoginStatus.Active;
                                 userRegistrationModel[0].aclockreason = null;
                                 UpdatePasswordCount(userRegistrationModel[0]);
                                 IsLoading = false;
@@ -241,7 +241,7 @@ namespace Cytanix.ViewModels
                             // lock, so a right password comes back with no unsuccessful attempt counted.
                             if (userRegistrationModel[0].unsuccessfulattemptcount == 0)
                             {
-                                if (userRegistrationModel[0].status == 0)
+                                if (userRegistrationModel[0].status == (int)Enums.LoginStatus.InActive)
                                 {
                                     IsVerificationCodeVisible = true;
                                     CommonModel.IsVerificationCode = true;
@@ -338,7 +338,7 @@ namespace Cytanix.ViewModels
                             if (userRegistrationModel[0].unsuccessfulattemptcount >= userRegistrationModel[0].passwordattemptcount)
                             {
                                 userRegistrationModel[0].aclockedat = System.DateTime.Now;
-                                userRegistrationModel[0].status = 0;
+                                userRegistrationModel[0].status = (int)Enums.LoginStatus.InActive;
                                 userRegistrationModel[0].aclockreason = "You have reached unsuccessful password Attempt Count";
                                 if (!userRegistrationModel[0].aclockdiff.HasValue)
                                 {
@@ -420,7 +420,7 @@ namespace Cytanix.ViewModels
                         isTimerEnabled = false;
                         userRegistrationModel[0].unsuccessfulattemptcount = 0;
                         userRegistrationModel[0].aclockedat = null;
-                        userRegistrationModel[0].status = 1;
+                        userRegistrationModel[0].status = (int)Enums.LoginStatus.Active;
                         userRegistrationModel[0].aclockreason = null;
                         UpdatePasswordCount(userRegistrationModel[0]);
                     }

@@ -93,7 +93,7 @@ namespace Cytanix.ViewModels
             lstassets = new List<AssetsDto>();
             templstassets = new List<AssetsDto>();
             // A null or empty result leaves lstassets empty and the search bar hidden.
-            templstassets = await ServiceBase.GetListOfAssets(App.UserId,1, 0);
+            templstassets = await ServiceBase.GetListOfAssets(App.UserId,(int)Enums.FileUploadEnums.Wallet, 0);
             if (templstassets != null && templstassets.Count > 0)
             {
                 IsSearchBarVisible = true;
