@@ -50,23 +50,23 @@ public static class ServerApp
     }
 
     // ---- request and response helpers ----
-    static IResult J(object o, int status = 200) => Results.Json(o, Opts, statusCode: status);
-    static string Q(HttpContext c, string k) => c.Request.Query[k].ToString();
-    static int QI(HttpContext c, string k) => int.TryParse(Q(c, k), out var n) ? n : 0;
+    static IResult Json(object o, int status = 200) => Results.Json(o, Opts, statusCode: status);
+    static string Query(HttpContext c, string k) => c.Request.Query[k].ToString();
+    static int QueryInt(HttpContext c, string k) => int.TryParse(Query(c, k), out var n) ? n : 0;
     static async Task<JsonObject> Body(HttpContext c)
     {
         try { return JsonNode.Parse(await new StreamReader(c.Request.Body).ReadToEndAsync(), NodeOpts) as JsonObject; }
         catch { return null; }
     }
-    static string S(JsonNode o, string k)
+    static string Text(JsonNode o, string k)
     {
         var v = (o as JsonObject)?[k];
         return v == null ? null : v.GetValueKind() == JsonValueKind.String ? v.GetValue<string>() : v.ToJsonString();
     }
-    static int I(JsonNode o, string k) => int.TryParse(S(o, k), NumberStyles.Integer, Inv, out var n) ? n : 0;
-    static double D(JsonNode o, string k) => double.TryParse(S(o, k), NumberStyles.Float, Inv, out var n) ? n : 0;
-    static DateTimeOffset? T(JsonNode o, string k) =>
-        DateTimeOffset.TryParse(S(o, k), Inv, DateTimeStyles.AssumeLocal, out var t) ? t : null;
+    static int Int(JsonNode o, string k) => int.TryParse(Text(o, k), NumberStyles.Integer, Inv, out var n) ? n : 0;
+    static double Number(JsonNode o, string k) => double.TryParse(Text(o, k), NumberStyles.Float, Inv, out var n) ? n : 0;
+    static DateTimeOffset? Date(JsonNode o, string k) =>
+        DateTimeOffset.TryParse(Text(o, k), Inv, DateTimeStyles.AssumeLocal, out var t) ? t : null;
     static JsonNode First(JsonNode a) => a is JsonArray arr && arr.Count > 0 ? arr[0] : null;
     static bool Same(string a, string b) => string.Equals(a, b, StringComparison.OrdinalIgnoreCase);
     static string Day(DateTimeOffset? d) => d?.ToString("dd/MM/yyyy", Inv);
@@ -95,7 +95,7 @@ public static class ServerApp
         try
         {
             return (JsonNode.Parse(u.data ?? "null")?["userSecurityQuestions"] as JsonArray)?.OfType<JsonObject>()
-                .FirstOrDefault(q => I(q, "QuestionId") == questionId) is JsonObject q ? S(q, "Answer") : null;
+                .FirstOrDefault(q => Int(q, "QuestionId") == questionId) is JsonObject q ? Text(q, "Answer") : null;
         }
         catch { return null; }
     }
@@ -200,8 +200,8 @@ public static class ServerApp
             var b = await Body(c);
             lock (s)
             {
-                var u = s.UserByEmail(S(b, "username"));
-                var password = S(b, "password");
+                var u = s.UserByEmail(Text(b, "username"));
+                var password = Text(b, "password");
                 if (u != null && !string.IsNullOrEmpty(password))
                 {
                     if (u.aclockedat != null && u.aclockdiff >= u.useraccountlocktime * 60)
@@ -218,21 +218,21 @@ public static class ServerApp
                         u.aclockedat = DateTimeOffset.Now; u.status = 0; u.aclockreason = "You have reached unsuccessful password Attempt Count";
                     }
                 }
-                return J(u == null ? Array.Empty<JsonNode>() : new[] { Public(u) });
+                return Json(u == null ? Array.Empty<JsonNode>() : new[] { Public(u) });
             }
         });
 
         // The count and the lock are the server's (getuserbyusername): the client's copy changes nothing.
-        auth.MapPost("/updatepasswordcount", () => J(false));
+        auth.MapPost("/updatepasswordcount", () => Json(false));
 
         auth.MapPost("/registration", async (HttpContext c) =>
         {
             var b = await Body(c);
             lock (s)
             {
-                IResult Fail(string m) => J(new { success = false, message = m, token = "", userId = 0, username = "" }, 400);
-                int provider = I(b, "providertype");
-                string email = S(b, "email")?.Trim(), name = S(b, "username")?.Trim(), password = S(b, "password");
+                IResult Fail(string m) => Json(new { success = false, message = m, token = "", userId = 0, username = "" }, 400);
+                int provider = Int(b, "providertype");
+                string email = Text(b, "email")?.Trim(), name = Text(b, "username")?.Trim(), password = Text(b, "password");
                 if (string.IsNullOrEmpty(email) || !EmailRule.IsMatch(email)) return Fail("Enter valid email address");
                 var u = s.UserByEmail(email);
                 if (provider == 2 || provider == 3)
@@ -241,11 +241,11 @@ public static class ServerApp
                     if (u == null)
                     {
                         u = NewUser(s, email, string.IsNullOrEmpty(name) ? email : name, provider);
-                        u.firstname = S(b, "firstname"); u.lastname = S(b, "lastname"); u.status = 1; u.verified = true;
+                        u.firstname = Text(b, "firstname"); u.lastname = Text(b, "lastname"); u.status = 1; u.verified = true;
                         s.Users.Add(u);
                     }
                     u.lastlogin = DateTimeOffset.Now;
-                    return J(new { success = true, message = "Signed in", token = s.NewToken(u.userid), userId = u.userid, username = u.username });
+                    return Json(new { success = true, message = "Signed in", token = s.NewToken(u.userid), userId = u.userid, username = u.username });
                 }
                 if (provider != 1) return Fail("Unknown sign-up type");
                 if (u != null) return Fail("Email already exists");
@@ -259,18 +259,18 @@ public static class ServerApp
                 u.verificationnumber = code;
                 s.Users.Add(u);
                 s.Mail(email, $"your verification code is {code}");
-                return J(new { success = true, message = "Verification code sent to " + email, token = "", userId = u.userid, username = u.username });
+                return Json(new { success = true, message = "Verification code sent to " + email, token = "", userId = u.userid, username = u.username });
             }
         });
 
-        auth.MapGet("/getSecurityQuestions", () => J(s.Catalogue.securityquestions.OrderBy(q => q.Seqno).ToList()));
+        auth.MapGet("/getSecurityQuestions", () => Json(s.Catalogue.securityquestions.OrderBy(q => q.Seqno).ToList()));
 
         auth.MapPost("/sha256Encrypt", async (HttpContext c) =>
         {
             var b = await Body(c);
-            var salt = S(b, "passwordsalt");
+            var salt = Text(b, "passwordsalt");
             if (string.IsNullOrEmpty(salt)) salt = Store.Random(16);
-            return J(new Dictionary<string, string> { ["salt"] = salt, ["passwordHash"] = Store.Hash(S(b, "password"), salt) });
+            return Json(new Dictionary<string, string> { ["salt"] = salt, ["passwordHash"] = Store.Hash(Text(b, "password"), salt) });
         });
 
         // Issues a token only to the client whose password getuserbyusername has just found right.
@@ -279,7 +279,7 @@ public static class ServerApp
             lock (s)
             {
                 if (!s.SignIns.Remove(c.Request.Cookies["signin"] ?? "", out var uid)) return Results.StatusCode(401);
-                return J(new { token = s.NewToken(uid) });
+                return Json(new { token = s.NewToken(uid) });
             }
         });
 
@@ -287,21 +287,21 @@ public static class ServerApp
         {
             lock (s)
             {
-                var u = s.UserByEmail(Q(c, "UserEmail"));
-                var code = Q(c, "UserCode").Trim();
+                var u = s.UserByEmail(Query(c, "UserEmail"));
+                var code = Query(c, "UserCode").Trim();
                 if (u == null || u.providertype != 1 || code == "" || code != u.verificationnumber)
-                    return J(new { success = false, message = u == null ? "User not found" : "Invalid verification code", token = "", userid = 0, username = "" });
+                    return Json(new { success = false, message = u == null ? "User not found" : "Invalid verification code", token = "", userid = 0, username = "" });
                 u.verified = true;
                 if (u.aclockedat == null) u.status = 1;
                 u.lastlogin = DateTimeOffset.Now;
-                return J(new { success = true, message = "Account verified", token = s.NewToken(u.userid), userid = u.userid, username = u.username });
+                return Json(new { success = true, message = "Account verified", token = s.NewToken(u.userid), userid = u.userid, username = u.username });
             }
         });
 
         // The page the mailed reset link opens.
         auth.MapGet("/resetpassword", (HttpContext c) =>
         {
-            var t = Q(c, "token");
+            var t = Query(c, "token");
             lock (s)
                 if (!s.ResetTokens.ContainsKey(t)) return Results.Content("This reset link is not valid.", "text/plain", null, 404);
             return Results.Content($"<html><body><form method=\"post\"><input type=\"hidden\" name=\"token\" value=\"{t}\">" +
@@ -331,15 +331,15 @@ public static class ServerApp
             try { answers = JsonNode.Parse(await new StreamReader(c.Request.Body).ReadToEndAsync(), NodeOpts) as JsonArray; } catch { }
             lock (s)
             {
-                var u = s.User(QI(c, "UserId"));
-                if (u == null || u.providertype != 1 || !Same(u.email, Q(c, "UserMailId").Trim())) return J(new { success = false });
-                var right = (answers ?? new JsonArray()).OfType<JsonObject>().Where(a => Answer(u, I(a, "QuestionId")) is string saved && saved == S(a, "Answer"))
-                    .Select(a => I(a, "QuestionId")).Distinct().Count();
-                if (right < 2) return J(new { success = false, message = "Please correctly answer atleast 2 question" });
+                var u = s.User(QueryInt(c, "UserId"));
+                if (u == null || u.providertype != 1 || !Same(u.email, Query(c, "UserMailId").Trim())) return Json(new { success = false });
+                var right = (answers ?? new JsonArray()).OfType<JsonObject>().Where(a => Answer(u, Int(a, "QuestionId")) is string saved && saved == Text(a, "Answer"))
+                    .Select(a => Int(a, "QuestionId")).Distinct().Count();
+                if (right < 2) return Json(new { success = false, message = "Please correctly answer atleast 2 question" });
                 var t = Store.Random(16);
                 s.ResetTokens[t] = u.userid;
                 s.Mail(u.email, $"reset your password at {Api(c)}auth/resetpassword?token={t}");
-                return J(new { success = true });
+                return Json(new { success = true });
             }
         });
 
@@ -352,9 +352,9 @@ public static class ServerApp
             if (file != null) { using var ms = new MemoryStream(); await file.CopyToAsync(ms); bytes = ms.ToArray(); }
             lock (s)
             {
-                IResult Fail(string m, int code) => J(new { objAssets = (object)null, Success = "false", message = m }, code);
-                int uid = QI(c, "userid");
-                if (!s.Tokens.TryGetValue(Q(c, "token"), out var owner) || (owner != 0 && owner != uid) || s.User(uid) == null)
+                IResult Fail(string m, int code) => Json(new { objAssets = (object)null, Success = "false", message = m }, code);
+                int uid = QueryInt(c, "userid");
+                if (!s.Tokens.TryGetValue(Query(c, "token"), out var owner) || (owner != 0 && owner != uid) || s.User(uid) == null)
                     return Fail("Not authorised", 401);
                 if (bytes == null || bytes.Length == 0) return Fail("No file in part \"image\"", 400);
                 var ext = Path.GetExtension(file.FileName).ToLowerInvariant();
@@ -369,7 +369,7 @@ public static class ServerApp
                 bool exceed = s.UsedBytes(uid) + bytes.Length > s.TotalMB(uid) * 1048576;
                 File.WriteAllBytes(Path.Combine(s.FilesDir, f.uploadname), bytes);
                 s.Files.Add(f);
-                return J(new { objAssets = Asset(c, null, f, QI(c, "type"), exceed), Success = "true" });
+                return Json(new { objAssets = Asset(c, null, f, QueryInt(c, "type"), exceed), Success = "true" });
             }
         });
 
@@ -391,7 +391,7 @@ public static class ServerApp
                 var f = d == null ? null : FileOf(s, d);
                 if (sh == null) return Results.NotFound();
                 if (f == null || sh.docstatus == 0) return Results.Content("This link has expired or was revoked.", "text/plain", null, 410);
-                if (sh.permissionstype == 3 && Q(c, "secretkey") != sh.secretkey) return Results.Content("A valid secretkey is required.", "text/plain", null, 403);
+                if (sh.permissionstype == 3 && Query(c, "secretkey") != sh.secretkey) return Results.Content("A valid secretkey is required.", "text/plain", null, 403);
                 if (sh.permissionstype == 1) sh.used = true;
                 return Results.File(Path.Combine(s.FilesDir, f.uploadname), Mime(f.extension));
             }
@@ -411,14 +411,14 @@ public static class ServerApp
             var b = await Body(c);
             lock (s)
             {
-                var u = s.User(I(b, "userid"));
-                var newPassword = S(b, "newpassword") ?? "";
-                if (u == null || u.password == null) return J(new { success = false, message = "This account has no password to change" });
-                if (Store.Hash(S(b, "oldpassword"), u.passwordsalt) != u.password) return J(new { success = false, message = "Old password is incorrect" });
-                if (!PasswordRule.IsMatch(newPassword)) return J(new { success = false, message = PasswordHint });
+                var u = s.User(Int(b, "userid"));
+                var newPassword = Text(b, "newpassword") ?? "";
+                if (u == null || u.password == null) return Json(new { success = false, message = "This account has no password to change" });
+                if (Store.Hash(Text(b, "oldpassword"), u.passwordsalt) != u.password) return Json(new { success = false, message = "Old password is incorrect" });
+                if (!PasswordRule.IsMatch(newPassword)) return Json(new { success = false, message = PasswordHint });
                 u.passwordsalt = Store.Random(16);
                 u.password = Store.Hash(newPassword, u.passwordsalt);
-                return J(new { success = true, message = "Password changed successfully" });
+                return Json(new { success = true, message = "Password changed successfully" });
             }
         });
 
@@ -427,8 +427,8 @@ public static class ServerApp
             lock (s)
             {
                 JsonNode data = null;
-                try { data = JsonNode.Parse(s.User(QI(c, "userid"))?.data ?? "null"); } catch { }
-                return J(new { Data = data, SecurityQuestion = s.Catalogue.securityquestions.OrderBy(q => q.Seqno).ToList() });
+                try { data = JsonNode.Parse(s.User(QueryInt(c, "userid"))?.data ?? "null"); } catch { }
+                return Json(new { Data = data, SecurityQuestion = s.Catalogue.securityquestions.OrderBy(q => q.Seqno).ToList() });
             }
         });
 
@@ -437,18 +437,18 @@ public static class ServerApp
             var b = await Body(c);
             lock (s)
             {
-                var u = s.User(QI(c, "userid"));
-                var data = S(b, "data");
+                var u = s.User(QueryInt(c, "userid"));
+                var data = Text(b, "data");
                 bool ok = false;
                 try { ok = u != null && data != null && JsonNode.Parse(data) is null or JsonObject; } catch { }
                 if (ok) u.data = data;
-                return J(new { success = ok, message = ok ? "Security questions updated" : "Invalid security questions" }, ok ? 200 : 400);
+                return Json(new { success = ok, message = ok ? "Security questions updated" : "Invalid security questions" }, ok ? 200 : 400);
             }
         });
 
         dash.MapGet("/GetUserDetailsByUserId", (HttpContext c) =>
         {
-            lock (s) { var u = s.User(QI(c, "userid")); return u == null ? Results.NotFound() : J(Public(u)); }
+            lock (s) { var u = s.User(QueryInt(c, "userid")); return u == null ? Results.NotFound() : Json(Public(u)); }
         });
 
         dash.MapPost("/updateUserAndContactDetails", async (HttpContext c) =>
@@ -456,12 +456,12 @@ public static class ServerApp
             var b = await Body(c);
             lock (s)
             {
-                var u = s.User(I(b, "userid"));
-                string email = S(b, "email")?.Trim(), name = S(b, "username")?.Trim();
+                var u = s.User(Int(b, "userid"));
+                string email = Text(b, "email")?.Trim(), name = Text(b, "username")?.Trim();
                 if (u == null || string.IsNullOrEmpty(name) || email == null || !EmailRule.IsMatch(email) || (s.UserByEmail(email) is User o && o != u))
-                    return J(false, 400);
-                u.username = name; u.email = email; u.phone = S(b, "phone"); u.address = S(b, "address");
-                return J(true);
+                    return Json(false, 400);
+                u.username = name; u.email = email; u.phone = Text(b, "phone"); u.address = Text(b, "address");
+                return Json(true);
             }
         });
 
@@ -469,9 +469,9 @@ public static class ServerApp
         {
             lock (s)
             {
-                int uid = QI(c, "userid");
+                int uid = QueryInt(c, "userid");
                 double used = Math.Round(s.UsedBytes(uid) / 1048576.0, 2), total = s.TotalMB(uid);
-                return J(new { usedspace = used, totalspace = total, availablespace = Math.Round(Math.Max(0, total - used), 2) });
+                return Json(new { usedspace = used, totalspace = total, availablespace = Math.Round(Math.Max(0, total - used), 2) });
             }
         });
 
@@ -481,29 +481,29 @@ public static class ServerApp
             var b = await Body(c);
             lock (s)
             {
-                int uid = I(b, "userid"), type = I(b, "type"), auth = I(b, "authenticationtype");
-                var name = S(b, "certificatename")?.Trim();
-                var uploadName = S(First(b?["assets"]), "uploadname") ?? S(b, "filename");
+                int uid = Int(b, "userid"), type = Int(b, "type"), auth = Int(b, "authenticationtype");
+                var name = Text(b, "certificatename")?.Trim();
+                var uploadName = Text(First(b?["assets"]), "uploadname") ?? Text(b, "filename");
                 var f = s.Files.FirstOrDefault(x => x.uploadname == uploadName && x.userid == uid);
-                var folder = DocFolder(s, uid, type == 2 ? S(b, "folderpath") : null);
+                var folder = DocFolder(s, uid, type == 2 ? Text(b, "folderpath") : null);
                 if (string.IsNullOrEmpty(name) || (type != 1 && type != 2) || f == null || folder == null
                     || s.Documents.Any(d => d.uploadname == uploadName) || Taken(s, uid, type, 0, name, Clean(folder)))
-                    return J(false, 400);
+                    return Json(false, 400);
                 var doc = new Document
                 {
-                    userid = uid, certificatename = name, issuer = S(b, "issuer"), issueddate = T(b, "issueddate"), expireddate = S(b, "expireddate"),
+                    userid = uid, certificatename = name, issuer = Text(b, "issuer"), issueddate = Date(b, "issueddate"), expireddate = Text(b, "expireddate"),
                     type = type, authenticationtype = auth, folderpath = folder, folder = Full(uid, Clean(folder)), uploadname = uploadName,
                     createdon = DateTimeOffset.Now, updatedon = DateTimeOffset.Now,
                 };
                 if (type == 1)
                 {
-                    var p = UseCredit(s, uid, I(b, "paymentid"), auth);
-                    if (p == null) return J(false, 400);
+                    var p = UseCredit(s, uid, Int(b, "paymentid"), auth);
+                    if (p == null) return Json(false, 400);
                     doc.paymentid = p.paymentid; doc.creditcount = p.usedcredits;
                 }
                 doc.certificateid = s.NextId("document");
                 s.Documents.Add(doc);
-                return J(true);
+                return Json(true);
             }
         });
 
@@ -512,16 +512,16 @@ public static class ServerApp
             var b = await Body(c);
             lock (s)
             {
-                int uid = I(b, "userid");
-                var d = Doc(s, uid, I(b, "certificateid"));
-                var name = S(b, "certificatename")?.Trim();
-                var fp = S(b, "folderpath");
+                int uid = Int(b, "userid");
+                var d = Doc(s, uid, Int(b, "certificateid"));
+                var name = Text(b, "certificatename")?.Trim();
+                var fp = Text(b, "folderpath");
                 var folder = d != null && d.type == 2 && !string.IsNullOrWhiteSpace(fp) ? DocFolder(s, uid, fp) : d?.folderpath;
                 if (d == null || string.IsNullOrEmpty(name) || folder == null || Taken(s, uid, d.type, d.certificateid, name, Clean(folder)))
-                    return J(false, 400);
-                d.certificatename = name; d.issuer = S(b, "issuer"); d.issueddate = T(b, "issueddate") ?? d.issueddate;
-                d.expireddate = S(b, "expireddate"); d.folderpath = folder; d.folder = Full(uid, Clean(folder)); d.updatedon = DateTimeOffset.Now;
-                return J(true);
+                    return Json(false, 400);
+                d.certificatename = name; d.issuer = Text(b, "issuer"); d.issueddate = Date(b, "issueddate") ?? d.issueddate;
+                d.expireddate = Text(b, "expireddate"); d.folderpath = folder; d.folder = Full(uid, Clean(folder)); d.updatedon = DateTimeOffset.Now;
+                return Json(true);
             }
         });
 
@@ -530,18 +530,18 @@ public static class ServerApp
             var b = await Body(c);
             lock (s)
             {
-                int uid = I(b, "userid"), auth = I(b, "authenticationtype");
+                int uid = Int(b, "userid"), auth = Int(b, "authenticationtype");
                 if (auth < 1 || auth > 3) auth = 1;
-                var d = Doc(s, uid, I(b, "certificateid"));
-                var name = S(b, "certificatename")?.Trim();
-                if (d == null || d.type != 2 || string.IsNullOrEmpty(name) || Taken(s, uid, 1, d.certificateid, name, Root)) return J(false, 400);
-                var p = UseCredit(s, uid, I(b, "paymentid"), auth);
-                if (p == null) return J(false, 400);
-                d.type = 1; d.authenticationtype = auth; d.certificatename = name; d.issuer = S(b, "issuer");
-                d.issueddate = T(b, "issueddate") ?? d.issueddate; d.expireddate = S(b, "expireddate");
+                var d = Doc(s, uid, Int(b, "certificateid"));
+                var name = Text(b, "certificatename")?.Trim();
+                if (d == null || d.type != 2 || string.IsNullOrEmpty(name) || Taken(s, uid, 1, d.certificateid, name, Root)) return Json(false, 400);
+                var p = UseCredit(s, uid, Int(b, "paymentid"), auth);
+                if (p == null) return Json(false, 400);
+                d.type = 1; d.authenticationtype = auth; d.certificatename = name; d.issuer = Text(b, "issuer");
+                d.issueddate = Date(b, "issueddate") ?? d.issueddate; d.expireddate = Text(b, "expireddate");
                 d.folderpath = Root + "\\"; d.folder = Full(uid, Root); d.paymentid = p.paymentid; d.creditcount = p.usedcredits;
                 d.updatedon = DateTimeOffset.Now;
-                return J(true);
+                return Json(true);
             }
         });
 
@@ -549,8 +549,8 @@ public static class ServerApp
         {
             lock (s)
             {
-                int uid = QI(c, "userid"), type = QI(c, "type");
-                return J(s.Documents.Where(d => d.userid == uid && (type == 0 || d.type == type)).OrderByDescending(d => d.updatedon)
+                int uid = QueryInt(c, "userid"), type = QueryInt(c, "type");
+                return Json(s.Documents.Where(d => d.userid == uid && (type == 0 || d.type == type)).OrderByDescending(d => d.updatedon)
                     .Select(d => Asset(c, d, FileOf(s, d))).ToList());
             }
         });
@@ -559,8 +559,8 @@ public static class ServerApp
         {
             lock (s)
             {
-                var d = Doc(s, QI(c, "userid"), QI(c, "certificateid"));
-                return J(d == null ? Array.Empty<object>() : new[] { Asset(c, d, FileOf(s, d)) });
+                var d = Doc(s, QueryInt(c, "userid"), QueryInt(c, "certificateid"));
+                return Json(d == null ? Array.Empty<object>() : new[] { Asset(c, d, FileOf(s, d)) });
             }
         });
 
@@ -568,9 +568,9 @@ public static class ServerApp
         {
             lock (s)
             {
-                var d = Doc(s, QI(c, "userid"), QI(c, "certificateid"));
+                var d = Doc(s, QueryInt(c, "userid"), QueryInt(c, "certificateid"));
                 if (d != null) DeleteDoc(s, d);
-                return J(new { success = d != null });
+                return Json(new { success = d != null });
             }
         });
 
@@ -578,8 +578,8 @@ public static class ServerApp
         {
             lock (s)
             {
-                var folder = Clean(Q(c, "folderpath"));
-                return J(Taken(s, QI(c, "userid"), QI(c, "fileType"), QI(c, "certificateid"), Q(c, "certificatename").Trim(), folder == "" ? Root : folder));
+                var folder = Clean(Query(c, "folderpath"));
+                return Json(Taken(s, QueryInt(c, "userid"), QueryInt(c, "fileType"), QueryInt(c, "certificateid"), Query(c, "certificatename").Trim(), folder == "" ? Root : folder));
             }
         });
 
@@ -589,23 +589,23 @@ public static class ServerApp
             var b = await Body(c);
             lock (s)
             {
-                int uid = I(b, "userid"), type = I(b, "permissionstype");
-                var d = Doc(s, uid, I(b, "certificateid"));
-                string to = S(b, "sharewith")?.Trim(), key = S(b, "secretkey");
+                int uid = Int(b, "userid"), type = Int(b, "permissionstype");
+                var d = Doc(s, uid, Int(b, "certificateid"));
+                string to = Text(b, "sharewith")?.Trim(), key = Text(b, "secretkey");
                 if (d == null || to == null || !EmailRule.IsMatch(to) || type < 1 || type > 3 || (type == 3 && string.IsNullOrWhiteSpace(key)))
-                    return J(0, 400);
+                    return Json(0, 400);
                 var sh = new Share
                 {
                     shareid = s.NextId("share"), userid = uid, certificateid = d.certificateid, documentname = d.certificatename,
                     documentdate = Day(d.issueddate), sharewith = to, permissionstype = type, secretkey = type == 3 ? key : null,
-                    expireson = type == 1 ? null : T(b, "Date"), message = S(b, "message"), shareddate = DateTimeOffset.Now, link = Store.Random(16),
+                    expireson = type == 1 ? null : Date(b, "Date"), message = Text(b, "message"), shareddate = DateTimeOffset.Now, link = Store.Random(16),
                 };
                 s.Shares.Add(sh);
                 s.Mail(to, $"{s.User(uid)?.username} shared \"{d.certificatename}\" with you: {Api(c)}share/{sh.link}"
                     + (type == 1 ? " (the link opens once)" : sh.expireson == null ? "" : $" (valid until {sh.expireson.Value.ToString("dd/MM/yyyy HH:mm", Inv)})")
                     + (type == 3 ? " - add ?secretkey=<the key you were given>" : "")
                     + (string.IsNullOrWhiteSpace(sh.message) ? "" : $". Message: {sh.message}"));
-                return J(sh.shareid);
+                return Json(sh.shareid);
             }
         });
 
@@ -613,8 +613,8 @@ public static class ServerApp
         {
             lock (s)
             {
-                int uid = QI(c, "userId");
-                return J(s.Shares.Where(x => x.userid == uid).OrderByDescending(x => x.shareid).Select(x => new
+                int uid = QueryInt(c, "userId");
+                return Json(s.Shares.Where(x => x.userid == uid).OrderByDescending(x => x.shareid).Select(x => new
                 {
                     shareid = x.shareid, documentid = x.certificateid, documentname = x.documentname, documentdate = x.documentdate,
                     sharetype = x.permissionstype, shareddate = Day(x.shareddate), docstatus = x.docstatus,
@@ -626,10 +626,10 @@ public static class ServerApp
         {
             lock (s)
             {
-                var sh = s.Shares.FirstOrDefault(x => x.shareid == QI(c, "shareId") && x.userid == QI(c, "userId"));
+                var sh = s.Shares.FirstOrDefault(x => x.shareid == QueryInt(c, "shareId") && x.userid == QueryInt(c, "userId"));
                 if (sh == null) return Results.NotFound();
                 sh.revoked = true;
-                return J(new { success = true });
+                return Json(new { success = true });
             }
         });
 
@@ -638,11 +638,11 @@ public static class ServerApp
         {
             lock (s)
             {
-                int uid = QI(c, "userid");
-                var path = Q(c, "folderBackPath");
-                if (string.IsNullOrWhiteSpace(path)) return J(Listing(s, uid, Root));
+                int uid = QueryInt(c, "userid");
+                var path = Query(c, "folderBackPath");
+                if (string.IsNullOrWhiteSpace(path)) return Json(Listing(s, uid, Root));
                 var rel = Dir(s, path, out var owner);
-                return rel == null || (uid != 0 && owner != uid) ? J(NoFolder(path)) : J(Listing(s, owner, rel));
+                return rel == null || (uid != 0 && owner != uid) ? Json(NoFolder(path)) : Json(Listing(s, owner, rel));
             }
         });
 
@@ -650,13 +650,13 @@ public static class ServerApp
         {
             lock (s)
             {
-                var rel = Dir(s, Q(c, "path"), out var uid);
-                var name = Q(c, "folderName").Trim();
-                if (rel == null) return J(NoFolder(Q(c, "path")));
-                if (name == "" || name.IndexOfAny(BadName) >= 0) return J(Listing(s, uid, rel, false, "Enter a valid folder name"));
-                if (FolderOf(s, uid, rel + "\\" + name) != null) return J(Listing(s, uid, rel, true, $"A folder named {name} already exists"));
+                var rel = Dir(s, Query(c, "path"), out var uid);
+                var name = Query(c, "folderName").Trim();
+                if (rel == null) return Json(NoFolder(Query(c, "path")));
+                if (name == "" || name.IndexOfAny(BadName) >= 0) return Json(Listing(s, uid, rel, false, "Enter a valid folder name"));
+                if (FolderOf(s, uid, rel + "\\" + name) != null) return Json(Listing(s, uid, rel, true, $"A folder named {name} already exists"));
                 s.Folders.Add(new Folder { userid = uid, path = rel + "\\" + name });
-                return J(Listing(s, uid, rel));
+                return Json(Listing(s, uid, rel));
             }
         });
 
@@ -664,24 +664,24 @@ public static class ServerApp
         {
             lock (s)
             {
-                IResult R(bool ok, string reason) => J(new { result = ok, reason });
-                var old = Dir(s, Q(c, "path"), out var uid);
-                if (old == null || Same(old, Root)) return R(false, "Folder not found");
-                if (!ParseFull(Q(c, "newpath"), out var newUid, out var target) || newUid != uid) return R(false, "Invalid folder path");
+                IResult Reply(bool ok, string reason) => Json(new { result = ok, reason });
+                var old = Dir(s, Query(c, "path"), out var uid);
+                if (old == null || Same(old, Root)) return Reply(false, "Folder not found");
+                if (!ParseFull(Query(c, "newpath"), out var newUid, out var target) || newUid != uid) return Reply(false, "Invalid folder path");
                 var parent = FolderOf(s, uid, Parent(target));
                 var name = Name(target).Trim();
-                if (parent == null) return R(false, "Folder not found");
-                if (name == "" || name.IndexOfAny(BadName) >= 0) return R(false, "Enter a valid folder name");
+                if (parent == null) return Reply(false, "Folder not found");
+                if (name == "" || name.IndexOfAny(BadName) >= 0) return Reply(false, "Enter a valid folder name");
                 target = parent + "\\" + name;
-                if (!Same(target, old) && Under(target, old)) return R(false, "A folder cannot be moved into itself");
-                if (!Same(target, old) && FolderOf(s, uid, target) != null) return R(false, $"A folder named {name} already exists");
+                if (!Same(target, old) && Under(target, old)) return Reply(false, "A folder cannot be moved into itself");
+                if (!Same(target, old) && FolderOf(s, uid, target) != null) return Reply(false, $"A folder named {name} already exists");
                 foreach (var f in s.Folders.Where(f => f.userid == uid && Under(f.path, old))) f.path = target + f.path[old.Length..];
                 foreach (var d in s.Documents.Where(d => d.userid == uid && Under(Clean(d.folderpath), old)))
                 {
                     d.folderpath = target + Clean(d.folderpath)[old.Length..] + "\\";
                     d.folder = Full(uid, Clean(d.folderpath));
                 }
-                return R(true, "");
+                return Reply(true, "");
             }
         });
 
@@ -689,11 +689,11 @@ public static class ServerApp
         {
             lock (s)
             {
-                var rel = Dir(s, Q(c, "path"), out var uid);
-                if (rel == null || Same(rel, Root)) return J(false);
+                var rel = Dir(s, Query(c, "path"), out var uid);
+                if (rel == null || Same(rel, Root)) return Json(false);
                 s.Folders.RemoveAll(f => f.userid == uid && Under(f.path, rel));
                 foreach (var d in s.Documents.Where(d => d.userid == uid && Under(Clean(d.folderpath), rel)).ToList()) DeleteDoc(s, d);
-                return J(true);
+                return Json(true);
             }
         });
 
@@ -701,11 +701,11 @@ public static class ServerApp
         {
             lock (s)
             {
-                int uid = QI(c, "userid");
-                var fileType = Q(c, "filetype");
-                if (fileType != "" && !Same(fileType, Root)) return J(Array.Empty<object>());
+                int uid = QueryInt(c, "userid");
+                var fileType = Query(c, "filetype");
+                if (fileType != "" && !Same(fileType, Root)) return Json(Array.Empty<object>());
                 var paths = new[] { Root }.Concat(s.Folders.Where(f => f.userid == uid).Select(f => f.path).OrderBy(p => p, StringComparer.OrdinalIgnoreCase));
-                return J(paths.Select((p, i) => new { index = i, value = p, selvalue = p }).ToList());
+                return Json(paths.Select((p, i) => new { index = i, value = p, selvalue = p }).ToList());
             }
         });
 
@@ -714,11 +714,11 @@ public static class ServerApp
         {
             lock (s)
             {
-                int uid = QI(c, "userId");
-                var service = Q(c, "authenticationtype").Trim();
+                int uid = QueryInt(c, "userId");
+                var service = Query(c, "authenticationtype").Trim();
                 var mine = s.Payments.Where(p => p.userid == uid && p.totalcredits > 0 && Covers(p, service)).OrderBy(p => p.paymentid).ToList();
                 var p = mine.FirstOrDefault(x => x.usedcredits < x.totalcredits) ?? mine.LastOrDefault();
-                return J(new
+                return Json(new
                 {
                     walletsize = (int?)p?.size, price = p?.price, packagename = p?.packagename, totalcredits = p?.totalcredits,
                     usedcredits = p?.usedcredits, paymentid = p?.paymentid, freeSize = Math.Round(s.TotalMB(uid) - s.UsedBytes(uid) / 1048576.0, 2),
@@ -726,12 +726,12 @@ public static class ServerApp
             }
         });
 
-        dash.MapGet("/getservices", () => J(s.Catalogue.services));
-        dash.MapGet("/getonlinesubscriptions", () => J(s.Catalogue.packages.Where(k => k.isavailableonline && k.packagestatus == 1).ToList()));
+        dash.MapGet("/getservices", () => Json(s.Catalogue.services));
+        dash.MapGet("/getonlinesubscriptions", () => Json(s.Catalogue.packages.Where(k => k.isavailableonline && k.packagestatus == 1).ToList()));
         dash.MapGet("/getusercoupondetailsbycode", (HttpContext c) =>
         {
-            var code = Q(c, "code").Trim();
-            return J(s.Catalogue.coupons.Where(k => code != "" && Same(k.couponcode, code) && k.status == 1
+            var code = Query(c, "code").Trim();
+            return Json(s.Catalogue.coupons.Where(k => code != "" && Same(k.couponcode, code) && k.status == 1
                 && (k.expiredat == null || k.expiredat > DateTime.Now)).ToList());
         });
 
@@ -740,42 +740,42 @@ public static class ServerApp
             var b = await Body(c);
             lock (s)
             {
-                var u = s.User(I(b, "userid"));
-                int type = I(b, "paymenttype"), packageId = I(b, "packageid"), serviceId = I(b, "serviceid");
-                if (u == null || type < 1 || type > 4) return J(0, 400);
-                var p = new Payment { userid = u.userid, paymenttype = type, price = D(b, "price"), paymentdate = DateTimeOffset.Now };
+                var u = s.User(Int(b, "userid"));
+                int type = Int(b, "paymenttype"), packageId = Int(b, "packageid"), serviceId = Int(b, "serviceid");
+                if (u == null || type < 1 || type > 4) return Json(0, 400);
+                var p = new Payment { userid = u.userid, paymenttype = type, price = Number(b, "price"), paymentdate = DateTimeOffset.Now };
                 if (packageId > 0)
                 {
                     var k = s.Catalogue.packages.FirstOrDefault(x => x.packageId == packageId && x.isavailableonline && x.packagestatus == 1);
-                    if (k == null) return J(0, 400);
+                    if (k == null) return Json(0, 400);
                     p.packageid = k.packageId; p.packagename = k.packagename; p.servicenames = k.servicenames;
                     p.servicetype = k.servicetype; p.size = k.size; p.totalcredits = k.credits ?? 0;
                 }
                 else
                 {
                     var sv = s.Catalogue.services.FirstOrDefault(x => x.serviceid == serviceId);
-                    if (sv == null) return J(0, 400);
+                    if (sv == null) return Json(0, 400);
                     p.serviceid = sv.serviceid; p.packagename = sv.label; p.servicenames = sv.servicename;
                     p.servicetype = sv.servicetype; p.size = sv.size; p.totalcredits = sv.servicetype == 2 ? 0 : 1;
                 }
                 p.paymentid = s.NextId("payment");
                 s.Payments.Add(p);
-                return J(p.paymentid);
+                return Json(p.paymentid);
             }
         });
 
         dash.MapGet("/getusersubscriptions", (HttpContext c) =>
         {
-            lock (s) { int uid = QI(c, "UserId"); return J(s.Payments.Where(p => p.userid == uid).OrderBy(p => p.paymentid).Select(Subscription).ToList()); }
+            lock (s) { int uid = QueryInt(c, "UserId"); return Json(s.Payments.Where(p => p.userid == uid).OrderBy(p => p.paymentid).Select(Subscription).ToList()); }
         });
 
         dash.MapGet("/getcredithistory", (HttpContext c) =>
         {
             lock (s)
             {
-                int uid = QI(c, "userId");
+                int uid = QueryInt(c, "userId");
                 var mine = s.Payments.Where(p => p.userid == uid && p.totalcredits > 0).OrderBy(p => p.paymentid).ToList();
-                return J(new
+                return Json(new
                 {
                     lstactivecredits = mine.Where(p => p.usedcredits < p.totalcredits).Select(Subscription).ToList(),
                     lstusedcredits = mine.Where(p => p.usedcredits >= p.totalcredits).Select(Subscription).ToList(),
@@ -787,14 +787,14 @@ public static class ServerApp
         {
             lock (s)
             {
-                int uid = QI(c, "userId");
+                int uid = QueryInt(c, "userId");
                 var rows = s.Documents.Where(d => d.userid == uid).OrderBy(d => d.createdon).Select(d =>
                 {
                     var p = s.Payments.FirstOrDefault(x => x.paymentid == d.paymentid);
                     return new { documentid = d.certificateid, documentname = d.certificatename, paymentid = p?.paymentid ?? 0,
                         packagename = p?.packagename, paymentdate = Day(p?.paymentdate) };
                 }).ToList();
-                return J(rows.Count == 0 ? null : rows);   // the client reads null as "no history"
+                return Json(rows.Count == 0 ? null : rows);   // the client reads null as "no history"
             }
         });
     }
